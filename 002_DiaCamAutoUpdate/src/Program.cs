@@ -8,6 +8,7 @@ namespace DiaCamAutoUpdate
     /// </summary>
     class Program
     {
+        [STAThread]
         static void Main(string[] args)
         {
             String processID = String.Empty;

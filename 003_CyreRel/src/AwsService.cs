@@ -3,7 +3,7 @@ using Amazon.S3;
 using Amazon.S3.Model;
 using Amazon.S3.Transfer;
 using CyreRel.Properties;
-using GalrodorAPI;
+using static CyreRel.GalrodorAPI;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -1334,6 +1334,26 @@ namespace CyreRel
         public ServiceType GetServiceType()
         {
             return ServiceType.AWS;
+        }
+
+        /// <summary>
+        /// The legacy record is only removed through the API; the ScanResult Upload/Update
+        /// overloads exist for IService and always throw.
+        /// </summary>
+        public bool Delete(ScanResult scanResult, bool isOverwriteMode = false)
+        {
+            Globals.TorberioAPI.DeleteScan(scanResult.AWSPath, scanResult);
+            return true;
+        }
+
+        public bool Upload(ScanResult scanResult, bool deleteFiles = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Update(ScanResult scanResult)
+        {
+            throw new NotSupportedException();
         }
 
         #region NotifyDelegates

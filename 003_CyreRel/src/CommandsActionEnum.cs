@@ -6,7 +6,8 @@ namespace CyreRel
         RotateLeft,
         FullRotateRight,
         FullRotateLeft,
-        ScanRotate
+        ScanRotate,
+        Spin = RotateRight
     }
 
     public enum ArduinoVerticalMoveType
@@ -88,7 +89,22 @@ namespace CyreRel
         Labs = 12,
         videoNameAsScanName = 13,
         PublicCamera = 100,
-        SydelorOnly = 200
+        SydelorOnly = 200,
+        AcceptAutoScan,
+        B2CGeneration,
+        DCS_B2C_ENABLED,
+        DoublePreview,
+        allow_StartAutoCrop,
+        LUSTER,
+        CustomWelcomeEmail,
+        DialPanel,
+        Emails,
+        REMOTE_SCAN,
+        ScanCloud_upload,
+        extendScan,
+        manual_cert,
+        RapnetV2,
+        Gutter = Margins
     }
 
     public enum ArduinoTiltValues

@@ -1182,5 +1182,19 @@ namespace CyreRel
         {
             return GalrodorAPI.ServiceType.FTP;
         }
+
+        /// <summary>
+        /// Only NewScan is uploaded and updated by this service; the ScanResult overloads exist
+        /// for IService and always throw.
+        /// </summary>
+        public bool Upload(ScanResult scanResult, bool deleteFiles = true)
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Update(ScanResult scanResult)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

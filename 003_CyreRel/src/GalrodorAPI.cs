@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 using RestSharp;
-using RestSharp.Deserializers;
+using RestSharp.Serialization.Json;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -1565,14 +1565,14 @@ namespace CyreRel
                                     if (scanResult.RapnetPair1VideoID != "0")
                                     {
                                         var apiResultObject = raptNetAPI.DeleteVideo(int.Parse(scanResult.RapnetPair1VideoID), Globals.settings.RapnetIDNumber);
-                                        if (apiResultObject.Status == RapnetAPIResult.StatusTypes.Success)
+                                        if (apiResultObject.Status == StatusEnum.Success)
                                         {
                                             var tempScan = NewScansDB.GetScanByTorbeRioServerID(scanResult.pair_scan1No.ToString());
                                             scanResult.RapnetPair1VideoID = "0";
                                         }
                                         var apiResult = raptNetAPI.DeleteVideo(int.Parse(scanResult.RapnetPair2VideoID), Globals.settings.RapnetIDNumber);
                                         var tempScan2 = NewScansDB.GetScanByTorbeRioServerID(scanResult.pair_scan2No.ToString());
-                                        if (apiResult.Status == RapnetAPIResult.StatusTypes.Success)
+                                        if (apiResult.Status == StatusEnum.Success)
                                         {
                                             scanResult.RapnetPair2VideoID = "0";
                                         }
@@ -1583,7 +1583,7 @@ namespace CyreRel
                                     if (scanResult.RapnetVideoID != "0")
                                     {
                                         var apiResultObject = raptNetAPI.DeleteVideo(int.Parse(scanResult.RapnetVideoID), Globals.settings.RapnetIDNumber);
-                                        if (apiResultObject.Status == RapnetAPIResult.StatusTypes.Success)
+                                        if (apiResultObject.Status == StatusEnum.Success)
                                         {
                                             scanResult.RapnetVideoID = "0";
                                         }
@@ -1635,21 +1635,21 @@ namespace CyreRel
 
                             if (scanResult.scanType == ScanType.Pair)
                             {
-                                if (raptNetAPI.DeleteVideo(scanResult.pair_scan1_rapnet_videoID, Globals.settings.RapnetIDNumber).Status == RapnetAPIResult.StatusTypes.Success)
+                                if (raptNetAPI.DeleteVideo(scanResult.pair_scan1_rapnet_videoID, Globals.settings.RapnetIDNumber).Status == StatusEnum.Success)
                                 {
                                     var tempScan = NewScansDB.GetScan(scanResult.pair_scan1No);
                                     scanResult.pair_scan1_rapnet_videoID = 0;
                                 }
                                 var apiResult = raptNetAPI.DeleteVideo(scanResult.pair_scan2_rapnet_videoID, Globals.settings.RapnetIDNumber);
                                 var tempScan2 = NewScansDB.GetScan(scanResult.pair_scan2No);
-                                if (apiResult.Status == RapnetAPIResult.StatusTypes.Success)
+                                if (apiResult.Status == StatusEnum.Success)
                                 {
                                     scanResult.pair_scan2_rapnet_videoID = 0;
                                 }
                             }
                             else
                             {
-                                if (raptNetAPI.DeleteVideo(scanResult.scan1.VideoID, Globals.settings.RapnetIDNumber).Status == RapnetAPIResult.StatusTypes.Success)
+                                if (raptNetAPI.DeleteVideo(scanResult.scan1.VideoID, Globals.settings.RapnetIDNumber).Status == StatusEnum.Success)
                                 {
                                     scanResult.scan1.VideoID = 0;
                                 }
@@ -2290,7 +2290,8 @@ namespace CyreRel
             AWS = 0,
             FTP = 1,
             Local = 2,
-            ExternalAWS = 3
+            ExternalAWS = 3,
+            AWSExternalStorage = ExternalAWS
         }
 
         public class SydelorKey

@@ -10,10 +10,8 @@ namespace CyreRel
     using System.Threading.Tasks;
     using System.Windows.Forms;
 
-    using CyreRel.Camera;
     using CyreRel.ViewModels;
 
-    using GalroDorApp.HtmlTools;
 
     using EOSDigital.API;
     using EOSDigital.SDK;
@@ -663,6 +661,10 @@ namespace CyreRel
                 return _localServer;
             }
         }
+
+        public static GalrodorAPI DiacamAPI => TorberioAPI;
+
+        public static IScanScreen currentformscan;
 
         public static GalrodorAPI TorberioAPI
         {

@@ -279,14 +279,14 @@ namespace CyreRel
             NewScan scan1 = null, scan2 = null;
 
             //get met details from sqlite db
-            if ((htmlType == HTMLtype.FTP || htmlType == HTMLtype.ExternalCloud || htmlType == HTMLtype.Local) && scanResult.savedAWS) //for local and FTP SCANS, the pair was bulit using cloud sceans
+            if ((htmlType == HTMLtype.FTP || htmlType == HTMLtype.ExternalCloud || htmlType == HTMLtype.local) && scanResult.savedAWS) //for local and FTP SCANS, the pair was bulit using cloud sceans
             {
                 // Scans saved to the cloud are looked up by server ID for FTP, external cloud and
                 // local pages alike.
                 scan1 = NewScansDB.GetScanByTorbeRioServerID(scanResult.pair_scan1No.ToString());
                 scan2 = NewScansDB.GetScanByTorbeRioServerID(scanResult.pair_scan2No.ToString());
             }
-            else if (htmlType == HTMLtype.Local)
+            else if (htmlType == HTMLtype.local)
             {
                 // Reached only for local pages whose scan was not saved to the cloud.
                 scan1 = NewScansDB.GetScanByLocalScanIDD(scanResult.pair_scan1No.ToString());

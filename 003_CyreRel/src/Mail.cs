@@ -7,6 +7,7 @@ namespace CyreRel
     using System.Text;
     using System.Threading.Tasks;
     using SendGrid;
+    using SendGrid.Helpers.Mail;
 
     /// <summary>
     /// Class is used to send emails (used for sending feedback/Contact Us reports)
@@ -48,7 +49,7 @@ namespace CyreRel
             {
                 Utils.LogInfo("Mail/SendError", "INFO", "Sending error log");
                 var myMessage = new SendGridMessage();
-                myMessage.From = new MailAddress(Properties.Resources.emailAddressToSendFrom);
+                myMessage.From = new EmailAddress(Properties.Resources.emailAddressToSendFrom);
                 myMessage.AddTo(to);
                 myMessage.Subject = string.Format("GalroDor Error - {0}", Globals.settings.company_name);
                 var message = new StringBuilder("User Settings");
@@ -67,15 +68,20 @@ namespace CyreRel
                 message.AppendFormat("64Bit = {0} <br/>", Environment.Is64BitOperatingSystem.ToString());
                 message.Append("<br/> <br/> Error: <br/>");
                 message.Append(text);
-                myMessage.Html = message.ToString();
-                var transportWeb = new SendGrid.Web("SENDGRID_API_KEY");
+                myMessage.HtmlContent = message.ToString();
+                var transportWeb = new SendGridClient("SENDGRID_API_KEY");
 
                 // If the LogFileName property was never set, this throws and the catch below
                 // returns null.
                 var logFileName = log4net.GlobalContext.Properties["LogFileName"].ToString();
                 if (!string.IsNullOrEmpty(logFileName))
                 {
-                    myMessage.AddAttachment(logFileName);
+                    using (var log = new System.IO.FileStream(logFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+                    using (var content = new System.IO.MemoryStream())
+                    {
+                        log.CopyTo(content);
+                        myMessage.AddAttachment(System.IO.Path.GetFileName(logFileName), Convert.ToBase64String(content.ToArray()));
+                    }
                 }
                 else
                 {
@@ -85,7 +91,7 @@ namespace CyreRel
                 Utils.LogInfo("Mail/SendError", "INFO", "Sending to sendGrid");
 
                 // Send the email.
-                return transportWeb.DeliverAsync(myMessage);
+                return transportWeb.SendEmailAsync(myMessage);
             }
             catch (Exception exp)
             {

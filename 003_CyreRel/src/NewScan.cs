@@ -1,11 +1,11 @@
-using GalrodorAPI;
+using static CyreRel.GalrodorAPI;
 using CyreRel.Properties;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
 using RestSharp.Authenticators;
-using RestSharp.Contrib;
+using System.Web;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,6 +18,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml;
+using DataFormat = RestSharp.DataFormat;
 
 namespace CyreRel
 {
@@ -517,6 +518,8 @@ namespace CyreRel
             }
             set { _TorbeRioServerPath = value; }
         }
+        public string DiaCamServerPath { get => TorbeRioServerPath; set => TorbeRioServerPath = value; }
+        public string DiaCamServerID { get => TorbeRioServerID; set => TorbeRioServerID = value; }
         public string TorbeRioServerEmbededPath
         {
             get

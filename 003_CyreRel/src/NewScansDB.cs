@@ -132,7 +132,7 @@ namespace CyreRel
                     // other side kept its old number.
                     if (found)
                     {
-                        NS.AddUpdateScanInDB(InsertToTorbeRioServer:false, justRecord: false, callerType:"NewScansDB/FixLocalScansPairs1and2ToTorbeRioServerID 280");
+                        NS.AddUpdateScanInDB(false, false, "NewScansDB/FixLocalScansPairs1and2ToTorbeRioServerID 280");
                     }
 
                 }
@@ -350,7 +350,7 @@ namespace CyreRel
         public static void GetLastScan()
         {
             // Appends a blank scan first, so every Last() below refers to this new entry.
-            Globals.scanRes.Add(new NewScan(inCreateBlankScanMode: true));
+            Globals.scanRes.Add(new NewScan(true));
             try
             {
                 NewScansDB.SetConnection();
@@ -1894,10 +1894,13 @@ namespace CyreRel
             return OldScans.Where(x => x.RecStatus != RecordStatus.Deleted && x.Changed).ToList()[0];
         }
 
-        public static List<NewScan> GetScans(string Item = null, bool Selected = false, bool WithPairs = true)
+        public static List<NewScan> GetScans(string Item = null, bool Selected = false, bool WithPairs = true, bool filterDeleted = true, bool allSeg = false)
         {
 
             List<NewScan> NSL = new List<NewScan>();
+            if (!filterDeleted)
+                return OldScans.ToList();
+            Selected |= allSeg;
 
             if (Item == null)
             {

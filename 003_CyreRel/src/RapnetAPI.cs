@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using RestSharp;
-using RestSharp.Deserializers;
+using RestSharp.Serialization.Json;
 using RestSharp.Authenticators;
 using Newtonsoft.Json;
 using System.Web.Script.Serialization;

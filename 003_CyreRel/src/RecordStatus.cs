@@ -34,6 +34,18 @@ namespace CyreRel
         WaitToUpdateDefaults,
         UpdatingDefaults,
         WaitToUpdateB2c,
-        UpdatingB2c
+        UpdatingB2c,
+        ForceDeleted,
+        SaveScanSuccefully,
+        SaveUpdate,
+        Approved,
+        Imported,
+        LoadError,
+        OnUploadingMonthForAws,
+        changed,
+        editing,
+        UpdateSettings,
+        Uploaded = UploadComplete,
+        InDelete = Deleteing
     }
 }

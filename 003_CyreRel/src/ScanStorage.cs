@@ -27,6 +27,16 @@ namespace CyreRel
         /// <summary>
         /// depends on desired mode, save in local and than in aws foles.
         /// </summary>
-        None
+        None,
+        All,
+        thumbnails,
+        AWS = Aws,
+        AWSS3 = Aws,
+        Cloud = Aws,
+        GALRODORServer = Aws,
+        ExternalAWS = ExternalAws,
+        Server = ExternalAws,
+        FTP = Ftp,
+        FTPServer = Ftp
     }
 }

@@ -9,6 +9,7 @@ namespace CyreRel
     public enum ScanType
     {
         Single,
-        Pair
+        Pair,
+        Diamond = Single
     }
 }

@@ -1066,5 +1066,7 @@ namespace CyreRel
     {
         public K Key { get; set; }
         public V Value { get; set; }
+
+        public static implicit operator KeyValuePair<K, V>(System.Collections.Generic.KeyValuePair<K, V> pair) => new KeyValuePair<K, V> { Key = pair.Key, Value = pair.Value };
     }
 }

@@ -7,7 +7,10 @@ namespace CyreRel
     {
         WaitingForMotor,
         WaitingForCamera,
-        Ready
+        Ready,
+        live,
+        RunningScan,
+        waitingforArduino = WaitingForMotor
     }
 
     public enum ScanState
@@ -15,6 +18,14 @@ namespace CyreRel
         Init,
         Start,
         CloseLid,
-        Scanning
+        Scanning,
+        off,
+        tableloaded,
+        waitingforstone,
+        selectScn,
+        deviceOn,
+        Focused,
+        start = Start,
+        scanning = Scanning
     }
 }

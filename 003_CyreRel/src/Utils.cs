@@ -22,6 +22,7 @@ using System.Net.Mail;
 using System.Net.Security;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Security;
 using System.Security.AccessControl;
 using System.Security.Cryptography;
 using System.Security.Permissions;
@@ -497,6 +498,17 @@ namespace CyreRel
                 owner.Location.Y + (owner.Bounds.Height / 2 - dialog.Bounds.Height / 2));
             dialog.ShowDialog();
             dialog.Update();
+        }
+
+        public static void ShowMessage(string header, string message)
+        {
+            formError_Info dialog = new formError_Info();
+            dialog.Header = header;
+            dialog.Message = message;
+            dialog.MessageSize = 12;
+            dialog.TopMost = true;
+            dialog.StartPosition = FormStartPosition.CenterScreen;
+            dialog.ShowDialog();
         }
 
         public static void ShowMessage(string header, string message, Form owner)
@@ -1759,8 +1771,8 @@ namespace CyreRel
                     LogInfo("Utils/MakeVideoToScan", "Info", "Video For Pair Scan");
                     if (NS.savedAWS || NS.SavedExternalAws)
                     {
-                        scan1 = await NewScansDB.GetScanByDiaCamServerIDAsync(NS.pair_scan1No.ToString());
-                        scan2 = await NewScansDB.GetScanByDiaCamServerIDAsync(NS.pair_scan2No.ToString());
+                        scan1 = await NewScansDB.GetScanByTorbeRioServerIDAsync(NS.pair_scan1No.ToString());
+                        scan2 = await NewScansDB.GetScanByTorbeRioServerIDAsync(NS.pair_scan2No.ToString());
                     }
                     else if (NS.savedFTP)
                     {
@@ -1774,8 +1786,8 @@ namespace CyreRel
                     }
                     else
                     {
-                        scan1 = await NewScansDB.GetScanByDiaCamServerIDAsync(NS.pair_scan1No.ToString());
-                        scan2 = await NewScansDB.GetScanByDiaCamServerIDAsync(NS.pair_scan2No.ToString());
+                        scan1 = await NewScansDB.GetScanByTorbeRioServerIDAsync(NS.pair_scan1No.ToString());
+                        scan2 = await NewScansDB.GetScanByTorbeRioServerIDAsync(NS.pair_scan2No.ToString());
                     }
                     LocalScan1Folder = Globals.local_path + "/data/scans/" + scan1.ScanID.ToString();
                     LocalScan2Folder = Globals.local_path + "/data/scans/" + scan2.ScanID.ToString();
@@ -2190,8 +2202,8 @@ namespace CyreRel
             //Get The 2 Scans
             if (pair.savedAWS || pair.SavedExternalAws)
             {
-                Scans.Add(NewScansDB.GetScanByDiaCamServerID(pair.pair_scan1No.ToString()));
-                Scans.Add(NewScansDB.GetScanByDiaCamServerID(pair.pair_scan2No.ToString()));
+                Scans.Add(NewScansDB.GetScanByTorbeRioServerID(pair.pair_scan1No.ToString()));
+                Scans.Add(NewScansDB.GetScanByTorbeRioServerID(pair.pair_scan2No.ToString()));
             }
             else if (pair.savedFTP)
             {

@@ -304,7 +304,7 @@ namespace CyreRel
                     }
                     else
                     {
-                        PresessStatus &= await Utils.CreatePair(currentScanToProsses);
+                        PresessStatus &= await Utils.CreatePair(currentScanToProsses, default);
                     }
                     
 

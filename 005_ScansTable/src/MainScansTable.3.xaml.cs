@@ -1,6 +1,4 @@
 using CyreRel;
-using AutoUpdaterLib;
-using TorbeRioAutoUpdate;
 using System;
 using System.IO;
 using System.CodeDom;

@@ -15,7 +15,6 @@ using File = System.IO.File;
 using System.Diagnostics;
 using System.Windows.Interop;
 using System.IO;
-using TorbeRio.Pages.Models;
 using System.Windows.Shell;
 using log4net;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using CyreRel.Utilities;
 using CyreRel.ViewModels;
 using EOSDigital.SDK;
 using System;

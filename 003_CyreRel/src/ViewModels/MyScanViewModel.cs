@@ -1,4 +1,3 @@
-using CyreRel.Utilities;
 using CyreRel.ViewModels;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -10,7 +10,6 @@ using Simplexcel;
 using Amazon;
 using Amazon.S3;
 using Amazon.S3.Model;
-using EDSDKLib;
 using System.Management;
 using System.Windows.Media.Effects;
 using System.Collections.Generic;

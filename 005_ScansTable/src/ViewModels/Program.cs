@@ -1,10 +1,8 @@
-using ScansTable.Utils.Communication;
-using ScansTable.Utils.HelperServices;
-using ScansTable.ViewModels.Login;
 using ScansTable.Views.LoadingViews;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Windows;
 using System.Windows.Media.Effects;
 
@@ -12,6 +10,7 @@ namespace ScansTable.ViewModels
 {
     static class LoadingStartupViewModel
     {
+        internal static string drivers;
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
@@ -34,6 +33,7 @@ namespace ScansTable.ViewModels
             }
 
             GC.KeepAlive(m);
+            if (Application.Current == null) new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
 
             CyreRel.Globals.Mainthread = System.Threading.Thread.CurrentThread;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
@@ -169,7 +169,7 @@ namespace ScansTable.ViewModels
                         // RunScanMenuScreen reads this flag to decide whether to show the driver
                         // download dialog. On the registration path it is never set, so Get
                         // returns null and the dialog is not shown.
-                        System.Configuration.ConfigurationManager.AppSettings.Set("drivers", "true");
+                        drivers = "true";
                         CyreRel.Globals.settings.driverInstall = false;
                         ok = true;
                     }
@@ -177,7 +177,7 @@ namespace ScansTable.ViewModels
                 else
                 {
                     // An already activated install never shows the driver download dialog.
-                    System.Configuration.ConfigurationManager.AppSettings.Set("drivers", "false");
+                    drivers = "false";
                 }
 
                 if (ok)
@@ -284,7 +284,7 @@ namespace ScansTable.ViewModels
                 CyreRel.Utils.LogInfo("Program/Main: is BestSize mode = " + CyreRel.Globals.BestSize.ToString());
             }
 
-            if ((System.Configuration.ConfigurationManager.AppSettings.Get("drivers") == "true"))
+            if (drivers == "true")
             {
                 CyreRel.Utils.LogInfo("Program/Main: install drivers need");
                 DriversDownloadView dv = new DriversDownloadView();
@@ -298,6 +298,7 @@ namespace ScansTable.ViewModels
 
             CyreRel.Utils.LogInfo("Program/Main: start main screen");
             MainWindow f1 = new MainWindow();
+            System.Windows.Forms.Application.Run(f1);
         }
 
         /// <summary>

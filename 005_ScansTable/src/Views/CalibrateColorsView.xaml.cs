@@ -1,5 +1,5 @@
 using System;
-using CyreRel.Globals;
+using static CyreRel.Globals;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -1,6 +1,5 @@
 using CyreRel;
 using log4net;
-using ScansTable.Attachers;
 using ScansTable.ViewModels;
 using System;
 using System.Collections.Generic;

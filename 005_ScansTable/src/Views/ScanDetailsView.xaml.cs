@@ -1,5 +1,4 @@
 using CyreRel;
-using EDSDKLib;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +13,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using Utilities;
 using File = System.IO.File;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Timer = System.Windows.Threading.DispatcherTimer;

@@ -155,7 +155,7 @@ namespace ScansTable.Views.LoadingViews
 
             Utils.WriteUserSettings();
 
-            ConfigurationManager.AppSettings.Set("drivers", "false");
+            ViewModels.LoadingStartupViewModel.drivers = "false";
 
             ShowRestrtMsg();
         }

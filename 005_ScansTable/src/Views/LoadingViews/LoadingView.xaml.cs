@@ -139,6 +139,7 @@ namespace ScansTable.Views.LoadingViews
             {
                 LoadingStartupViewModel.checkforUpdate_DoWork(null, null);
             }
+            Close();
         }
 
         private void updateAutoUpdater()

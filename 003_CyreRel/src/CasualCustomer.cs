@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace ScansTable
+namespace CyreRel
 {
     public class CasualCustomer
     {

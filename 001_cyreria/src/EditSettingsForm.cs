@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using CyreRel;
+
+namespace cyreria
+{
+    /// <summary>
+    /// Admin editor of a settings file: every settings value as a name/value row; Save writes
+    /// the edited settings with Utils.WriteSettingsFile.
+    /// </summary>
+    public partial class EditSettingsForm : Form
+    {
+        private CyreRel.Settings settings;
+        private string fileName;
+
+        public EditSettingsForm(CyreRel.Settings settings, string fileName)
+        {
+            InitializeComponent();
+            this.settings = settings;
+            this.fileName = fileName;
+        }
+
+        private void EditSettingsForm_Load(object sender, EventArgs e)
+        {
+            gridSettings.Columns.Add("Name", "Name");
+            gridSettings.Columns.Add("Value", "Value");
+            gridSettings.Columns[0].ReadOnly = true;
+            foreach (KeyValuePair<string, string> pair in settings.ToDictionary())
+            {
+                gridSettings.Rows.Add(pair.Key, pair.Value);
+            }
+        }
+
+        private void btnSave_Click(object sender, EventArgs e)
+        {
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            foreach (DataGridViewRow row in gridSettings.Rows)
+            {
+                values[row.Cells[0].Value.ToString()] = row.Cells[1].Value?.ToString() ?? "";
+            }
+            try
+            {
+                settings = new CyreRel.Settings(values, true);
+                Utils.WriteSettingsFile(fileName, settings);
+                Utils.LogInfo("EditSettingsForm/btnSave_Click: settings file saved: " + fileName);
+                this.DialogResult = DialogResult.OK;
+                this.Close();
+            }
+            catch (Exception ex)
+            {
+                Utils.LogInfo("EditSettingsForm/btnSave_Click: *** EXCEPTION *** failed to save settings file | Exception details: " + ex);
+                Utils.ShowMessage("Error", "Unable to save the settings file", this);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace CyreRel
+{
+    public class StatusChangedEventHandlerArgs : EventArgs
+    {
+        public string Status { get; set; }
+    }
+}
