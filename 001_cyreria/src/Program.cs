@@ -182,7 +182,7 @@ namespace cyreria
                             NewScansDB.SaveData();
                             // Settings are rebuilt from the user record fetched with the saved
                             // token, replacing the ones in use.
-                            Globals.settings = new Settings(Globals.DiacamAPI.GetUser(Globals.settings.token), false);
+                            Globals.settings = new CyreRel.Settings(Globals.DiacamAPI.GetUser(Globals.settings.token), false);
                         }
                         else
                         {

@@ -30,7 +30,7 @@ namespace cyreria
             ScanList = pScanList;
             btnSend.EnabledChanged += Utils.btn_EnabledChanged;
             btnClose.EnabledChanged += Utils.btn_EnabledChanged;
-            b2cCb.Visible = Globals.DiacamAPI.GetFeatures(Features.B2CGeneration, feedback: false);
+            b2cCb.Visible = Globals.DiacamAPI.GetFeatures(Features.B2CGeneration, false);
 
             // The multiple-links option is offered only when more than one cloud storage is
             // counted.
@@ -61,7 +61,7 @@ namespace cyreria
             emails = NewScansDB.GetContactsEmails();
             btnSend.EnabledChanged += Utils.btn_EnabledChanged;
             btnClose.EnabledChanged += Utils.btn_EnabledChanged;
-            b2cCb.Visible = Globals.DiacamAPI.GetFeatures(Features.B2CGeneration, feedback: false);
+            b2cCb.Visible = Globals.DiacamAPI.GetFeatures(Features.B2CGeneration, false);
             multipleCB.Visible = CyreRel.Utils.countCloudStorage() > 1;
             multipleCB.Visible = CyreRel.Utils.countCloudStorage() > 1;
             interactiveLinkCb.Enabled = false;
@@ -361,7 +361,7 @@ namespace cyreria
                         // Concatenating onto a null string treats the null as empty, so
                         // backendVideoPath equals link here.
                         backendVideoPath += link;
-                        pat = scanResult.DiaCamServerEmbededPath;
+                        pat = scanResult.TorbeRioServerEmbededPath;
                         // Falls back to the page next to the scan result, e.g.
                         // ".../abc/scanresult.html" becomes ".../abc/embed.html".
                         if (String.IsNullOrEmpty(pat))

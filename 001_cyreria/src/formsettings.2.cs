@@ -305,8 +305,8 @@ namespace cyreria {
             // check before anything is saved.
             if (!(tbFolderPath.Text == Globals.local_path)) {
                 if (tbFolderPath.Text == "") {
-                    Settings.Default.WorkingDirectoryPath = Utils.GetDefaultInstallationDir();
-                    Settings.Default.Save();
+                    CyreRel.Properties.Settings.Default.WorkingDirectoryPath = Utils.GetDefaultInstallationDir();
+                    CyreRel.Properties.Settings.Default.Save();
                 } else {
                     if (!checkFolderPermissions(tbFolderPath.Text, false)) {
                         Utils.ShowMessage("Error", "The action can't be completed. Please check that the current user have the right permissions or choose a different location.", this);
@@ -316,17 +316,17 @@ namespace cyreria {
 
                     // The stored path is derived from the chosen folder, so it can still equal
                     // local_path. The check below covers that case.
-                    Settings.Default.WorkingDirectoryPath = Utils.GenerateTorbeRioPath(tbFolderPath.Text);
-                    Settings.Default.Save();
+                    CyreRel.Properties.Settings.Default.WorkingDirectoryPath = Utils.GenerateTorbeRioPath(tbFolderPath.Text);
+                    CyreRel.Properties.Settings.Default.Save();
                 }
 
-                if (Settings.Default.WorkingDirectoryPath != Globals.local_path) {
+                if (CyreRel.Properties.Settings.Default.WorkingDirectoryPath != Globals.local_path) {
                     // copy data folder
                     string old_local_path = Globals.local_path;
                     // local_path is switched before the copy because later code reads the new
                     // location from it. On failure, both the setting and local_path go back to the
                     // old folder.
-                    Globals.local_path = Settings.Default.WorkingDirectoryPath;
+                    Globals.local_path = CyreRel.Properties.Settings.Default.WorkingDirectoryPath;
 
                     bool copyResult = true;
                     try {
@@ -334,9 +334,9 @@ namespace cyreria {
                     } catch (Exception e1) {
                         copyResult = false;
                         Utils.LogInfo("formsettings/btnSave_Click *** EXCEPTION *** failed to copy data folder | exception details: " + e1);
-                        Settings.Default.WorkingDirectoryPath = old_local_path;
-                        Settings.Default.Save();
-                        Globals.local_path = Settings.Default.WorkingDirectoryPath;
+                        CyreRel.Properties.Settings.Default.WorkingDirectoryPath = old_local_path;
+                        CyreRel.Properties.Settings.Default.Save();
+                        Globals.local_path = CyreRel.Properties.Settings.Default.WorkingDirectoryPath;
                     }
 
                     // The log is moved to the current local_path in both outcomes, after any

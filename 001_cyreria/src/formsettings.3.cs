@@ -1,17 +1,10 @@
-using AutoUpdaterDotNET;
-using DiaCamAutoUpdate;
 using CyreRel;
-using CyreRel.RotationEngine;
-using CyreRel.BarcodeScanner;
 using HtmlAgilityPack;
-using HtmlRichTextBoxControl;
 using log4net;
 using log4net.Appender;
 using log4net.Core;
 using log4net.Repository.Hierarchy;
-using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using PreScreenerLibrary;
 using ScansTable;
 using Simplexcel;
 using System;
@@ -39,7 +32,7 @@ namespace cyreria
 		{
 			if (cbModifyScanLink.Checked)
 			{
-				if (Globals.DiacamAPI.GetFeatures(Features.ModifyLink, showdialog: false))
+				if (Globals.DiacamAPI.GetFeatures(Features.ModifyScanLink, false))
 				{
 					rbScanName.Enabled = true;
 					lblScanName.Enabled = true;
@@ -374,7 +367,7 @@ namespace cyreria
 		{
 			if (checkBoxRapnet.Checked)
 			{
-				if (Globals.DiacamAPI.GetFeatures(Features.Rapnet, showdialog: true))
+				if (Globals.DiacamAPI.GetFeatures(Features.Rapnet, true))
 				{
 					textBoxRapnetID.Enabled = true;
 					buttonRapnetValidateID.Enabled = true;
@@ -393,7 +386,7 @@ namespace cyreria
 			}
 			// A change is recorded only on a licensed unit. The check here passes showdialog
 			// false, so no second licence dialog appears.
-			if (Globals.settings.RapnetChecked != checkBoxRapnet.Checked && Globals.DiacamAPI.GetFeatures(Features.Rapnet, showdialog: false))
+			if (Globals.settings.RapnetChecked != checkBoxRapnet.Checked && Globals.DiacamAPI.GetFeatures(Features.Rapnet, false))
 			{
 				Globals.changes.Add("Rapnet");
 				enableSaveCancelBtn(enable: true);
@@ -767,7 +760,7 @@ namespace cyreria
 		{
 			if (startAutoCrop.Checked)
 			{
-				if (Globals.DiacamAPI.GetFeatures(Features.AcceptAutoScan, showdialog: true))
+				if (Globals.DiacamAPI.GetFeatures(Features.AcceptAutoScan, true))
 				{
 					if (Globals.settings.startAutoCrop != startAutoCrop.Checked)
 					{
@@ -792,7 +785,7 @@ namespace cyreria
 					Globals.changes.Remove("startAutoCrop");
 				}
 			}
-			else if (Globals.settings.startAutoCrop != startAutoCrop.Checked && Globals.DiacamAPI.GetFeatures(Features.AcceptAutoScan, showdialog: false))
+			else if (Globals.settings.startAutoCrop != startAutoCrop.Checked && Globals.DiacamAPI.GetFeatures(Features.AcceptAutoScan, false))
 			{
 				Globals.changes.Add("startAutoCrop");
 				enableSaveCancelBtn(enable: true);
@@ -889,7 +882,7 @@ namespace cyreria
 				{
 					if (G2GcheckBox.Checked)
 					{
-						if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, showdialog: true))
+						if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, true))
 						{
 							Globals.changes.Add(checkBox.Name);
 						}
@@ -919,7 +912,7 @@ namespace cyreria
 				{
 					if (chkboxShowMagnify.Checked)
 					{
-						if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, showdialog: true))
+						if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, true))
 						{
 							Globals.changes.Add(checkBox.Name);
 						}
@@ -969,7 +962,7 @@ namespace cyreria
 			int num = (int)Globals.settings.scan360ViewSize;
 			if (SizecomboBox.SelectedIndex != num)
 			{
-				if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, showdialog: true))
+				if (Globals.DiacamAPI.GetFeatures(Features.DoublePreview, true))
 				{
 					Globals.changes.Add("SizecomboBox");
 				}

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using CyreRel;
 using log4net;
-using cyreria.Reports;
 using System.Net.Mail;
 
 namespace cyreria
@@ -206,7 +205,7 @@ namespace cyreria
         {
             NewMainWindow.NotYet = true;
             this.InitializeComponent();
-            if (CyreRel.Globals.DiacamAPI.GetFeatures(Features.no_fingerprint, false))
+            if (CyreRel.Globals.DiacamAPI.GetFeatures(Features.PublicCamera, false))
             {
                 this.Text += " (Public Camera)";
             }
@@ -284,7 +283,7 @@ namespace cyreria
             }
             
 
-            if (!CyreRel.Globals.DiacamAPI.GetFeatures(Features.rapaport, false))
+            if (!CyreRel.Globals.DiacamAPI.GetFeatures(Features.Rapnet, false))
             {
                 this.buttonRapnetValidateID.Enabled = false;
                 this.textBoxRapnetID.Enabled = false;
@@ -376,7 +375,7 @@ namespace cyreria
             this.SizecomboBox.SelectedIndex = cbIndex;
             // Rapnet shows as checked only when the rapaport feature is on and the stored flag is
             // true. The stored flag itself is left unchanged.
-            this.checkBoxRapnet.Checked = CyreRel.Globals.DiacamAPI.GetFeatures(Features.rapaport, false) && CyreRel.Globals.settings.RapnetChecked;
+            this.checkBoxRapnet.Checked = CyreRel.Globals.DiacamAPI.GetFeatures(Features.Rapnet, false) && CyreRel.Globals.settings.RapnetChecked;
             this.textBoxRapnetID.Text = CyreRel.Globals.settings.RapnetIDNumber;
 
             if (CyreRel.Globals.DiacamAPI.GetFeatures(Features.allow_StartAutoCrop, false))

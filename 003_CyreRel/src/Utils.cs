@@ -532,6 +532,17 @@ namespace CyreRel
 
             return dialog;
         }
+        /// <summary>
+        /// Greys a button out while it is disabled and gives it back the blue style when it is
+        /// enabled again.
+        /// </summary>
+        public static void btn_EnabledChanged(object sender, EventArgs e)
+        {
+            Button button = (Button)sender;
+            button.BackColor = button.Enabled ? System.Drawing.Color.FromArgb(0, 86, 125) : System.Drawing.Color.FromArgb(200, 200, 200);
+            button.ForeColor = button.Enabled ? System.Drawing.Color.White : System.Drawing.Color.Gray;
+        }
+
         public static string FromDictionaryToJson(Object dictionary)
         {
             return JsonConvert.SerializeObject(dictionary);

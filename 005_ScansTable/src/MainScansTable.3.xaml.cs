@@ -64,7 +64,7 @@ namespace ScansTable
             {
                 CreateYesNoQuestionDialog(1, "Warning", "This scan is part of a pair.\nOverwrite the scan will delete the pair scan", "yes", "no");
             }
-            bool? b00 = CreateYesNoQuestionDialog(2,"Warning", "Are you sure you would like to overwrite the previous scan?", "yes", "no");
+            bool? b00 = CreateYesNoQuestionDialog(2,"Warning", "Are you sure you would like to overwrite the previous scan?", "yes", "no").Value;
             if (b00.Value)
             {
                 // Each queued scan is marked deleting before the asynchronous delete starts, so

@@ -18,7 +18,7 @@ using System.Windows.Markup;
 
 namespace ScansTable
 {
-	public partial class MainScansTable : UserControl, INotifyPropertyChanged, IComponentConnector, IStyleConnector
+	public partial class MainScansTable : UserControl, INotifyPropertyChanged
 	{
 		private void Button_Click_3(object sender, RoutedEventArgs e)
 		{

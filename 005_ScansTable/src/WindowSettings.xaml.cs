@@ -495,6 +495,16 @@ namespace ScansTable
             }
         }
 
+        private void btnCropSettings_Click(object sender, RoutedEventArgs e)
+        {
+            if (settingsChange())
+            {
+                ResetMainButtons(true);
+                DisableSettings();
+                model.CenterApp = new CropSettingsView();
+            }
+        }
+
         private void btnManageEmails_Click(object sender, RoutedEventArgs e)
         {
             if (settingsChange())

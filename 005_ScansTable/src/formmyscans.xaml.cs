@@ -13,8 +13,6 @@ using System.Windows.Threading;
 using iTextSharp.text.pdf;
 using System.Diagnostics;
 using Simplexcel;
-using uEye.Types;
-using uEye;
 using System.Windows.Input;
 using System.Text;
 using System.Threading.Tasks;
@@ -138,8 +136,8 @@ namespace ScansTable
                 {
                     int i = 0;
                     fs = new FileStream(loc, FileMode.Create);
-                    iTextSharp.text.Font titlefont = FontFactory.GetFont("Arial", 8, Font.BOLD, BaseColor.BLACK);
-                    iTextSharp.text.Font normalfont = FontFactory.GetFont(FontFactory.HELVETICA, 3, Font.BOLD, BaseColor.BLACK);
+                    iTextSharp.text.Font titlefont = FontFactory.GetFont("Arial", 8, Font.BOLD, BaseColor.Black);
+                    iTextSharp.text.Font normalfont = FontFactory.GetFont(FontFactory.HELVETICA, 3, Font.BOLD, BaseColor.Black);
                     writer = PdfWriter.GetInstance(doc, fs);
 
                     // step 5: we add content
@@ -153,8 +151,8 @@ namespace ScansTable
                             doc.NewPage();
                         i++;
 
-                        var barcode = new BarcodeQRCode(s.Link, 20, 20, null);
-                        iTextSharp.text.Image pdfImage = barcode.GetImage();
+                        var barcode = new QRCoder.PngByteQRCode(new QRCoder.QRCodeGenerator().CreateQrCode(s.Link, QRCoder.QRCodeGenerator.ECCLevel.Q));
+                        iTextSharp.text.Image pdfImage = iTextSharp.text.Image.GetInstance(barcode.GetGraphic(20));
                         // 50 points fits inside the 60-point page height, and the 70-point table
                         // leaves 5 points on each side of the 80-point width.
                         pdfImage.ScaleToFit(50f, 50f);

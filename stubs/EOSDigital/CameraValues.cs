@@ -230,23 +230,27 @@ namespace EOSDigital.API
 	}
 
 	/// <summary>
-	/// Live view auto focus modes.
+	/// Live view auto focus modes, under the names the scan screen lists them by.
 	/// </summary>
 	public sealed class EVFAFModeValues : ValueBase
 	{
 		static readonly List<CameraValue> values = new List<CameraValue>()
 			{
-				new CameraValue("Quick mode", 0x00, 0, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Live mode", 0x01, 1, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Live face detection mode", 0x02, 2, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("FlexiZone - Multi", 0x03, 3, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("FlexiZone - Single", 0x04, 4, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Expand AF area", 0x05, 5, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Expand AF area: Around", 0x06, 6, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Large Zone AF: Horizontal", 0x07, 7, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Large Zone AF: Vertical", 0x08, 8, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Tracking AF", 0x09, 9, SDK.PropertyID.Evf_AFMode),
-				new CameraValue("Spot AF", 0x0A, 10, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("Quick", 0x00, 0, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("Live", 0x01, 1, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveFace", 0x02, 2, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveMulti", 0x03, 3, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveZone", 0x04, 4, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveSingleExpandCross", 0x05, 5, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveSingleExpandSurround", 0x06, 6, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveZoneLargeH", 0x07, 7, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("LiveZoneLargeV", 0x08, 8, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("Catch", 0x09, 9, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("Spot", 0x0A, 10, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("FlexibleZone1", 0x0B, 11, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("FlexibleZone2", 0x0C, 12, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("FlexibleZone3", 0x0D, 13, SDK.PropertyID.Evf_AFMode),
+				new CameraValue("WholeArea", 0x0E, 14, SDK.PropertyID.Evf_AFMode),
 				new CameraValue("N/A", -1, 0, SDK.PropertyID.Evf_AFMode)
 			};
 

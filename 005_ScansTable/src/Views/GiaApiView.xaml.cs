@@ -78,7 +78,7 @@ namespace ScansTable.Views
             btnSave.IsEnabled = btnCancel.IsEnabled = false;
             // If setGiaData throws, the confirmation dialog is not shown.
             Globals.DiacamAPI.setGiaData(model.GiaKey);
-            Confirm confirm = new Confirm(CyreRel.ConfirmMessageType.OkButton);
+            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
             confirm.Header = "Information";
             confirm.TopMessage = "Changes Saved Successfully";
             confirm.ShowDialog();

@@ -1854,7 +1854,7 @@ namespace ScansTable.Views
                  {"FlexibleZone3", 13},
                  {"WholeArea", 14}
             };
-            foreach (KeyValuePair<string, int> item in EvfAFModeDictionary)
+            foreach (System.Collections.Generic.KeyValuePair<string, int> item in EvfAFModeDictionary)
                 EvfAFModeCoBox.Items.Add(item.Key);
         }
 

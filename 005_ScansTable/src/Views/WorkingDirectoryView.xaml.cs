@@ -74,8 +74,8 @@ namespace ScansTable.Views
             if (tbFolderPath.Text == "")
             {
                 model.WorkingFolder = Utils.GetDefaultInstallationDir();
-                Settings.Default.WorkingDirectoryPath = model.WorkingFolder;
-                Settings.Default.Save();
+                CyreRel.Properties.Settings.Default.WorkingDirectoryPath = model.WorkingFolder;
+                CyreRel.Properties.Settings.Default.Save();
             }
             else
             {
@@ -118,9 +118,9 @@ namespace ScansTable.Views
                 success = false;
                 Utils.LogInfo($"formsettings/btnSave_Click *** EXCEPTION *** failed to copy data folder {" | exception details: "}{ex}");
                 // setting failed to update, rollback
-                Settings.Default.WorkingDirectoryPath = oldLocation;
-                Settings.Default.Save();
-                Globals.local_path = Settings.Default.WorkingDirectoryPath;
+                CyreRel.Properties.Settings.Default.WorkingDirectoryPath = oldLocation;
+                CyreRel.Properties.Settings.Default.Save();
+                Globals.local_path = CyreRel.Properties.Settings.Default.WorkingDirectoryPath;
             }
             // Runs after success or rollback, so the log follows whichever folder is now current.
             Utils.setLogLocation(Globals.local_path + "\\" + "data" + "\\" + "TorberioLog.log");
@@ -152,8 +152,8 @@ namespace ScansTable.Views
                 TopMessage = "Changes Saved Successfully"
             };
 
-            Settings.Default.WorkingDirectoryPath = model.WorkingFolder;
-            Settings.Default.Save();
+            CyreRel.Properties.Settings.Default.WorkingDirectoryPath = model.WorkingFolder;
+            CyreRel.Properties.Settings.Default.Save();
             cf.ShowDialog();
             // With the baseline matching the model, CheckDiff disables Save and Cancel until the
             // next edit.

@@ -1,0 +1,132 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.Integration;
+using CyreRel;
+using ScansTable;
+
+namespace cyreria
+{
+    /// <summary>
+    /// The main window: a navigation bar and the content panel P that hosts one screen at a time
+    /// (My Scans, Settings) and owns the dialogs the screens open.
+    /// </summary>
+    public partial class NewMainWindow : Form
+    {
+        public static Panel P;
+        /// <summary>
+        /// True while the settings screen has unsaved changes.
+        /// </summary>
+        public static bool NotYet;
+        public static Image ArrowRight_ON = Properties.Resources.fwd;
+        public static Image ArrowLeftON = Properties.Resources.rev;
+
+        private Control currentScreen;
+
+        public NewMainWindow()
+        {
+            InitializeComponent();
+            P = pnlContent;
+            Globals.MainWindow = this;
+            Globals.TopMainPanel = pnlTop;
+            if (Globals.IsAdmin)
+            {
+                this.Text += " - Admin";
+            }
+        }
+
+        private void NewMainWindow_Shown(object sender, EventArgs e)
+        {
+            ShowMyScans();
+        }
+
+        // Scan: the scan screen (formscan) gets its entry here with its own issue.
+
+        private void btnMyScans_Click(object sender, EventArgs e)
+        {
+            ShowMyScans();
+        }
+
+        private void btnSettings_Click(object sender, EventArgs e)
+        {
+            ShowSettings(null);
+        }
+
+        /// <summary>
+        /// My Scans: the scans table of ScansTable, with its own export, e-mail, pair and delete.
+        /// </summary>
+        public void ShowMyScans()
+        {
+            if (!CloseCurrentScreen())
+            {
+                return;
+            }
+            Utils.LogInfo("NewMainWindow/ShowMyScans: open my scans");
+            ElementHost host = new ElementHost();
+            host.Dock = DockStyle.Fill;
+            host.Child = new MainScansTable();
+            P.Controls.Add(host);
+            currentScreen = host;
+        }
+
+        /// <summary>
+        /// Settings; "Storage" opens the storage tab.
+        /// </summary>
+        public void ShowSettings(string selectedTab)
+        {
+            if (!CloseCurrentScreen())
+            {
+                return;
+            }
+            Utils.LogInfo("NewMainWindow/ShowSettings: open settings");
+            formsettings settings = new formsettings(0, 0);
+            settings.TopLevel = false;
+            settings.FormBorderStyle = FormBorderStyle.None;
+            settings.Dock = DockStyle.Fill;
+            P.Controls.Add(settings);
+            currentScreen = settings;
+            settings.ShowScreen(selectedTab);
+        }
+
+        /// <summary>
+        /// Closes the screen in P. A screen that keeps itself open (settings with unsaved changes
+        /// the user goes on editing) stays, and false is returned.
+        /// </summary>
+        private bool CloseCurrentScreen()
+        {
+            if (currentScreen == null)
+            {
+                return true;
+            }
+            Form form = currentScreen as Form;
+            if (form != null)
+            {
+                bool closed = false;
+                form.FormClosed += (s, args) => closed = true;
+                form.Close();
+                if (!closed)
+                {
+                    return false;
+                }
+                form.Dispose();
+            }
+            else
+            {
+                currentScreen.Dispose();
+            }
+            P.Controls.Remove(currentScreen);
+            currentScreen = null;
+            return true;
+        }
+
+        private void NewMainWindow_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!CloseCurrentScreen())
+            {
+                e.Cancel = true;
+                return;
+            }
+            Globals.SomeFormIsClosing(e);
+        }
+    }
+}
