@@ -26,7 +26,7 @@ namespace cyreria
             gridSettings.Columns.Add("Name", "Name");
             gridSettings.Columns.Add("Value", "Value");
             gridSettings.Columns[0].ReadOnly = true;
-            foreach (KeyValuePair<string, string> pair in settings.ToDictionary())
+            foreach (var pair in settings.ToDictionary())
             {
                 gridSettings.Rows.Add(pair.Key, pair.Value);
             }

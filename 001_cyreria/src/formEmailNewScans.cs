@@ -169,7 +169,7 @@ namespace cyreria
         {
             Decimal embeddedCodeWidth;
             Decimal embeddedCodeHeight;
-            if (scanResult.scanType == ScanType.PairScan)
+            if (scanResult.scanType == ScanType.Pair)
             {
                 embeddedCodeWidth = 850M;
                 embeddedCodeHeight = 370M;

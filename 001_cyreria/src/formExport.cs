@@ -382,7 +382,7 @@ namespace cyreria
                     {
                         lineString = lineString + ",\"" + scanRes.getB2CLink() + "\"";
                     }
-                    lineString = lineString + ",\"" + scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.FTPCopy) + "\"";
+                    lineString = lineString + ",\"" + scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.FTP) + "\"";
                     if (cbxEmbed.Checked)
                     {
                         lineString = lineString + ",\"" + embedValue + "\"";
@@ -402,7 +402,7 @@ namespace cyreria
                         lineString = lineString + ",\"" + scanRes.getB2CLink() + "\"";
                         lineString = lineString + @","" """;
                     }
-                    lineString = lineString + ",\"" + scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.LocalStorage) + "\"";
+                    lineString = lineString + ",\"" + scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.Local) + "\"";
                 }
 
                 // Frame numbers come from integer division of the image count. 200 images give
@@ -759,7 +759,7 @@ namespace cyreria
                         SetCellDataAndStyle(sheet1, i2, currentColumn, b2clink);
                         currentColumn++;
                     }
-                    string vidLink = scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.FTPCopy);
+                    string vidLink = scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.FTP);
 
                     SetCellDataAndStyle(sheet1, i2, currentColumn, vidLink);
                     currentColumn++;
@@ -792,7 +792,7 @@ namespace cyreria
                         currentColumn++;
                     }
 
-                    string vidLink = scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.LocalStorage);
+                    string vidLink = scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.Local);
 
                     SetCellDataAndStyle(sheet1, i2, currentColumn, vidLink);
                     currentColumn++;

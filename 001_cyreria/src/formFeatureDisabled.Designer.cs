@@ -26,8 +26,7 @@ namespace cyreria
             this.lblMessage.Name = "lblMessage";
             this.lblMessage.Size = new System.Drawing.Size(340, 40);
             this.lblMessage.TabIndex = 0;
-            this.lblMessage.Text = "This feature is not included in your plan.
-Please contact support to enable it.";
+            this.lblMessage.Text = "This feature is not included in your plan.\r\nPlease contact support to enable it.";
             // 
             // btnOK
             // 

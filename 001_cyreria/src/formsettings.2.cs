@@ -316,7 +316,7 @@ namespace cyreria {
 
                     // The stored path is derived from the chosen folder, so it can still equal
                     // local_path. The check below covers that case.
-                    CyreRel.Properties.Settings.Default.WorkingDirectoryPath = Utils.GenerateTorbeRioPath(tbFolderPath.Text);
+                    CyreRel.Properties.Settings.Default.WorkingDirectoryPath = Utils.GenerateDiaCamPath(tbFolderPath.Text);
                     CyreRel.Properties.Settings.Default.Save();
                 }
 

@@ -521,7 +521,7 @@ namespace cyreria
 		private void ValidateProxy_Click(object sender, EventArgs e)
 		{
 			bool success = true;
-			formError_Info info = Utils.ShowInfo("Validating...", "Validating... please wait.", this, with_logo: false);
+			formError_Info info = Utils.ShowInfo("Validating...", "Validating... please wait.", this);
 			StringBuilder stringBuilder = new StringBuilder();
 			// Each failed check adds its own message instead of returning, so the error dialog
 			// lists every problem at once. The connection test runs only when all input checks
@@ -671,7 +671,7 @@ namespace cyreria
 				sydelorEmail.Focus();
 				EmailErrorProvider.SetError(sydelorEmail, "E-Mail is mandatory.");
 			}
-			else if (!Utils.IsValidEmailSydelor(sydelorEmail.Text))
+			else if (!Utils.IsValidEmail(sydelorEmail.Text))
 			{
 				sydelorEmail.Focus();
 				EmailErrorProvider.SetError(sydelorEmail, "Please set valid email.");

@@ -442,9 +442,9 @@ namespace CyreRel
 					this.ExternalCloudSecretAccessKey = APIinfo["ExternalCloudSecretAccessKey"].ToString();
                 }
 
-                if (APIinfo.ContainsKey("default_External_storage"))
+                if (APIinfo.ContainsKey("default_External_Storage"))
                 {
-					this.default_External_Storage = (ScanStorage)System.Enum.Parse(typeof(ScanStorage),APIinfo["default_External_storage"].ToString());
+					this.default_External_Storage = (ScanStorage)System.Enum.Parse(typeof(ScanStorage),APIinfo["default_External_Storage"].ToString());
                 }
 				
                 if (APIinfo.ContainsKey("ExternalCloudRegion"))

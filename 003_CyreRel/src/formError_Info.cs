@@ -17,7 +17,10 @@ namespace CyreRel
 
         public bool CloseOnClick { get; set; }
 
-        public float MessageSize { set { lblMessage.Font = new Font("Arial", value, FontStyle.Bold); this.Refresh(); } }
+        /// <summary>
+        /// Font size of the message; a message set before it is measured again.
+        /// </summary>
+        public float MessageSize { set { lblMessage.Font = new Font("Arial", value, FontStyle.Bold); Message = lblMessage.Text; } }
 
         public string Header
         {
