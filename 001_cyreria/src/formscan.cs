@@ -8,14 +8,11 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using uEye;
 using uEye.Defines;
-using uEye.Types;
 using CyreRel;
 using cyreria.Properties;
 using Simplexcel;
 using Microsoft.Win32;
 using log4net;
-using HtmlRichTextBox;
-using GalroDor;
 using ScansTable;
 using System.Runtime;
 using System.Web;
@@ -753,6 +750,7 @@ namespace cyreria
 
                 // Saved so that showScanOptions can restore this choice by control name.
                 Globals.settings.colorFamily = colorFamily;
+                ReplacePreviewImage();
 
             }
             else
@@ -841,6 +839,7 @@ namespace cyreria
             {
                 backgroundType = rd.Tag.ToString();
                 Globals.settings.backgroudType = backgroundType;
+                ReplacePreviewImage();
             }
         }
 
