@@ -266,22 +266,14 @@ namespace cyreria
             }
             else
             {
-                try
+                Dictionary<string, string> reply = Globals.settings.CheckUserScanCredit();
+                if (!reply.ContainsKey("ERROR"))
                 {
-                    Dictionary<string, string> reply = Globals.settings.CheckUserScanCredit();
-                    if (!reply.ContainsKey("ERROR"))
-                    {
-                        Utils.LogInfo("formscan/CheckNetworkAndScansCredit: scan allowed");
-                        return true;
-                    }
-                    Utils.LogInfo("formscan/CheckNetworkAndScansCredit: no scans credit - scan not allowed");
-                    msg = reply["ERROR"];
+                    Utils.LogInfo("formscan/CheckNetworkAndScansCredit: scan allowed");
+                    return true;
                 }
-                catch (CheckUserException cue)
-                {
-                    Utils.LogInfo("formscan/CheckNetworkAndScansCredit: no scans credit - scan not allowed");
-                    msg = cue.Message;
-                }
+                Utils.LogInfo("formscan/CheckNetworkAndScansCredit: no scans credit - scan not allowed");
+                msg = reply["ERROR"];
             }
 
             formError_Info formInfo;
@@ -352,6 +344,10 @@ namespace cyreria
         /// </summary>
         private void GetFirstFrame()
         {
+            if (DisplayWindow.Image == null)
+            {
+                return;
+            }
             using (Bitmap frame = new Bitmap(DisplayWindow.Image))
             {
                 SaveFrame(frame);

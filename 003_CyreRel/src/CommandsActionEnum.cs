@@ -147,6 +147,10 @@ namespace CyreRel
         US_West_N_California = USWest1, US_WEST_1 = USWest1,
         US_West_Oregon = USWest2, US_WEST_2 = USWest2,
         CN_North_1 = CNNorth1, US_GOV_WEST_1 = USGovCloudWest1,
+        // 005 settings' names of the same regions.
+        AP_MUMBAI = APSouth1, AP_SEOUL = APNortheast2, AP_SINGAPORE = APSoutheast1, AP_SYDNEY = APSoutheast2,
+        AP_TOKYO = APNortheast1, CA_CENTRAL = CACentral1, EU = EUCentral1, EU_IRELAND = EUWest1, EU_LONDON = EUWest2,
+        SA = SAEast1, US = USEast1, US_EAST_2 = USEast2, CN_NORTH_1 = CNNorth1,
     }
 
     public enum ArduinoCameraZoomValues

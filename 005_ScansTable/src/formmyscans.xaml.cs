@@ -13,6 +13,7 @@ using System.Windows.Threading;
 using iTextSharp.text.pdf;
 using System.Diagnostics;
 using Simplexcel;
+using Cell = Simplexcel.Cell;
 using System.Windows.Input;
 using System.Text;
 using System.Threading.Tasks;
