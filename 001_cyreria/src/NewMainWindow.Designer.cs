@@ -17,6 +17,7 @@ namespace cyreria
         {
             this.pnlContent = new System.Windows.Forms.Panel();
             this.pnlNav = new System.Windows.Forms.Panel();
+            this.btnScan = new System.Windows.Forms.Button();
             this.btnMyScans = new System.Windows.Forms.Button();
             this.btnSettings = new System.Windows.Forms.Button();
             this.pnlTop = new System.Windows.Forms.Panel();
@@ -37,6 +38,7 @@ namespace cyreria
             // 
             // pnlNav
             // 
+            this.pnlNav.Controls.Add(this.btnScan);
             this.pnlNav.Controls.Add(this.btnMyScans);
             this.pnlNav.Controls.Add(this.btnSettings);
             this.pnlNav.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(4)))), ((int)(((byte)(86)))), ((int)(((byte)(126)))));
@@ -57,6 +59,18 @@ namespace cyreria
             this.btnMyScans.Text = "My Scans";
             this.btnMyScans.UseVisualStyleBackColor = true;
             this.btnMyScans.Click += new System.EventHandler(this.btnMyScans_Click);
+            // 
+            // btnScan
+            // 
+            this.btnScan.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnScan.ForeColor = System.Drawing.Color.White;
+            this.btnScan.Location = new System.Drawing.Point(10, 20);
+            this.btnScan.Name = "btnScan";
+            this.btnScan.Size = new System.Drawing.Size(140, 40);
+            this.btnScan.TabIndex = 1;
+            this.btnScan.Text = "Scan";
+            this.btnScan.UseVisualStyleBackColor = true;
+            this.btnScan.Click += new System.EventHandler(this.btnScan_Click);
             // 
             // btnSettings
             // 
@@ -98,7 +112,7 @@ namespace cyreria
             this.Controls.Add(this.pnlNav);
             this.Controls.Add(this.pnlTop);
             this.Name = "NewMainWindow";
-            this.Text = "DiaCam";
+            this.Text = "GalroDor - Sell Your Diamonds Faster";
             this.Shown += new System.EventHandler(this.NewMainWindow_Shown);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.NewMainWindow_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.pbLogo)).EndInit();
@@ -115,6 +129,7 @@ namespace cyreria
 
         private System.Windows.Forms.Panel pnlContent;
         private System.Windows.Forms.Panel pnlNav;
+        private System.Windows.Forms.Button btnScan;
         private System.Windows.Forms.Button btnMyScans;
         private System.Windows.Forms.Button btnSettings;
         private System.Windows.Forms.Panel pnlTop;

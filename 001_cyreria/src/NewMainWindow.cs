@@ -31,7 +31,7 @@ namespace cyreria
             Globals.TopMainPanel = pnlTop;
             if (Globals.IsAdmin)
             {
-                this.Text += " - Admin";
+                this.Text += " (Admin mode)";
             }
         }
 
@@ -40,7 +40,32 @@ namespace cyreria
             ShowMyScans();
         }
 
-        // Scan: the scan screen (formscan) gets its entry here with its own issue.
+        private void btnScan_Click(object sender, EventArgs e)
+        {
+            ShowScan();
+        }
+
+        /// <summary>
+        /// Scan: the scan screen, which checks the camera drivers and the scans credit and starts
+        /// the devices.
+        /// </summary>
+        public void ShowScan()
+        {
+            if (!CloseCurrentScreen())
+            {
+                return;
+            }
+            Utils.LogInfo("NewMainWindow/ShowScan: open scan");
+            formscan scan = new formscan();
+            scan.TopLevel = false;
+            scan.FormBorderStyle = FormBorderStyle.None;
+            scan.Size = P.Size;
+            P.Controls.Add(scan);
+            currentScreen = scan;
+            Globals.currentformscan = scan;
+            scan.Show();
+            scan.ShowScreen();
+        }
 
         private void btnMyScans_Click(object sender, EventArgs e)
         {

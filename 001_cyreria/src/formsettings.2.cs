@@ -195,7 +195,7 @@ namespace cyreria {
                     Globals.settings.ftp_Path = "";
                     Globals.settings.ftp_PublicURL = "";
                 } else {
-                    Utils.ShowMessage("Warning!", "FTP connection had not been tested, Please check your FTP Connection", this);
+                    Utils.ShowMessage("Warning!", "FTP connection had not been tested, Please check your FTP Connection", NewMainWindow.P.FindForm());
                     Loading.Close();
                     return;
                 }
@@ -309,7 +309,7 @@ namespace cyreria {
                     CyreRel.Properties.Settings.Default.Save();
                 } else {
                     if (!checkFolderPermissions(tbFolderPath.Text, false)) {
-                        Utils.ShowMessage("Error", "The action can't be completed. Please check that the current user have the right permissions or choose a different location.", this);
+                        Utils.ShowMessage("Error", "The action can't be completed. Please check that the current user have the right permissions or choose a different location.", NewMainWindow.P.FindForm());
                         Loading.Close();
                         return;
                     }
@@ -580,7 +580,7 @@ namespace cyreria {
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e) {
             if (tbFTPUsername.Text == "") {
-                Utils.ShowMessage("Error!", "Please enter user name", this);
+                Utils.ShowMessage("Error!", "Please enter user name", NewMainWindow.P.FindForm());
                 return;
             }
 

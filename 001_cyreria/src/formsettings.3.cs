@@ -521,7 +521,7 @@ namespace cyreria
 		private void ValidateProxy_Click(object sender, EventArgs e)
 		{
 			bool success = true;
-			formError_Info info = Utils.ShowInfo("Validating...", "Validating... please wait.", this);
+			formError_Info info = Utils.ShowInfo("Validating...", "Validating... please wait.", NewMainWindow.P.FindForm());
 			StringBuilder stringBuilder = new StringBuilder();
 			// Each failed check adds its own message instead of returning, so the error dialog
 			// lists every problem at once. The connection test runs only when all input checks

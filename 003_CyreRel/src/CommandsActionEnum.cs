@@ -7,7 +7,8 @@ namespace CyreRel
         FullRotateRight,
         FullRotateLeft,
         ScanRotate,
-        Spin = RotateRight
+        Spin = RotateRight,
+        Back = RotateLeft
     }
 
     public enum ArduinoVerticalMoveType
@@ -49,7 +50,9 @@ namespace CyreRel
         DoorLed,
         SideLed,
         Cross,
-        All
+        All,
+        // 005 names: LED n is command "Ln".
+        Led1 = SparkLed, Led2 = TopLed, Led3 = CameraLed, Led4 = DoorLed, Led5 = SideLed
     }
 
     public enum FTPProtocol
@@ -104,7 +107,9 @@ namespace CyreRel
         extendScan,
         manual_cert,
         RapnetV2,
-        Gutter = Margins
+        Gutter = Margins,
+        RapnetIntegration = Rapnet,
+        create_mp4 = ConvertToVideo
     }
 
     public enum ArduinoTiltValues
@@ -183,7 +188,8 @@ namespace CyreRel
     public enum ArduinoPlateType
     {
         Bottom = 'B',
-        Top = 'T'
+        Top = 'T',
+        Plate = Bottom
     }
 
     public enum ArduinoVerticalMoveValues

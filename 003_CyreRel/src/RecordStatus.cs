@@ -46,6 +46,8 @@ namespace CyreRel
         editing,
         UpdateSettings,
         Uploaded = UploadComplete,
-        InDelete = Deleteing
+        InDelete = Deleteing,
+        inVideoCreation = CreatingVideo,
+        PairToCreate = UpdateSettings + 1
     }
 }

@@ -738,7 +738,7 @@ namespace ScansTable
             // HTML, followed by the generated links.
             foreach (string email in emails)
             {
-                string serviceType = Mail.SendScan(tbFrom.Text, email, tbFrom.Text, tbSubject.Text, newString + "<br /><br />" + sb.ToString(), AttachmentList);
+                Mail.SendScan(tbFrom.Text, email, tbFrom.Text, tbSubject.Text, newString + "<br /><br />" + sb.ToString(), AttachmentList);
 
                 // Adding to contactEmails keeps a repeated address in this loop from being
                 // inserted twice. A new address is saved as a casual customer only when the lookup

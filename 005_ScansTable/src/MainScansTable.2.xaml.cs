@@ -189,9 +189,9 @@ namespace ScansTable
 
             newScans.ForEach(currentScan =>
             {
-                // Statuses stay inVideoDownload until the user cancels the dialog or the
+                // Statuses stay DowloadingFiles until the user cancels the dialog or the
                 // background download ends. Both paths set them back to Uploaded.
-                currentScan.RecStatus = RecordStatus.inVideoDownload;
+                currentScan.RecStatus = RecordStatus.DowloadingFiles;
             });
 
             // Called directly with null sender and args, so that handler must not use either.
@@ -532,7 +532,7 @@ namespace ScansTable
                     return false;
 
             }
-            else if (Globals.settings.default_External_Storage == ScanStorage.AwsGroupService && scanResult.savedAWS)
+            else if (Globals.settings.default_External_Storage == ScanStorage.Aws && scanResult.savedAWS)
 
             {
 

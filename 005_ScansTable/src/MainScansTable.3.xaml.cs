@@ -69,7 +69,7 @@ namespace ScansTable
             {
                 // Each queued scan is marked deleting before the asynchronous delete starts, so
                 // its status already shows the change while removal is still running.
-                scansToDelete.ForEach(scan => scan.RecStatus = RecordStatus.deleting);
+                scansToDelete.ForEach(scan => scan.RecStatus = RecordStatus.Deleteing);
                 Utils.DeleteScansAsync(scansToDelete, true, true);//remove the previous scan and it's pair
                 //Can save scan now
             }
@@ -285,7 +285,7 @@ namespace ScansTable
                     // are still processed.
                     try
                     {
-                        if(scan.RecStatus != RecordStatus.deleted)
+                        if(scan.RecStatus != RecordStatus.Deleted)
                         {
                             // Pair names are renamed by plain substring replacement of the old
                             // name with the edited one. For example, with old name "Shoe" and new

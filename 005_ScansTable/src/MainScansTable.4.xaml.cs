@@ -53,7 +53,7 @@ namespace ScansTable
                     {
                         // The storage whose link this block currently shows is added second, with
                         // true as the last argument.
-                        if (((TextBlock)sender).Text == s.SpacialLink(ScanStorage.ExternalCloud, null, false))
+                        if (((TextBlock)sender).Text == s.SpacialLink(ScanStorage.ExternalAws, null, false))
                         {
                             createMenuSavedFTP(s, copyScanLink, false);
                             createMenuSavedExternalAws(s, copyScanLink, true);
@@ -175,7 +175,7 @@ namespace ScansTable
                 // The link opens only for uploaded scans, through the shell's default handler for
                 // the URL. A failure to launch is ignored.
                 if (s.Link != null)
-                    if (s.RecStatus == RecordStatus.Uploaded || s.RecStatus == RecordStatus.UploadedLocal)
+                    if (s.RecStatus == RecordStatus.Uploaded || s.RecStatus == RecordStatus.LocalScan)
                         try
                         {
                             Process.Start(s.Link);
@@ -336,7 +336,7 @@ namespace ScansTable
             pair.RapnetVideoID = "0";
             pair.RapnetPair1VideoID = Scans[0].RapnetVideoID;
             pair.RapnetPair2VideoID = Scans[1].RapnetVideoID;
-            pair.shouldUpdateOnRapnet = Globals.settings.RapnetChecked && Globals.TorberioAPI.GetFeatures(Features.RapnetFeature, true);
+            pair.shouldUpdateOnRapnet = Globals.settings.RapnetChecked && Globals.TorberioAPI.GetFeatures(Features.Rapnet, true);
             pair.Item = Scans[0].Item;
             pair.Stype = Scans[0].Stype;
             // An empty background defaults to "Black", and the same value is passed to the image
@@ -373,7 +373,7 @@ namespace ScansTable
                     Utils.LogInfo("MainScansTable/CreatePair:", "Exception", "unable to delete scans");
 
                 }
-                if (Globals.TorberioAPI.GetFeatures(Features.VideoFeature, false))
+                if (Globals.TorberioAPI.GetFeatures(Features.ConvertToVideo, false))
                 {
                     Utils.LogInfo("NewScan/PairBtn_Click", "Info", "Starting To Create Pair Video");
                     var path = Globals.local_path + "/data/scans/" + pair.ScanID.ToString() + "/cam1\\";
@@ -390,7 +390,7 @@ namespace ScansTable
                     Utils.LogInfo("NewScan/PairBtn_Click", "Info", "Feature ConvertToVideo is off");
                 }
             }
-            if (Globals.TorberioAPI.GetFeatures(Features.B2CFeature, false))
+            if (Globals.TorberioAPI.GetFeatures(Features.B2C, false))
             {
                 pair.B2C = true;
             }

@@ -113,7 +113,7 @@ namespace ScansTable
 		private void GTG_Checked(object sender, RoutedEventArgs e)
 		{
 			NewScan scanObj = (NewScan)((CheckBox)sender).DataContext;
-			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER, silentMode: true))
+			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER))
 			{
 				contactTorbeRioToEnable();
 				scanObj.GTG = false;
@@ -125,7 +125,7 @@ namespace ScansTable
 			NewScan scanObj = (NewScan)((CheckBox)sender).DataContext;
 			// Unlike GTG and Size, this check is not silent, and it is skipped while a cancel is
 			// restoring values.
-			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER, silentMode: false) && !cancelScanedit)
+			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER) && !cancelScanedit)
 			{
 				contactTorbeRioToEnable();
 				scanObj.Zoom = false;
@@ -135,7 +135,7 @@ namespace ScansTable
 		private void Size_Checked(object sender, RoutedEventArgs e)
 		{
 			NewScan scanObj = (NewScan)((CheckBox)sender).DataContext;
-			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER, silentMode: true))
+			if (!Globals.TorberioAPI.GetFeatures(Features.LUSTER))
 			{
 				contactTorbeRioToEnable();
 				scanObj.Size = false;
@@ -178,7 +178,7 @@ namespace ScansTable
 
 		private void btnUpdateRapnet_Click(object sender, RoutedEventArgs e)
 		{
-			if (!Globals.settings.local_storage && !Utils.CheckNetwork(silent_mode: false))
+			if (!Globals.settings.local_storage && !Utils.CheckNetwork(false))
 			{
 				Confirm message = new Confirm(ConfirmMessageType.OkButton);
 				message.Header = "Information";
@@ -189,7 +189,7 @@ namespace ScansTable
 			// Refreshes the feature list before checking RapnetIntegration, so a newly enabled
 			// feature is picked up.
 			Globals.TorberioAPI.GetFeatures();
-			if (!Globals.TorberioAPI.GetFeatures(Features.RapnetIntegration, silentMode: true))
+			if (!Globals.TorberioAPI.GetFeatures(Features.RapnetIntegration))
 			{
 				Confirm message2 = new Confirm(ConfirmMessageType.OkButton);
 				message2.Header = "Information";
@@ -258,7 +258,7 @@ namespace ScansTable
 					// Rapnet result was.
 					x.RecStatus = RecordStatus.SaveScanSuccefully;
 					x.IsSelected = false;
-					x.AddUpdateScanInDB(fromRapnet: false, updateOnlySelectedField: true);
+					x.AddUpdateScanInDB();
 				});
 			}).ContinueWith(delegate
 			{
@@ -268,7 +268,7 @@ namespace ScansTable
 
 		private void btnDeleteRapnet_Click(object sender, RoutedEventArgs e)
 		{
-			if (!Globals.settings.local_storage && !Utils.CheckNetwork(silent_mode: false))
+			if (!Globals.settings.local_storage && !Utils.CheckNetwork(false))
 			{
 				Confirm message = new Confirm(ConfirmMessageType.OkButton);
 				message.Header = "Information";
@@ -276,7 +276,7 @@ namespace ScansTable
 				message.ShowDialog();
 				return;
 			}
-			if (!Globals.TorberioAPI.GetFeatures(Features.RapnetIntegration, silentMode: true))
+			if (!Globals.TorberioAPI.GetFeatures(Features.RapnetIntegration))
 			{
 				Confirm message2 = new Confirm(ConfirmMessageType.OkButton);
 				message2.Header = "Information";
@@ -288,7 +288,7 @@ namespace ScansTable
 			}
 			Task.Run(delegate
 			{
-				if (!Globals.settings.local_storage && !Utils.CheckNetwork(silent_mode: false))
+				if (!Globals.settings.local_storage && !Utils.CheckNetwork(false))
 				{
 					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
 					message3.Header = "Error";
@@ -300,7 +300,7 @@ namespace ScansTable
 				(from x in Enumerable.Where(NewScansDB.OldScans, (NewScan x) => x.IsSelected)
 				select x).ToList().ForEach(delegate(NewScan x)
 				{
-					x.RecStatus = RecordStatus.DeleteRapnet;
+					x.RecStatus = RecordStatus.DeletingRapnet;
 				});
 				List<RapnetAPIResult> list = new List<RapnetAPIResult>();
 				(from x in Enumerable.Where(NewScansDB.OldScans, (NewScan x) => x.IsSelected)
@@ -351,7 +351,7 @@ namespace ScansTable
 				{
 					x.RecStatus = RecordStatus.SaveScanSuccefully;
 					x.IsSelected = false;
-					x.AddUpdateScanInDB(fromRapnet: false, updateOnlySelectedField: true);
+					x.AddUpdateScanInDB();
 				});
 			}).ContinueWith(delegate
 			{
@@ -364,7 +364,7 @@ namespace ScansTable
 			// A new GUID names a working folder under local_path/data, so concurrent downloads
 			// never share files.
 			string ProssesFolder = Guid.NewGuid().ToString();
-			if (!Globals.settings.local_storage && !Utils.CheckNetwork(silent_mode: false))
+			if (!Globals.settings.local_storage && !Utils.CheckNetwork(false))
 			{
 				Confirm message = new Confirm(ConfirmMessageType.OkButton);
 				message.Header = "Information";
@@ -377,10 +377,10 @@ namespace ScansTable
 			{
 				Directory.CreateDirectory(Globals.local_path + "/data/" + ProssesFolder);
 			}
-			List<NewScan> NS = NewScansDB.GetScans(null, getSelectedOnly: true, getHidenOnly: true);
+			List<NewScan> NS = NewScansDB.GetScans(null, true, true);
 			NS.ForEach(delegate(NewScan x)
 			{
-				x.RecStatus = RecordStatus.DownloadFiles;
+				x.RecStatus = RecordStatus.DowloadingFiles;
 			});
 			// Clears the select-all state. NS already holds the scans to download.
 			chkWspSelectAll_Unchecked(null, null);

@@ -378,11 +378,11 @@ namespace ScansTable
                             // view is shown.
                             ConnectedArduinoType cType = Arduino.GetConnectedArduinoType();
 
-                            if (cType == ConnectedArduinoType.Ueye)
+                            if (cType == ConnectedArduinoType.ArduinoUno)
                             {
                                 Globals.MainModel.CenterApp = new MyScan();
                             }
-                            else if (cType == ConnectedArduinoType.Canon)
+                            else if (cType == ConnectedArduinoType.ArduinoMega)
                             {
                                 Globals.MainModel.CenterApp = new MyScanCanon();
                             }
@@ -2222,7 +2222,7 @@ namespace ScansTable
                         // The model angle changes only when the Arduino call reports success, so
                         // CameraAngle keeps following the hardware position. Each press moves 5
                         // units for the angle and 1 unit for the tilt.
-                        bool verticalChanged = Arduino.PreformCameraVerticalMoveAction(amount, ArduinoVerticalMoveType.fractionsUp);
+                        bool verticalChanged = Arduino.PreformCameraVerticalMoveAction(amount, ArduinoVerticalMoveType.up);
                         if (verticalChanged)
                         {
                             model.scanCanonModel.CameraAngle += amount;
@@ -2232,7 +2232,7 @@ namespace ScansTable
                     case "btnangledown":     //down
 
                         amount = 5;
-                        bool verticalName = Arduino.PreformCameraVerticalMoveAction(amount, ArduinoVerticalMoveType.fractionsDown);
+                        bool verticalName = Arduino.PreformCameraVerticalMoveAction(amount, ArduinoVerticalMoveType.down);
                         if (verticalName)
                         {
                             model.scanCanonModel.CameraAngle -= amount;
@@ -2242,7 +2242,7 @@ namespace ScansTable
                     case "btntiltup":      //tilt up
 
                         amount = 1;
-                        if (Arduino.PreformCameraTiltAction(ArduinoCameraActions.tiltUp, amount))
+                        if (Arduino.PreformCameraTiltAction(ArduinoCameraActions.MoveIn, amount))
                         {
                             model.scanCanonModel.CameraTilt += amount;
                         }
@@ -2251,7 +2251,7 @@ namespace ScansTable
                     case "btntiltdown":      //tilt down
 
                         amount = 1;
-                        if (Arduino.PreformCameraTiltAction(ArduinoCameraActions.tiltDown, amount))
+                        if (Arduino.PreformCameraTiltAction(ArduinoCameraActions.MoveOut, amount))
                         {
                             model.scanCanonModel.CameraTilt -= amount;
                         }
@@ -2274,7 +2274,7 @@ namespace ScansTable
                         else
                         {
                             amount = 10;
-                            if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.zoomIn, amount))
+                            if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.MoveIn, amount))
                             {
                                 // CameraZoom falls as the lens zooms in. Zoom max-in sets it to 0
                                 // and zoom max-out sets it to 255.
@@ -2296,7 +2296,7 @@ namespace ScansTable
                         else
                         {
                             amount = 10;
-                            if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.zoomOut, amount))
+                            if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.MoveOut, amount))
                             {
                                 model.scanCanonModel.CameraZoom += amount;
                             }
@@ -2305,7 +2305,7 @@ namespace ScansTable
                         break;
                     case "btnzoommaxin":       //zoom max in
 
-                        if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.zoomMaxIn, 0))
+                        if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.MoveMaxIn, 0))
                         {
                             model.scanCanonModel.CameraZoom = 0;
                         }
@@ -2313,7 +2313,7 @@ namespace ScansTable
                         break;
                     case "btnzoommaxout":       //zoom max out
 
-                        if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.zoomMaxOut, 0))
+                        if (Arduino.PreformCameraZoomMoveAction(ArduinoCameraActions.MoveMaxOut, 0))
                         {
                             model.scanCanonModel.CameraZoom = 255;
                         }

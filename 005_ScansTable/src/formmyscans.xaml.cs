@@ -34,7 +34,7 @@ namespace ScansTable
             var TempNewScan = (NewScan)((System.Windows.Controls.Button)sender).DataContext;
             var LabConnect = new Confirm(ConfirmMessageType.Message) { Header = "Connecting to " + TempNewScan.Lab, TopMessage = "Searching certificate... Please wait." };
             LabConnect.Show();
-            if (Globals.TorberioAPI.GetFeatures(Features.get_cert, true))
+            if (Globals.TorberioAPI.GetFeatures(Features.Labs, true))
             {
                 try
                 {
@@ -47,7 +47,7 @@ namespace ScansTable
                     // The lambda writes the outer variable, which is read only after the await.
                     await Task.Run(() =>
                     {
-                        ItemDictionary_Out = TempNewScan.GetLabCertificate(AuthToken: TempNewScan.AuthToken);
+                        ItemDictionary_Out = TempNewScan.GetCertificate();
                     });
                     var x = new Confirm(ConfirmMessageType.OkButton) { Header = "Connecting to " + TempNewScan.Lab };
                     // A null result is treated as no connection. A non-null result must contain an

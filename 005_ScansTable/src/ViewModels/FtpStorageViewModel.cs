@@ -143,8 +143,8 @@ namespace ScansTable.ViewModels {
                 // If ftp_protocol does not parse, TryParse leaves OutFtpProtocol at
                 // default(FTPProtocol), and that value is assigned.
                 System.Enum.TryParse<FTPProtocol>(Globals.settings.ftp_protocol, out OutFtpProtocol);
-                // True only when the saved default external storage is ScanStorage.External.
-                IsDefault = Globals.settings.default_External_Storage == ScanStorage.External;
+                // True only when the saved default external storage is ScanStorage.Ftp.
+                IsDefault = Globals.settings.default_External_Storage == ScanStorage.Ftp;
                 Protocol = OutFtpProtocol;
             }
         }

@@ -136,7 +136,7 @@ namespace ScansTable.ViewModels
                     ActivationCodeView a = new ActivationCodeView();
                     ok = (bool)a.ShowDialog();
                     var awsService = new CyreRel.AwsService();
-                    var backupNewDataFileFound = awsService.DownloadBackupNewDataFile(CyreRel.Globals.settings.CompanyAWSFolder, CyreRel.Globals.local_path + "/data");
+                    var backupNewDataFileFound = ok && awsService.DownloadBackupNewDataFile(CyreRel.Globals.settings.CompanyAWSFolder, CyreRel.Globals.local_path + "/data");
                     if (!backupNewDataFileFound)
                     {
                         if (ok)

@@ -286,7 +286,7 @@ namespace ScansTable.Views
 
                 // Only Completed scans are touched; each is set to UpdateSettings with prosses -1
                 // and written back one by one.
-                NewScansDB.GetScans().Where(y => y.RecStatus == RecordStatus.Completed).ToList().ForEach(x =>
+                NewScansDB.GetScans().Where(y => y.RecStatus == RecordStatus.UploadComplete).ToList().ForEach(x =>
                 {
                     x.GTG = model.GTG;
                     x.Zoom = model.Zoom;

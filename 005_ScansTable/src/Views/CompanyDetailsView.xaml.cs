@@ -209,7 +209,7 @@ namespace ScansTable.Views
                 conf.Show();
                 // Only scans still waiting on the cloud upload are rewritten. Each one gets the
                 // details, a logo copy and the OnUploadingMonthForAws status, then is saved.
-                NewScansDB.GetScans(null, false, true).Where(y => y.RecStatus == RecordStatus.OnUploadingCloud).ToList().ForEach(x =>
+                NewScansDB.GetScans(null, false, true).Where(y => y.RecStatus == RecordStatus.WaitToUpload).ToList().ForEach(x =>
                 {
                     x.CompanyName = model.CompanyName;
                     x.Email = model.Email;

@@ -2244,7 +2244,7 @@ namespace ScansTable.Views
             BigButton(imgScanTypeOnHolder);
             Globals.scanRes.Last().ScanType = "OnHolder";
             Globals.scanRes.Last().IsTopPlate = true;
-            plateTypeToRotate = ArduinoPlateType.Holder;
+            plateTypeToRotate = ArduinoPlateType.Top;
             RedoPreviewImage();
         }
         private void NOScanType_Selected()
@@ -2737,9 +2737,9 @@ namespace ScansTable.Views
             }
             // Vertical move, tilt and zoom are combined into one multi-command, so the controller
             // receives them together.
-            Arduino.MultiCommandsBuilder(Arduino.PreformCameraVerticalMoveAction_Command(scanSettings.CameraVerticalValue, ArduinoVerticalMoveType.IgnoreLimit) +
-                Arduino.PreformCameraTiltAction_Command(ArduinoCameraActions.TiltDown, scanSettings.CameraTiltValue) +
-                Arduino.PreformCameraZoomMoveAction_Command(ArduinoCameraActions.ZoomIn, scanSettings.CameraZoomValue));
+            Arduino.MultiCommandsBuilder(Arduino.PreformCameraVerticalMoveAction_Command(scanSettings.CameraVerticalValue, ArduinoVerticalMoveType.up) +
+                Arduino.PreformCameraTiltAction_Command(ArduinoCameraActions.MoveOut, scanSettings.CameraTiltValue) +
+                Arduino.PreformCameraZoomMoveAction_Command(ArduinoCameraActions.MoveIn, scanSettings.CameraZoomValue));
             // ajust the values on the viewModel
 
             // If we are zoomed in as much as we can we should lock the zooming in function
@@ -2793,7 +2793,7 @@ namespace ScansTable.Views
         private void Btn360dig_Click(object sender, RoutedEventArgs e)
         {
             int val = 180;
-            Arduino.PreformPlateRotationAction(plateTypeToRotate, ArduinoPlateActions.Spin360, val);
+            Arduino.PreformPlateRotationAction(plateTypeToRotate, ArduinoPlateActions.FullRotateRight, val);
         }
 
         private async void BtnBackToScanSettings_Click(object sender, RoutedEventArgs e)
@@ -2962,7 +2962,7 @@ namespace ScansTable.Views
         }
         private async Task ArduinoStartRecording()
         {
-            Arduino.PreformPlateRotationAction(plateTypeToRotate, ArduinoPlateActions.Scan, 0);
+            Arduino.PreformPlateRotationAction(plateTypeToRotate, ArduinoPlateActions.ScanRotate, 0);
         }
         private async Task<bool> StartRecordingVideo()
         {

@@ -245,7 +245,7 @@ new PropertyMetadata(false));
                     {
                         scanToDelete.ForEach(scan =>
                         {
-                            scan.RecStatus = RecordStatus.Delete;
+                            scan.RecStatus = RecordStatus.Deleteing;
                         });
                         // There is no await here, so the save below does not wait on whatever this
                         // returns.

@@ -80,12 +80,12 @@ namespace ScansTable.Views
             else
             {
                 // Permission is probed by creating a file. A folder not already named GalroDor
-                // gets that subfolder appended through GenerateTorbeRioPath.
+                // gets that subfolder appended through GenerateDiaCamPath.
                 if (checkFolderPermissions(model.WorkingFolder))
                 {
                     if (!model.WorkingFolder.EndsWith("GalroDor"))
                     {
-                        model.WorkingFolder = Utils.GenerateTorbeRioPath(model.WorkingFolder);
+                        model.WorkingFolder = Utils.GenerateDiaCamPath(model.WorkingFolder);
                     }
                 }
                 else
