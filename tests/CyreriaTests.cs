@@ -1,5 +1,5 @@
 using System;
-using System.Configuration;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using cyreria;
@@ -8,20 +8,40 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Admin mode (-admin) with the adminPassword setting left empty, as shipped.
+    /// Admin mode (-admin) with cyreria's shipped configuration, whose adminPassword is empty.
     /// </summary>
     public class PasswordFormTests
     {
         [Fact]
-        public void EmptyAdminPasswordSettingAdmitsNobody()
+        public void ShippedEmptyAdminPasswordAdmitsNobody()
         {
-            ConfigurationManager.AppSettings.Set("adminPassword", "");
-            using (PasswordForm form = new PasswordForm())
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            AppDomain domain = AppDomain.CreateDomain("cyreria", null, new AppDomainSetup
             {
-                TextBox password = (TextBox)typeof(PasswordForm).GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                password.Text = "";
-                typeof(PasswordForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                ApplicationBase = folder,
+                ConfigurationFile = Path.Combine(folder, "cyreria.exe.config")
+            });
+            try
+            {
+                PasswordRun run = (PasswordRun)domain.CreateInstanceFromAndUnwrap(typeof(PasswordRun).Assembly.Location, typeof(PasswordRun).FullName);
+                Assert.NotEqual(DialogResult.OK, run.Run(""));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public class PasswordRun : MarshalByRefObject
+        {
+            public DialogResult Run(string input)
+            {
+                using (PasswordForm form = new PasswordForm())
+                {
+                    ((TextBox)typeof(PasswordForm).GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = input;
+                    typeof(PasswordForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    return form.DialogResult;
+                }
             }
         }
     }

@@ -32,9 +32,10 @@ namespace Tests
             listener.Start();
             Task.Run(() =>
             {
-                while (listener.IsListening)
+                while (true)
                 {
-                    HttpListenerContext ctx = listener.GetContext();
+                    HttpListenerContext ctx;
+                    try { ctx = listener.GetContext(); } catch (Exception) { return; }
                     String file = Path.Combine(served, ctx.Request.Url.AbsolutePath.TrimStart('/'));
                     if (File.Exists(file))
                         ctx.Response.OutputStream.Write(File.ReadAllBytes(file), 0, (int)new FileInfo(file).Length);

@@ -76,7 +76,8 @@ namespace CyreRel
         private void Listen(object state)
         {
             HttpListener listener = (HttpListener)state;
-            while (listener.IsListening)
+            // Stop clears _listener: Mono's HttpListener still says IsListening after Close.
+            while (listener.IsListening && _listener == listener)
             {
                 try
                 {
