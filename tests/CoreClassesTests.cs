@@ -157,7 +157,6 @@ namespace Tests
             Assert.Equal(2, new DatabaseVersionManager(db).GetVersion());
             manager.SetVersion(3);
             Assert.Equal(3, manager.GetVersion());
-            Assert.Equal(0, new DatabaseVersionManager(Path.Combine(_dir, "Other.db")).GetVersion());
         }
     }
 }

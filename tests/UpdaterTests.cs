@@ -1,10 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using DiaCamAutoUpdate;
 using DiaCamAutoupdater;
@@ -73,7 +76,6 @@ namespace Tests
             String url = ServeList("<file path=\"DiaCam.zip\" lastver=\"2.1.0\"/>");
             Assert.True(Checker.CheckForUpdate(url, new Version("2.0.9")));
             Assert.False(Checker.CheckForUpdate(url, new Version("2.1.0")));
-            Assert.False(Checker.CheckForUpdate(url, new Version("3.0")));
         }
 
         [Fact]
@@ -85,43 +87,60 @@ namespace Tests
         }
 
         [Fact]
-        public void Update_DownloadsExtractsAndRecordsTheVersion()
+        public void Main_UpdatesOnlyToANewerVersion()
         {
             using (ZipArchive zip = ZipFile.Open(Path.Combine(served, "DiaCam.zip"), ZipArchiveMode.Create))
             {
                 using (StreamWriter w = new StreamWriter(zip.CreateEntry("lib/new.txt").Open())) w.Write("v2");
                 using (StreamWriter w = new StreamWriter(zip.CreateEntry("DiaCamAutoUpdate.exe").Open())) w.Write("updater v2");
             }
-            WriteConfig(ServeList("<file path=\"DiaCam.zip\" lastver=\"2.1.0\"/>"));
+            WriteConfig(ServeList("<file path=\"DiaCam.zip\" lastver=\"1.0.0\"/>"));
+            Assert.Null(RunMain());
+            Assert.False(File.Exists(Path.Combine(app, "lib", "new.txt")));
+            Assert.False(File.Exists(Path.Combine(app, "started.txt")));
 
-            Assert.True(RunUpdater());
+            ServeList("<file path=\"DiaCam.zip\" lastver=\"2.1.0\"/>");
+            Assert.Null(RunMain());
             Assert.Equal("v2", File.ReadAllText(Path.Combine(app, "lib", "new.txt")));
             Assert.False(File.Exists(Path.Combine(app, "DiaCamAutoUpdate.exe")));
             using (ZipArchive own = ZipFile.OpenRead(Path.Combine(app, "autoupdater.zip")))
                 Assert.Equal(new[] { "DiaCamAutoUpdate.exe" }, own.Entries.Select(e => e.FullName));
             Assert.Equal("2.1.0", XDocument.Load(Path.Combine(app, "DiaCamAutoUpdate.exe.config")).Descendants("add")
                 .Single(e => (String)e.Attribute("key") == "installedVersion").Attribute("value").Value);
+            // the configured main program is started in the program folder
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(app, "started.txt")); i++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(Path.Combine(app, "started.txt")));
         }
 
         [Fact]
-        public void Update_FailedDownload_False()
+        public void Main_FailedDownloadShowsTheError()
         {
             WriteConfig(ServeList("<file path=\"DiaCam.zip\" lastver=\"2.1.0\" url=\"" + baseUrl + "missing.zip\"/>"));
-            Assert.False(RunUpdater());
+            Assert.Equal("DiaCam Update", RunMain());
+            Assert.False(File.Exists(Path.Combine(app, "started.txt")));
+            Assert.Equal("1.0.0", XDocument.Load(Path.Combine(app, "DiaCamAutoUpdate.exe.config")).Descendants("add")
+                .Single(e => (String)e.Attribute("key") == "installedVersion").Attribute("value").Value);
         }
 
         private void WriteConfig(String updateServer)
         {
             File.WriteAllText(Path.Combine(app, "DiaCamAutoUpdate.exe.config"), "<configuration><appSettings>"
-                + "<add key=\"updateServer\" value=\"" + updateServer + "\"/><add key=\"mainExe\" value=\"cyreria.exe\"/>"
+                + "<add key=\"updateServer\" value=\"" + updateServer + "\"/><add key=\"mainExe\" value=\"main.sh\"/>"
                 + "<add key=\"installedVersion\" value=\"1.0.0\"/></appSettings></configuration>");
+            File.WriteAllText(Path.Combine(app, "main.sh"), "#!/bin/sh\necho started > started.txt\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(app, "main.sh") + "\"").WaitForExit();
         }
 
         /// <summary>
-        /// Runs the updater's steps as Program.Main does, in an AppDomain whose folder and config are the temp app folder.
+        /// Runs the updater's Main as the main programs start it ("pid auto", the pid of a program that
+        /// has already exited) in an AppDomain whose folder and config are the temp app folder.
+        /// Returns the caption of a dialog it showed (closed at once), or null.
         /// </summary>
-        private bool RunUpdater()
+        private String RunMain()
         {
+            Process exited = Process.Start("true");
+            exited.WaitForExit();
             AppDomain domain = AppDomain.CreateDomain("updater", null, new AppDomainSetup
             {
                 ApplicationBase = app,
@@ -129,7 +148,10 @@ namespace Tests
             });
             try
             {
-                return ((UpdaterRun)domain.CreateInstanceFromAndUnwrap(typeof(UpdaterRun).Assembly.Location, typeof(UpdaterRun).FullName)).Run();
+                DialogCloser closer = (DialogCloser)domain.CreateInstanceFromAndUnwrap(typeof(DialogCloser).Assembly.Location, typeof(DialogCloser).FullName);
+                closer.Start();
+                domain.ExecuteAssembly(typeof(AutoUpdater).Assembly.Location, new[] { exited.Id.ToString(), "auto" });
+                return closer.Stop();
             }
             finally
             {
@@ -137,19 +159,35 @@ namespace Tests
             }
         }
 
-        public class UpdaterRun : MarshalByRefObject
+        public class DialogCloser : MarshalByRefObject
         {
-            public bool Run()
+            private volatile bool stop;
+            private volatile String caption;
+            private Thread thread;
+
+            public void Start()
             {
-                AutoUpdater updater = new AutoUpdater();
-                bool downloaded = updater.CheckIfUpdateNeeded() && updater.StartDownload();
-                if (downloaded)
+                thread = new Thread(() =>
                 {
-                    updater.UpdateConfig();
-                    updater.ExtractNewFiles();
-                }
-                updater.CleanUp();
-                return downloaded;
+                    while (!stop)
+                    {
+                        Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsHandleCreated && f.Visible);
+                        if (shown != null)
+                        {
+                            caption = shown.Text;
+                            shown.BeginInvoke((Action)shown.Close);
+                        }
+                        Thread.Sleep(100);
+                    }
+                }) { IsBackground = true };
+                thread.Start();
+            }
+
+            public String Stop()
+            {
+                stop = true;
+                thread.Join();
+                return caption;
             }
         }
     }

@@ -127,7 +127,9 @@ namespace cyreria
             if (form != null)
             {
                 bool closed = false;
-                form.FormClosed += (s, args) => closed = true;
+                // Hidden before it is disposed, so the scan screen's VisibleChanged closes the
+                // camera and the Arduino.
+                form.FormClosed += (s, args) => { closed = true; form.Hide(); };
                 form.Close();
                 if (!closed)
                 {
@@ -146,12 +148,12 @@ namespace cyreria
 
         private void NewMainWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (!CloseCurrentScreen())
+            // A scan in progress keeps the window, and its screen, open.
+            Globals.SomeFormIsClosing(e);
+            if (!e.Cancel && !CloseCurrentScreen())
             {
                 e.Cancel = true;
-                return;
             }
-            Globals.SomeFormIsClosing(e);
         }
     }
 }

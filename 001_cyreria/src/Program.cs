@@ -160,14 +160,13 @@ namespace cyreria
                     Utils.LogInfo("Program/Main: start new user activation");
                     var resultsDialog = DialogResult.OK;
                     var f = new formActivation();
-                    // The dialog result is kept, but the backup download below is tried whatever
-                    // it was. A successful download wins even when activation was cancelled.
+                    // The backup download below is tried only once activation succeeded.
                     resultsDialog = f.ShowDialog();
 
                     var awsDownload = new AwsService();
                     // When the download fails, only an activated user continues, and only after
                     // confirming the first-run form. Cancelling either dialog exits.
-                    if (!awsDownload.DownloadBackupNewDataFile(Globals.settings.CompanyAWSFolder, Globals.local_path + "/data"))
+                    if (resultsDialog != DialogResult.OK || !awsDownload.DownloadBackupNewDataFile(Globals.settings.CompanyAWSFolder, Globals.local_path + "/data"))
                     {
                         if (resultsDialog == DialogResult.OK)
                         {

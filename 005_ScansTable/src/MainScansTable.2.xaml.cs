@@ -59,10 +59,14 @@ namespace ScansTable
                     if (label.CustomFtpPath == null || label.CustomFtpPath != Globals.settings.ftp_Path)
                     {
 
-                        Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                        confirm.Header = "Error!";
-                        confirm.TopMessage = "There was a problem creating video of the scan." + Environment.NewLine + " Please try again and if problem persist please contact your system administrator.";
-                        confirm.ShowDialog();
+                        // A window must be created on the UI thread, not on this pool thread.
+                        Dispatcher.Invoke(() =>
+                        {
+                            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                            confirm.Header = "Error!";
+                            confirm.TopMessage = "There was a problem creating video of the scan." + Environment.NewLine + " Please try again and if problem persist please contact your system administrator.";
+                            confirm.ShowDialog();
+                        });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan not from current FTP path, cant create video");
                         return;
                     }
@@ -80,10 +84,13 @@ namespace ScansTable
                     if (!File.Exists(path + "\\scanresult.html") || !Directory.Exists(path))
                     {
 
-                        Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                        confirm.Header = "Error!";
-                        confirm.TopMessage = "There was a problem creating video of the scan.";
-                        confirm.ShowDialog();
+                        Dispatcher.Invoke(() =>
+                        {
+                            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                            confirm.Header = "Error!";
+                            confirm.TopMessage = "There was a problem creating video of the scan.";
+                            confirm.ShowDialog();
+                        });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan or directory not exists, cant create video");
                         return;
                     }
@@ -130,10 +137,13 @@ namespace ScansTable
                     if (label.CustomFtpPath == null || label.CustomFtpPath != Globals.settings.ftp_Path)
                     {
 
-                        Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                        confirm.Header = "Error!";
-                        confirm.TopMessage = "There was a problem creating video of the scan." + Environment.NewLine + " Please try again and if problem persist please contact your system administrator.";
-                        confirm.ShowDialog();
+                        Dispatcher.Invoke(() =>
+                        {
+                            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                            confirm.Header = "Error!";
+                            confirm.TopMessage = "There was a problem creating video of the scan." + Environment.NewLine + " Please try again and if problem persist please contact your system administrator.";
+                            confirm.ShowDialog();
+                        });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan not from current FTP path, cant create video");
                         return;
                     }
@@ -147,10 +157,13 @@ namespace ScansTable
                     if (!File.Exists(path + "\\scanresult.html") || !Directory.Exists(path))
                     {
 
-                        Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                        confirm.Header = "Error!";
-                        confirm.TopMessage = "There was a problem creating video of the scan.";
-                        confirm.ShowDialog();
+                        Dispatcher.Invoke(() =>
+                        {
+                            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                            confirm.Header = "Error!";
+                            confirm.TopMessage = "There was a problem creating video of the scan.";
+                            confirm.ShowDialog();
+                        });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan or directory not exists, cant create video");
                         return;
                     }
@@ -240,10 +253,14 @@ namespace ScansTable
                     if (!File.Exists(Globals.local_path + "/data/temp/vid/" + newScans[0].Name + ".mp4") || !success)
                     {
                         newScans.ForEach(x => x.RecStatus = RecordStatus.Uploaded);
-                        Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                        confirm.Header = "Error";
-                        confirm.TopMessage = "Download failed!";
-                        confirm.ShowDialog();
+                        // A window must be created on the UI thread, not on this pool thread.
+                        Dispatcher.Invoke(() =>
+                        {
+                            Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                            confirm.Header = "Error";
+                            confirm.TopMessage = "Download failed!";
+                            confirm.ShowDialog();
+                        });
                         return;
                     }
                     else

@@ -290,11 +290,15 @@ namespace ScansTable
 			{
 				if (!Globals.settings.local_storage && !Utils.CheckNetwork(false))
 				{
-					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
-					message3.Header = "Error";
-					message3.TopMessage = "No Internet Connection";
-					message3.ShowDialog();
-					AllbuttonClick();
+					// A window must be created on the UI thread, not on this pool thread.
+					Dispatcher.Invoke(() =>
+					{
+						Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
+						message3.Header = "Error";
+						message3.TopMessage = "No Internet Connection";
+						message3.ShowDialog();
+						AllbuttonClick();
+					});
 					return;
 				}
 				(from x in Enumerable.Where(NewScansDB.OldScans, (NewScan x) => x.IsSelected)

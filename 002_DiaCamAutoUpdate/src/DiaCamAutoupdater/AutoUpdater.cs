@@ -72,7 +72,7 @@ namespace DiaCamAutoupdater
         }
 
         /// <summary>
-        /// Downloads the newer files into the temporary folder; false when any download fails.
+        /// Downloads the newer files into the temporary folder; false (and nothing kept) when any download fails.
         /// </summary>
         public bool StartDownload()
         {
@@ -93,6 +93,8 @@ namespace DiaCamAutoupdater
             {
                 lastError = e.Message;
                 Utils.LogInfo("AutoUpdater/StartDownload", "ERROR", "Download failed. Exception Detailes = " + e.Message);
+                // Main calls CleanUp only after a successful download.
+                CleanUp();
                 return false;
             }
         }

@@ -69,6 +69,12 @@ namespace ScansTable.ViewModels
                 ScansTable.Properties.Settings.Default.WorkingDirectoryPath = CyreRel.Utils.GetDefaultInstallationDir();
                 ScansTable.Properties.Settings.Default.Save();
             }
+            // The library's path is the one used below; while it is empty it takes this one.
+            if (string.IsNullOrEmpty(CyreRel.Properties.Settings.Default.WorkingDirectoryPath))
+            {
+                CyreRel.Properties.Settings.Default.WorkingDirectoryPath = ScansTable.Properties.Settings.Default.WorkingDirectoryPath;
+                CyreRel.Properties.Settings.Default.Save();
+            }
             else
                 if (CyreRel.Properties.Settings.Default.WorkingDirectoryPath != ScansTable.Properties.Settings.Default.WorkingDirectoryPath)
                 {
@@ -167,8 +173,8 @@ namespace ScansTable.ViewModels
                         //Copy BackupNewData.db file to NewData.db
                         File.Copy(CyreRel.Globals.local_path + "/data/BackupNewData.db", CyreRel.Globals.local_path + "/data/NewData.db", true);
                         // RunScanMenuScreen reads this flag to decide whether to show the driver
-                        // download dialog. On the registration path it is never set, so Get
-                        // returns null and the dialog is not shown.
+                        // download dialog. On the registration path it is never set, so it
+                        // stays null and the dialog is not shown.
                         drivers = "true";
                         CyreRel.Globals.settings.driverInstall = false;
                         ok = true;
