@@ -273,7 +273,7 @@ namespace cyreria
                         string link = "";
                         string path;
                         string pat = "";
-                        path = scanResult.SpacialLink(ScanStorage.GALRODORServer, "embededb2c", false);
+                        path = scanResult.SpacialLink(ScanStorage.Aws, "embededb2c", false);
                         string embededLink = GenerateEmbedCode(scanResult, path);
                         string backendVideoPath = null;
                         string pattern = "";
@@ -317,11 +317,11 @@ namespace cyreria
                         }
                         if (b2cCb.Checked == true && scanResult.B2C)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.getB2CLink(ScanStorage.GALRODORServer, false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.getB2CLink(ScanStorage.Aws, false)));
                         }
                         if (mp4Cb.Checked == true && scanResult.IsVideoCreated)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.GALRODORServer, "video", false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Aws, "video", false)));
                         }
                         if (embedCb.Checked == true && !string.IsNullOrWhiteSpace(pat))
                         {
@@ -385,18 +385,18 @@ namespace cyreria
                         }
                         if (b2cCb.Checked == true && scanResult.B2C)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Server, "b2c", false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAws, "b2c", false)));
                         }
                         if (mp4Cb.Checked == true && scanResult.IsVideoCreated)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Server, "video", false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAws, "video", false)));
                         }
                         if (embedCb.Checked == true && !string.IsNullOrWhiteSpace(pat))
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " Embed code - ", "#008040", true) + WrapText(embeddedLink, "#000000"));
                         }
 
-                        path = scanResult.SpacialLink(ScanStorage.Server, "embededb2c", false);
+                        path = scanResult.SpacialLink(ScanStorage.ExternalAws, "embededb2c", false);
                         string embededLinkb2c = GenerateEmbedCode(scanResult, path);
                         if (b2cCb.Checked == true && scanResult.B2C && embedCb.Checked == true && !string.IsNullOrWhiteSpace(path))
                         {
@@ -450,18 +450,18 @@ namespace cyreria
                         }
                         if (b2cCb.Checked == true && scanResult.B2C)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.FTPServer, "b2c", false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Interactive- ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Ftp, "b2c", false)));
                         }
                         if (mp4Cb.Checked == true && scanResult.IsVideoCreated)
                         {
-                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.FTPServer, "video", false)));
+                            autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " MP4 Video - ", "#008040", true) + string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Ftp, "video", false)));
                         }
                         if (embedCb.Checked == true && !string.IsNullOrWhiteSpace(pat))
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " Embed code - ", "#008040", true) + WrapText(embeddedLink, "#000000"));
                         }
 
-                        path = scanResult.SpacialLink(ScanStorage.FTPServer, "embededb2c", false);
+                        path = scanResult.SpacialLink(ScanStorage.Ftp, "embededb2c", false);
                         string embededLink = GenerateEmbedCode(scanResult, path);
                         if (b2cCb.Checked == true && scanResult.B2C && embedCb.Checked == true && !string.IsNullOrWhiteSpace(path))
                         {

@@ -334,7 +334,7 @@ namespace cyreria
 
                     // The same 400 by 370 and 850 by 370 sizes are used in the Excel writer, so
                     // change them together.
-                    if (scanRes.scanType == ScanType.Diamond)
+                    if (scanRes.scanType == ScanType.Single)
                     {
                         embedValue = formEmbed.GetEmbedString(sp, (decimal)400, (decimal)370);
                         b2cEmb = formEmbed.GetEmbedString(b2cEmb, (decimal)400, (decimal)370);
@@ -367,7 +367,7 @@ namespace cyreria
                     linkValue = scanRes.FTPPath;
                     lineString = lineString + ",\"" + linkValue + "\"";
                     string embedb2c = "";
-                    if (scanRes.scanType == ScanType.Diamond)
+                    if (scanRes.scanType == ScanType.Single)
                     {
                         embedValue = formEmbed.GetEmbedString(scanRes.BuildScanPath(), (decimal)400, (decimal)370);
                         embedb2c = formEmbed.GetEmbedString(scanRes.getB2CLink(true), (decimal)400, (decimal)370);
@@ -626,7 +626,7 @@ namespace cyreria
 
                 // Shape through additional info (columns 2 to 8) are filled only for diamond
                 // scans; other scan types leave them blank.
-                if (scanRes.scanType == ScanType.Diamond)
+                if (scanRes.scanType == ScanType.Single)
                 {
                     sheet1.Cells[i2, 2] = scanRes.scan1.shape;
                     sheet1.Cells[i2, 3] = scanRes.scan1.size + " ct";
@@ -704,7 +704,7 @@ namespace cyreria
                         currentColumn++;
                     }
 
-                    if (scanRes.scanType == ScanType.Diamond)
+                    if (scanRes.scanType == ScanType.Single)
                     {
                         embedValue = formEmbed.GetEmbedString(embedBZ, (decimal)400, (decimal)370);
                         embedb2c = formEmbed.GetEmbedString(embedb2c, (decimal)400, (decimal)370);
@@ -742,7 +742,7 @@ namespace cyreria
                     currentColumn++;
                     string embed = "";
                     string embedb2c = "";
-                    if (scanRes.scanType == ScanType.Diamond)
+                    if (scanRes.scanType == ScanType.Single)
                     {
                         embed = formEmbed.GetEmbedString(linkValue, (decimal)400, (decimal)370);
                         embedb2c = formEmbed.GetEmbedString(scanRes.getB2CLink(true), (decimal)400, (decimal)370);

@@ -238,52 +238,52 @@ namespace cyreria {
                     // CN_North_1 uses the .com.cn domain. A region not listed keeps the previous
                     // base path.
                     switch (Globals.settings.ExternalCloudRegion) {
-                        case AwsRegion.US_WEST_1:
+                        case AwsRegion.USWest1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-us-west-1.amazonaws.com/";
                             break;
-                        case AwsRegion.US_WEST_2:
+                        case AwsRegion.USWest2:
                             Globals.settings.ExternalCloudBasePath = "https://s3-us-west-2.amazonaws.com/";
                             break;
-                        case AwsRegion.AP_NORTHEAST_1:
+                        case AwsRegion.APNortheast1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ap-northeast-1.amazonaws.com/";
                             break;
-                        case AwsRegion.AP_Southeast_1:
+                        case AwsRegion.APSoutheast1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ap-southeast-1.amazonaws.com/";
                             break;
-                        case AwsRegion.AP_Southeast_2:
+                        case AwsRegion.APSoutheast2:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ap-southeast-2.amazonaws.com/";
                             break;
-                        case AwsRegion.EU_CENTRAL_1:
+                        case AwsRegion.EUCentral1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-eu-central-1.amazonaws.com/";
                             break;
-                        case AwsRegion.EU_WEST_1:
+                        case AwsRegion.EUWest1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-eu-west-1.amazonaws.com/";
                             break;
-                        case AwsRegion.SA_EAST_1:
+                        case AwsRegion.SAEast1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-sa-east-1.amazonaws.com/";
                             break;
-                        case AwsRegion.US_EAST_1:
+                        case AwsRegion.USEast1:
                             Globals.settings.ExternalCloudBasePath = "https://s3.amazonaws.com/";
                             break;
-                        case AwsRegion.US_GOV_WEST_1:
+                        case AwsRegion.USGovCloudWest1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-us-gov-west-1.amazonaws.com/";
                             break;
-                        case AwsRegion.CN_North_1:
+                        case AwsRegion.CNNorth1:
                             Globals.settings.ExternalCloudBasePath = "https://s3.cn-north-1.amazonaws.com.cn/";
                             break;
-                        case AwsRegion.AP_South_1:
+                        case AwsRegion.APSouth1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ap-south-1.amazonaws.com/";
                             break;
-                        case AwsRegion.AP_NorthEast_2:
+                        case AwsRegion.APNortheast2:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ap-northeast-2.amazonaws.com/";
                             break;
-                        case AwsRegion.EU_WEST_2:
+                        case AwsRegion.EUWest2:
                             Globals.settings.ExternalCloudBasePath = "https://s3-eu-west-2.amazonaws.com/";
                             break;
-                        case AwsRegion.US_East_2:
+                        case AwsRegion.USEast2:
                             Globals.settings.ExternalCloudBasePath = "https://s3-us-east-2.amazonaws.com/";
                             break;
-                        case AwsRegion.CA_Central_1:
+                        case AwsRegion.CACentral1:
                             Globals.settings.ExternalCloudBasePath = "https://s3-ca-central-1.amazonaws.com/";
                             break;
                     }
@@ -296,7 +296,7 @@ namespace cyreria {
                     Globals.settings.ExternalCloudSecretAccessKey = "";
                     Globals.settings.ExternalCloudBasePath = "";
                     Globals.settings.ExternalCloudBucket = "";
-                    Globals.settings.ExternalCloudRegion = AwsRegion.US_WEST_1;
+                    Globals.settings.ExternalCloudRegion = AwsRegion.USWest1;
                 }
             }
 

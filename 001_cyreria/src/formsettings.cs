@@ -181,20 +181,20 @@ namespace cyreria
         private CheckBox G2GcheckBox;
         private Label label48;
 
-        private ComboboxItem[] RegionItems = new ComboboxItem[] { new ComboboxItem("Asia Pacific (Mumbai)", AwsRegion.Asia_Pacific_Mumbai),
-        new ComboboxItem("Asia Pacific (Seoul)", AwsRegion.Asia_Pacific_Seoul),
-        new ComboboxItem("Asia Pacific (Singapore)", AwsRegion.Asia_Pacific_Singapore),
-        new ComboboxItem("Asia Pacific (Sydney)", AwsRegion.Asia_Pacific_Sydney),
-        new ComboboxItem("Asia Pacific (Tokyo)", AwsRegion.Asia_Pacific_Tokyo),
-        new ComboboxItem("Canada (Central)", AwsRegion.Canada_Central),
-        new ComboboxItem("EU (Frankfurt)", AwsRegion.EU_Frankfurt),
-        new ComboboxItem("EU (Ireland)", AwsRegion.EU_Ireland),
-        new ComboboxItem("EU (London)", AwsRegion.EU_London),
-        new ComboboxItem("South America (São Paulo)", AwsRegion.South_America_Sao_Paulo),
-        new ComboboxItem("US East (N. Virginia)", AwsRegion.US_East_N_Virginia),
-        new ComboboxItem("US East (Ohio)", AwsRegion.US_East_Ohio),
-        new ComboboxItem("US West (N. California)", AwsRegion.US_West_N_California),
-        new ComboboxItem("US West (Oregon)", AwsRegion.US_West_Oregon)};
+        private ComboboxItem[] RegionItems = new ComboboxItem[] { new ComboboxItem("Asia Pacific (Mumbai)", AwsRegion.APSouth1),
+        new ComboboxItem("Asia Pacific (Seoul)", AwsRegion.APNortheast2),
+        new ComboboxItem("Asia Pacific (Singapore)", AwsRegion.APSoutheast1),
+        new ComboboxItem("Asia Pacific (Sydney)", AwsRegion.APSoutheast2),
+        new ComboboxItem("Asia Pacific (Tokyo)", AwsRegion.APNortheast1),
+        new ComboboxItem("Canada (Central)", AwsRegion.CACentral1),
+        new ComboboxItem("EU (Frankfurt)", AwsRegion.EUCentral1),
+        new ComboboxItem("EU (Ireland)", AwsRegion.EUWest1),
+        new ComboboxItem("EU (London)", AwsRegion.EUWest2),
+        new ComboboxItem("South America (São Paulo)", AwsRegion.SAEast1),
+        new ComboboxItem("US East (N. Virginia)", AwsRegion.USEast1),
+        new ComboboxItem("US East (Ohio)", AwsRegion.USEast2),
+        new ComboboxItem("US West (N. California)", AwsRegion.USWest1),
+        new ComboboxItem("US West (Oregon)", AwsRegion.USWest2)};
         private Label manageUsersLbl;
         private Button LocalUsersBtn;
         private ComboBox ChangesComboBox;
@@ -557,7 +557,7 @@ namespace cyreria
                 {
                     CyreRel.Globals.settings.ExternalCloudAccessKey = "";
                     CyreRel.Globals.settings.ExternalCloudSecretAccessKey = "";
-                    CyreRel.Globals.settings.ExternalCloudRegion = AwsRegion.US_West_N_California;
+                    CyreRel.Globals.settings.ExternalCloudRegion = AwsRegion.USWest1;
                     CyreRel.Globals.settings.ExternalCloudBucket = "";
                     CyreRel.Globals.settings.ExternalCloudBasePath = "";
                 }

@@ -136,26 +136,6 @@ namespace CyreRel
         CNNorth1,
         USGovCloudWest1,
         EUWest3,
-        // Other names of the regions above (001 settings: display text and region codes).
-        Asia_Pacific_Mumbai = APSouth1, AP_South_1 = APSouth1,
-        Asia_Pacific_Seoul = APNortheast2, AP_NorthEast_2 = APNortheast2,
-        Asia_Pacific_Singapore = APSoutheast1, AP_Southeast_1 = APSoutheast1,
-        Asia_Pacific_Sydney = APSoutheast2, AP_Southeast_2 = APSoutheast2,
-        Asia_Pacific_Tokyo = APNortheast1, AP_NORTHEAST_1 = APNortheast1,
-        Canada_Central = CACentral1, CA_Central_1 = CACentral1,
-        EU_Frankfurt = EUCentral1, EU_CENTRAL_1 = EUCentral1,
-        EU_Ireland = EUWest1, EU_WEST_1 = EUWest1,
-        EU_London = EUWest2, EU_WEST_2 = EUWest2,
-        South_America_Sao_Paulo = SAEast1, SA_EAST_1 = SAEast1,
-        US_East_N_Virginia = USEast1, US_EAST_1 = USEast1,
-        US_East_Ohio = USEast2, US_East_2 = USEast2,
-        US_West_N_California = USWest1, US_WEST_1 = USWest1,
-        US_West_Oregon = USWest2, US_WEST_2 = USWest2,
-        CN_North_1 = CNNorth1, US_GOV_WEST_1 = USGovCloudWest1,
-        // 005 settings' names of the same regions.
-        AP_MUMBAI = APSouth1, AP_SEOUL = APNortheast2, AP_SINGAPORE = APSoutheast1, AP_SYDNEY = APSoutheast2,
-        AP_TOKYO = APNortheast1, CA_CENTRAL = CACentral1, EU = EUCentral1, EU_IRELAND = EUWest1, EU_LONDON = EUWest2,
-        SA = SAEast1, US = USEast1, US_EAST_2 = USEast2, CN_NORTH_1 = CNNorth1,
     }
 
     public enum ArduinoCameraZoomValues

@@ -45,9 +45,6 @@ namespace CyreRel
         changed,
         editing,
         UpdateSettings,
-        Uploaded = UploadComplete,
-        InDelete = Deleteing,
-        inVideoCreation = CreatingVideo,
-        PairToCreate = UpdateSettings + 1
+        PairToCreate
     }
 }

@@ -29,14 +29,6 @@ namespace CyreRel
         /// </summary>
         None,
         All,
-        thumbnails,
-        AWS = Aws,
-        AWSS3 = Aws,
-        Cloud = Aws,
-        GALRODORServer = Aws,
-        ExternalAWS = ExternalAws,
-        Server = ExternalAws,
-        FTP = Ftp,
-        FTPServer = Ftp
+        thumbnails
     }
 }

@@ -9,7 +9,6 @@ namespace CyreRel
     public enum ScanType
     {
         Single,
-        Pair,
-        Diamond = Single
+        Pair
     }
 }

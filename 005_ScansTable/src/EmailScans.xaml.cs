@@ -101,10 +101,10 @@ namespace ScansTable
                     if (scanResult.savedAWS)
                     {
                         string embedLocation = "asdasd";
-                        string b2cEmbedLocation = scanResult.SpacialLink(ScanStorage.AWSS3, "embedb2c", false); ;
+                        string b2cEmbedLocation = scanResult.SpacialLink(ScanStorage.Aws, "embedb2c", false); ;
                         // Angle brackets are escaped so the embed markup shows as text in the mail
                         // instead of being rendered as an iframe.
-                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.AWSS3, "embedb2cCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.Aws, "embedb2cCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
                         string scanLocation = null;
                         string baseURL = "";
                         scanLocation = scanResult.Link;
@@ -117,9 +117,9 @@ namespace ScansTable
                         string divTable = "<div style=\" overflow: auto;\"><div style=\"float: left;\">" + imageMeta + "</div><div style=\"margin-left: 48px;\">";
                         sb.AppendLine(divTable);
                         sb.Append(WrapText("", "#000000"));
-                        embedLocation = scanResult.SpacialLink(ScanStorage.AWSS3, "embed", false);
+                        embedLocation = scanResult.SpacialLink(ScanStorage.Aws, "embed", false);
 
-                        string embedCode = scanResult.SpacialLink(ScanStorage.AWSS3, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string embedCode = scanResult.SpacialLink(ScanStorage.Aws, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
 
                         // ScanCount is reset to 0 for each scan, so the name and details line is
                         // written once in every scan block.
@@ -134,11 +134,11 @@ namespace ScansTable
                         }
                         if (b2cCb.IsChecked == true && scanResult.B2C)
                         {
-                            sb.AppendLine("<br/>" + WrapText("Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.AWSS3, "b2c", false))));
+                            sb.AppendLine("<br/>" + WrapText("Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Aws, "b2c", false))));
                         }
                         if (mp4Cb.IsChecked == true && scanResult.IsVideoCreated)
                         {
-                            sb.AppendLine("<br/>" + WrapText("MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.AWSS3, "video", false))));
+                            sb.AppendLine("<br/>" + WrapText("MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Aws, "video", false))));
                         }
                         if (embedCb.IsChecked == true && !string.IsNullOrWhiteSpace(embedLocation))
                         {
@@ -161,7 +161,7 @@ namespace ScansTable
                         string b2cLink = null;
                         string baseURL = "";
 
-                        link = scanResult.SpacialLink(ScanStorage.ExternalAWS, null, false);
+                        link = scanResult.SpacialLink(ScanStorage.ExternalAws, null, false);
 
                         baseURL = scanResult.thumbnailLink();
                         string imageMeta = string.Format("<img src='{0}'  width=\"40\" height=\"30\" align=\"left\"/>", baseURL);
@@ -172,7 +172,7 @@ namespace ScansTable
                         // to link.
                         b2cLink += link;
 
-                        embedLocation = scanResult.SpacialLink(ScanStorage.ExternalAWS, "embed", false);
+                        embedLocation = scanResult.SpacialLink(ScanStorage.ExternalAws, "embed", false);
                         // When no external embed link comes back, the page name in scanResult.Link
                         // is swapped, ".../scanresult.html" to ".../embed.html", so the embed line
                         // can still be written.
@@ -180,7 +180,7 @@ namespace ScansTable
                         {
                             embedLocation = scanResult.Link.Replace("scanresult.html", "embed.html");
                         }
-                        string embedCode = scanResult.SpacialLink(ScanStorage.ExternalAWS, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string embedCode = scanResult.SpacialLink(ScanStorage.ExternalAws, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
                         if (ScanCount == 0)
                         {
                             sb.Append(WrapText("", "#000000"));
@@ -192,18 +192,18 @@ namespace ScansTable
                         }
                         if (b2cCb.IsChecked == true && scanResult.B2C)
                         {
-                            sb.AppendLine("<br/>" + WrapText(" Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAWS, "b2c", false))));
+                            sb.AppendLine("<br/>" + WrapText(" Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAws, "b2c", false))));
                         }
                         if (mp4Cb.IsChecked == true && scanResult.IsVideoCreated)
                         {
-                            sb.AppendLine("<br/>" + WrapText(" MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAWS, "video", false))));
+                            sb.AppendLine("<br/>" + WrapText(" MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.ExternalAws, "video", false))));
                         }
                         if (embedCb.IsChecked == true && !string.IsNullOrWhiteSpace(embedLocation))
                         {
                             sb.AppendLine("<br/>" + WrapText(" Embed code - ", "#008040", true) + WrapText("\"" + embedCode + "\"", "#000000"));
                         }
-                        string embedB2CCode = scanResult.SpacialLink(ScanStorage.ExternalAWS, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
-                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.ExternalAWS, "embedb2ccode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string embedB2CCode = scanResult.SpacialLink(ScanStorage.ExternalAws, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.ExternalAws, "embedb2ccode", false).Replace("<", "&lt;").Replace(">", "&gt;");
                         if (b2cCb.IsChecked == true && scanResult.B2C)
                         {
                             if (embedCb.IsChecked == true && !string.IsNullOrWhiteSpace(embedB2CCode))
@@ -219,7 +219,7 @@ namespace ScansTable
                         string embedLocation = null;
                         string baseURL = "";
 
-                        string link = scanResult.SpacialLink(ScanStorage.FTP, null, false);
+                        string link = scanResult.SpacialLink(ScanStorage.Ftp, null, false);
 
                         baseURL = scanResult.thumbnailLink();
                         string imageMeta = string.Format("<img src='{0}'  width=\"40\" height=\"30\" align=\"left\"/>", baseURL);
@@ -228,8 +228,8 @@ namespace ScansTable
                         sb.Append(WrapText("", "#000000"));
 
                         b2cLink = link;
-                        embedLocation = scanResult.SpacialLink(ScanStorage.FTP, "embed", false);
-                        string embedCode = scanResult.SpacialLink(ScanStorage.FTP, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        embedLocation = scanResult.SpacialLink(ScanStorage.Ftp, "embed", false);
+                        string embedCode = scanResult.SpacialLink(ScanStorage.Ftp, "embedCode", false).Replace("<", "&lt;").Replace(">", "&gt;");
 
                         if (ScanCount == 0)
                         {
@@ -242,19 +242,19 @@ namespace ScansTable
                         }
                         if (b2cCb.IsChecked == true && scanResult.B2C)
                         {
-                            sb.AppendLine("<br/>" + WrapText(" Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.FTP, "b2c", false))));
+                            sb.AppendLine("<br/>" + WrapText(" Side-to-Side View - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Ftp, "b2c", false))));
                         }
                         if (mp4Cb.IsChecked == true && scanResult.IsVideoCreated)
                         {
 
-                            sb.AppendLine("<br/>" + WrapText(" MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.FTP, "video", false))));
+                            sb.AppendLine("<br/>" + WrapText(" MP4 Video - ", "#008040", true) + WrapText(string.Format("<a href='{0}'>{0}</a>", scanResult.SpacialLink(ScanStorage.Ftp, "video", false))));
                         }
                         if (embedCb.IsChecked == true && !string.IsNullOrWhiteSpace(embedLocation))
                         {
                             sb.AppendLine("<br/>" + WrapText(" Embed code - ", "#008040", true) + WrapText("\"" + embedCode + "\"", "#000000"));
                         }
-                        string embedB2CCode = scanResult.SpacialLink(ScanStorage.FTP, "embedb2c", false).Replace("<", "&lt;").Replace(">", "&gt;");
-                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.FTP, "embedb2ccode", false).Replace("<", "&lt;").Replace(">", "&gt;"); ;
+                        string embedB2CCode = scanResult.SpacialLink(ScanStorage.Ftp, "embedb2c", false).Replace("<", "&lt;").Replace(">", "&gt;");
+                        string b2cEmbedCode = scanResult.SpacialLink(ScanStorage.Ftp, "embedb2ccode", false).Replace("<", "&lt;").Replace(">", "&gt;"); ;
                         if (b2cCb.IsChecked == true && scanResult.B2C)
                         {
 
@@ -334,14 +334,14 @@ namespace ScansTable
                     // wins over FTP and external AWS. A local save only replaces b2cEmbedCodePath.
                     if (scanResult.savedFTP)
                     {
-                        b2cLink = scanResult.SpacialLink(ScanStorage.FTP);
+                        b2cLink = scanResult.SpacialLink(ScanStorage.Ftp);
                         link = scanResult.GetEmbedLink;
-                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.FTP, "EmbedB2C", false);
+                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.Ftp, "EmbedB2C", false);
                     }
                     if (scanResult.SavedExternalAws)
                     {
                         string path = "";
-                        path = scanResult.SpacialLink(ScanStorage.ExternalAWS);
+                        path = scanResult.SpacialLink(ScanStorage.ExternalAws);
 
 
                         // A non-empty TorbeRioServerPath takes precedence over the link built for
@@ -354,14 +354,14 @@ namespace ScansTable
 
                         b2cLink = path;
                         link = scanResult.GetEmbedLink;
-                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.ExternalAWS, "EmbedB2C", false);
+                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.ExternalAws, "EmbedB2C", false);
                     }
                     if (scanResult.savedAWS)
                     {
-                        b2cLink = scanResult.SpacialLink(ScanStorage.AWSS3);
-                        link = scanResult.SpacialLink(ScanStorage.AWSS3, "embed", false);
+                        b2cLink = scanResult.SpacialLink(ScanStorage.Aws);
+                        link = scanResult.SpacialLink(ScanStorage.Aws, "embed", false);
 
-                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.AWSS3, "EmbedB2C", false);
+                        b2cEmbedCodePath = scanResult.SpacialLink(ScanStorage.Aws, "EmbedB2C", false);
                     }
                     if (scanResult.savedLocal)
                     {

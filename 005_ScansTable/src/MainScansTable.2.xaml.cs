@@ -47,7 +47,7 @@ namespace ScansTable
             // which leaves every later scan in the list unprocessed.
             foreach (NewScan label in Scans)
             {
-                label.RecStatus = RecordStatus.inVideoCreation;
+                label.RecStatus = RecordStatus.CreatingVideo;
 
                 if (label.savedAWS)
                     Utils.LogInfo("MainScansTable/btnCreateVideo_Click: start creating video and uploading to AWS...");
@@ -127,7 +127,7 @@ namespace ScansTable
 
             foreach (NewScan label in Scans)
             {
-                label.RecStatus = RecordStatus.inVideoCreation;
+                label.RecStatus = RecordStatus.CreatingVideo;
 
                 if (label.savedAWS)
                     Utils.LogInfo("MainScansTable/btnCreateVideo_Click: start creating video and uploading to AWS...");
@@ -235,7 +235,7 @@ namespace ScansTable
 
             if (!(result.Value))
             {
-                newScans.ForEach(x => x.RecStatus = RecordStatus.Uploaded);
+                newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
 
                 return;
             }
@@ -252,7 +252,7 @@ namespace ScansTable
                     // counts as done.
                     if (!File.Exists(Globals.local_path + "/data/temp/vid/" + newScans[0].Name + ".mp4") || !success)
                     {
-                        newScans.ForEach(x => x.RecStatus = RecordStatus.Uploaded);
+                        newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
                         // A window must be created on the UI thread, not on this pool thread.
                         Dispatcher.Invoke(() =>
                         {
@@ -265,7 +265,7 @@ namespace ScansTable
                     }
                     else
                     {
-                        newScans.ForEach(x => x.RecStatus = RecordStatus.Uploaded);
+                        newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
                         // File.Copy without overwrite throws when the target exists, so any
                         // existing file is removed first.
                         if (File.Exists(saveFileDialog.FileName))
@@ -318,7 +318,7 @@ namespace ScansTable
                     // not packed into itself.
                     ZipFile.CreateFromDirectory(Globals.local_path + "/data/temp/vid", Globals.local_path + "/data/temp/vid.zip");
 
-                    newScans.ForEach(x => x.RecStatus = RecordStatus.Uploaded);
+                    newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
                     if (File.Exists(saveFileDialog.FileName))
                     {
                         File.Delete(saveFileDialog.FileName);
@@ -909,7 +909,7 @@ namespace ScansTable
                 NewScan X = (NewScan)((Button)sender).DataContext;
 
                 // Non-admins can only edit rows whose status is Uploaded.
-                if (!(Globals.IsAdmin) && X.RecStatus != RecordStatus.Uploaded)
+                if (!(Globals.IsAdmin) && X.RecStatus != RecordStatus.UploadComplete)
                     return;
 
                 // The copy is taken before X is flagged as changed. Its Changed flag is then

@@ -377,8 +377,8 @@ namespace ScansTable
 
         private void savedAwsHelper(NewScan currentScan, ContextMenu m)
         {
-            m.Items.Add(CopyToClipboardMenuItem(currentScan, "Copy Link to Clipboard", currentScan.getLinkByType(ScanStorage.AWS), true, 5, 200));
-            m.Items.Add(ShowEmbededCodePopupMenuItem("Get embed code", currentScan.SpacialLink(ScanStorage.AWS, "embedCode")));
+            m.Items.Add(CopyToClipboardMenuItem(currentScan, "Copy Link to Clipboard", currentScan.getLinkByType(ScanStorage.Aws), true, 5, 200));
+            m.Items.Add(ShowEmbededCodePopupMenuItem("Get embed code", currentScan.SpacialLink(ScanStorage.Aws, "embedCode")));
             if (currentScan.B2C)
             {
                 m.Items.Add(new Separator());
@@ -386,13 +386,13 @@ namespace ScansTable
                 {
                     // new Uri throws for an empty or relative link, so the open item is simply
                     // left out of the menu in that case.
-                    var url = new Uri(currentScan.SpacialLink(ScanStorage.AWS, "embedb2c"));
+                    var url = new Uri(currentScan.SpacialLink(ScanStorage.Aws, "embedb2c"));
                     m.Items.Add(OpenLinkOnClickMenuItem("Open B2C Link", url.AbsoluteUri));
                 }
                 catch { }
                 try
                 {
-                    string value = currentScan.SpacialLink(ScanStorage.AWS, "embedb2c");
+                    string value = currentScan.SpacialLink(ScanStorage.Aws, "embedb2c");
                     if (!string.IsNullOrEmpty(value))
                     {
                         var url = new Uri(value);
@@ -402,7 +402,7 @@ namespace ScansTable
                     }
                 }
                 catch { }
-                m.Items.Add(ShowEmbededCodePopupMenuItem("Get B2C Embed Code", currentScan.SpacialLink(ScanStorage.AWS, "embedb2ccode")));
+                m.Items.Add(ShowEmbededCodePopupMenuItem("Get B2C Embed Code", currentScan.SpacialLink(ScanStorage.Aws, "embedb2ccode")));
             }
             m.Items.Add(new Separator());
             m.Items.Add(new Separator());
@@ -415,14 +415,14 @@ namespace ScansTable
             {
                 try
                 {
-                    Process.Start(currentScan.getLinkByType(ScanStorage.ExternalAWS));
+                    Process.Start(currentScan.getLinkByType(ScanStorage.ExternalAws));
                 }
                 catch { }
             };
             OpenInMenu.Header = "Open AWS Link";
             ContextMenu SubMenu = new ContextMenu();
-            m.Items.Add(CopyToClipboardMenuItem(currentScan, "Copy AWS Link to Clipboard", currentScan.getLinkByType(ScanStorage.ExternalAWS), true, 5, 200));
-            m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS embed code", currentScan.getLinkByType(ScanStorage.ExternalAWS, true)));
+            m.Items.Add(CopyToClipboardMenuItem(currentScan, "Copy AWS Link to Clipboard", currentScan.getLinkByType(ScanStorage.ExternalAws), true, 5, 200));
+            m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS embed code", currentScan.getLinkByType(ScanStorage.ExternalAws, true)));
             if (currentScan.B2C)
             {
                 m.Items.Add(new Separator());
@@ -431,7 +431,7 @@ namespace ScansTable
                 {
                     // The B2C link is looked up when the item is clicked, while the copy item
                     // below takes the link as it is when the menu is built.
-                    var b2cLink = currentScan.getB2CLink(ScanStorage.ExternalAWS);
+                    var b2cLink = currentScan.getB2CLink(ScanStorage.ExternalAws);
                     if (!string.IsNullOrEmpty(b2cLink))
                     {
                         try
@@ -446,7 +446,7 @@ namespace ScansTable
                 m.Items.Add(OpenInB2CMenu);
                 try
                 {
-                    string value = currentScan.getB2CLink(ScanStorage.ExternalAWS);
+                    string value = currentScan.getB2CLink(ScanStorage.ExternalAws);
                     if (!string.IsNullOrEmpty(value))
                     {
                         var url = new Uri(value);
@@ -454,7 +454,7 @@ namespace ScansTable
                     }
                 }
                 catch { }
-                m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS B2C Embed Code", currentScan.getB2CLink(ScanStorage.ExternalAWS, true)));
+                m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS B2C Embed Code", currentScan.getB2CLink(ScanStorage.ExternalAws, true)));
             }
             m.Items.Add(new Separator());
             m.Items.Add(new Separator());
@@ -467,7 +467,7 @@ namespace ScansTable
             {
                 try
                 {
-                    Process.Start(currentScan.getLinkByType(ScanStorage.FTP));
+                    Process.Start(currentScan.getLinkByType(ScanStorage.Ftp));
                 }
                 catch { }
             };
@@ -475,20 +475,20 @@ namespace ScansTable
             MenuItem CopyToClipboardMenu = new MenuItem();
             CopyToClipboardMenu.Click += (senderObject, eventArgs) =>
             {
-                CopyToClipBoard(currentScan.getLinkByType(ScanStorage.FTP), true, 5, 200);
+                CopyToClipBoard(currentScan.getLinkByType(ScanStorage.Ftp), true, 5, 200);
             };
             CopyToClipboardMenu.Header = "Copy FTP Link to Clipboard";
             ContextMenu SubMenu = new ContextMenu();
             m.Items.Add(OpenInMenu);
             m.Items.Add(CopyToClipboardMenu);
-            m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP embed code", currentScan.getLinkByType(ScanStorage.FTP, true)));
+            m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP embed code", currentScan.getLinkByType(ScanStorage.Ftp, true)));
             if (currentScan.B2C)
             {
                 m.Items.Add(new Separator());
                 MenuItem OpenInB2CMenu = new MenuItem();
                 OpenInB2CMenu.Click += (senderObject, eventArgs) =>
                 {
-                    var b2cLink = currentScan.getB2CLink(ScanStorage.FTP);
+                    var b2cLink = currentScan.getB2CLink(ScanStorage.Ftp);
                     if (!string.IsNullOrEmpty(b2cLink))
                     {
                         try
@@ -503,7 +503,7 @@ namespace ScansTable
                 m.Items.Add(OpenInB2CMenu);
                 try
                 {
-                    string value = currentScan.getB2CLink(ScanStorage.FTP);
+                    string value = currentScan.getB2CLink(ScanStorage.Ftp);
                     if (!string.IsNullOrEmpty(value))
                     {
                         var url = new Uri(value);
@@ -511,7 +511,7 @@ namespace ScansTable
                     }
                 }
                 catch { }
-                m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP B2C Embed Code", currentScan.getB2CLink(ScanStorage.FTP, true)));
+                m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP B2C Embed Code", currentScan.getB2CLink(ScanStorage.Ftp, true)));
             }
             m.Items.Add(new Separator());
             m.Items.Add(new Separator());
@@ -601,22 +601,22 @@ namespace ScansTable
             {
                 if (showOpenInMenu)
                 {
-                    m.Items.Add(OpenLinkOnClickMenuItem("Open AWS Link", TempNewScan.getLinkByType(ScanStorage.ExternalAWS)));
+                    m.Items.Add(OpenLinkOnClickMenuItem("Open AWS Link", TempNewScan.getLinkByType(ScanStorage.ExternalAws)));
                 }
-                m.Items.Add(CopyToClipboardMenuItem(TempNewScan, "Copy AWS Link to Clipboard", TempNewScan.getLinkByType(ScanStorage.ExternalAWS), true, 5, 200));
-                m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS embed code", TempNewScan.getLinkByType(ScanStorage.ExternalAWS, true)));
+                m.Items.Add(CopyToClipboardMenuItem(TempNewScan, "Copy AWS Link to Clipboard", TempNewScan.getLinkByType(ScanStorage.ExternalAws), true, 5, 200));
+                m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS embed code", TempNewScan.getLinkByType(ScanStorage.ExternalAws, true)));
                 if (TempNewScan.B2C)
                 {
                     m.Items.Add(new Separator());
                     try
                     {
-                        var url = new Uri(TempNewScan.getB2CLink(ScanStorage.ExternalAWS));
+                        var url = new Uri(TempNewScan.getB2CLink(ScanStorage.ExternalAws));
                         m.Items.Add(OpenLinkOnClickMenuItem("Open AWS B2C Link", url.AbsoluteUri));
                     }
                     catch { }
                     try
                     {
-                        string value = TempNewScan.getB2CLink(ScanStorage.ExternalAWS);
+                        string value = TempNewScan.getB2CLink(ScanStorage.ExternalAws);
                         if (!string.IsNullOrEmpty(value))
                         {
                             var url = new Uri(value);
@@ -624,7 +624,7 @@ namespace ScansTable
                         }
                     }
                     catch { }
-                    m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS B2C Embed Code", TempNewScan.getB2CLink(ScanStorage.ExternalAWS, true)));
+                    m.Items.Add(ShowEmbededCodePopupMenuItem("Get AWS B2C Embed Code", TempNewScan.getB2CLink(ScanStorage.ExternalAws, true)));
                 }
                 m.Items.Add(new Separator());
                 m.Items.Add(new Separator());
@@ -641,22 +641,22 @@ namespace ScansTable
             {
                 if (showOpenInMenu)
                 {
-                    m.Items.Add(OpenLinkOnClickMenuItem("Open FTP Link", TempNewScan.getLinkByType(ScanStorage.FTP)));
+                    m.Items.Add(OpenLinkOnClickMenuItem("Open FTP Link", TempNewScan.getLinkByType(ScanStorage.Ftp)));
                 }
-                m.Items.Add(CopyToClipboardMenuItem(TempNewScan, "Copy FTP Link to Clipboard", TempNewScan.getLinkByType(ScanStorage.FTP), true, 5, 200));
-                m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP embed code", TempNewScan.getLinkByType(ScanStorage.FTP, true)));
+                m.Items.Add(CopyToClipboardMenuItem(TempNewScan, "Copy FTP Link to Clipboard", TempNewScan.getLinkByType(ScanStorage.Ftp), true, 5, 200));
+                m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP embed code", TempNewScan.getLinkByType(ScanStorage.Ftp, true)));
                 if (TempNewScan.B2C)
                 {
                     m.Items.Add(new Separator());
                     try
                     {
-                        var url = new Uri(TempNewScan.getB2CLink(ScanStorage.FTP));
+                        var url = new Uri(TempNewScan.getB2CLink(ScanStorage.Ftp));
                         m.Items.Add(OpenLinkOnClickMenuItem("Open FTP B2C Link", url.AbsoluteUri));
                     }
                     catch { }
                     try
                     {
-                        string value = TempNewScan.getB2CLink(ScanStorage.FTP);
+                        string value = TempNewScan.getB2CLink(ScanStorage.Ftp);
                         if (!string.IsNullOrEmpty(value))
                         {
                             var url = new Uri(value);
@@ -664,7 +664,7 @@ namespace ScansTable
                         }
                     }
                     catch { }
-                    m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP B2C Embed Code", TempNewScan.getB2CLink(ScanStorage.FTP, true)));
+                    m.Items.Add(ShowEmbededCodePopupMenuItem("Get FTP B2C Embed Code", TempNewScan.getB2CLink(ScanStorage.Ftp, true)));
                 }
                 m.Items.Add(new Separator());
                 m.Items.Add(new Separator());

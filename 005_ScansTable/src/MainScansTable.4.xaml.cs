@@ -40,7 +40,7 @@ namespace ScansTable
                 if (saved_ext_storage && saved_local_storage)
                 {
 
-                    if (Globals.settings.default_External_Storage == ScanStorage.None || Globals.settings.default_External_Storage == ScanStorage.Cloud)
+                    if (Globals.settings.default_External_Storage == ScanStorage.None || Globals.settings.default_External_Storage == ScanStorage.Aws)
 
                     {
                         if (s.savedAWS) savedAwsHelper(s, copyScanLink);
@@ -58,7 +58,7 @@ namespace ScansTable
                             createMenuSavedFTP(s, copyScanLink, false);
                             createMenuSavedExternalAws(s, copyScanLink, true);
                         }
-                        else if (((TextBlock)sender).Text == s.SpacialLink(ScanStorage.FTP, null, false))
+                        else if (((TextBlock)sender).Text == s.SpacialLink(ScanStorage.Ftp, null, false))
                         {
                             createMenuSavedExternalAws(s, copyScanLink, false);
                             createMenuSavedFTP(s, copyScanLink, true);
@@ -67,9 +67,9 @@ namespace ScansTable
                         if (s.savedAWS)
                         {
                             ContextMenu copyScanLinkAws = new ContextMenu();
-                            copyScanLink.Items.Add(OpenLinkOnClickMenuItem("Open Cloud Link", s.getLinkByType(ScanStorage.Cloud, false)));
-                            copyScanLink.Items.Add(CopyToClipboardMenuItem(s, "Copy Cloud Link to Clipboard", s.getLinkByType(ScanStorage.Cloud, false), true, 5, 200));
-                                    copyScanLink.Items.Add(ShowEmbededCodePopupMenuItem("Get Cloud embed code", s.SpacialLink(ScanStorage.Cloud, "embedCode", false)));
+                            copyScanLink.Items.Add(OpenLinkOnClickMenuItem("Open Cloud Link", s.getLinkByType(ScanStorage.Aws, false)));
+                            copyScanLink.Items.Add(CopyToClipboardMenuItem(s, "Copy Cloud Link to Clipboard", s.getLinkByType(ScanStorage.Aws, false), true, 5, 200));
+                                    copyScanLink.Items.Add(ShowEmbededCodePopupMenuItem("Get Cloud embed code", s.SpacialLink(ScanStorage.Aws, "embedCode", false)));
                             if (s.B2C)
                             {
                                 copyScanLink.Items.Add(new Separator());
@@ -78,13 +78,13 @@ namespace ScansTable
                                     // A malformed B2C link makes the Uri constructor throw, and
                                     // only this menu item is dropped. AbsoluteUri is the
                                     // normalized form of the link.
-                                    Uri b2cLink = new Uri(s.SpacialLink(ScanStorage.Cloud, "embedb2c", false));
+                                    Uri b2cLink = new Uri(s.SpacialLink(ScanStorage.Aws, "embedb2c", false));
                                     copyScanLink.Items.Add(OpenLinkOnClickMenuItem("Open B2C Link", b2cLink.AbsoluteUri)); ;
                                 }
                                 catch { }
                                 try
                                 {
-                                    var link = s.SpacialLink(ScanStorage.Cloud, "embedb2c", false);
+                                    var link = s.SpacialLink(ScanStorage.Aws, "embedb2c", false);
                                     // An empty link is skipped, so no copy item is added.
                                     if (!string.IsNullOrEmpty(link))
                                     {
@@ -94,7 +94,7 @@ namespace ScansTable
 
                                 }
                                 catch { }
-                                copyScanLink.Items.Add(ShowEmbededCodePopupMenuItem("Get B2C Embed Code", s.SpacialLink(ScanStorage.Cloud, "embedb2ccode", false)));
+                                copyScanLink.Items.Add(ShowEmbededCodePopupMenuItem("Get B2C Embed Code", s.SpacialLink(ScanStorage.Aws, "embedb2ccode", false)));
                             }
                             copyScanLink.Items.Add(new Separator());
                             copyScanLink.Items.Add(new Separator());
@@ -175,7 +175,7 @@ namespace ScansTable
                 // The link opens only for uploaded scans, through the shell's default handler for
                 // the URL. A failure to launch is ignored.
                 if (s.Link != null)
-                    if (s.RecStatus == RecordStatus.Uploaded || s.RecStatus == RecordStatus.LocalScan)
+                    if (s.RecStatus == RecordStatus.UploadComplete || s.RecStatus == RecordStatus.LocalScan)
                         try
                         {
                             Process.Start(s.Link);
@@ -500,7 +500,7 @@ namespace ScansTable
             {
                 // Non-admins may delete only scans in Uploaded status. Any other status sets the
                 // uploading flag and blocks the whole batch.
-                if (x.RecStatus == RecordStatus.Uploaded || Globals.IsAdmin)
+                if (x.RecStatus == RecordStatus.UploadComplete || Globals.IsAdmin)
                 {
                     if (x.Pairs != null)
                     {
@@ -557,7 +557,7 @@ namespace ScansTable
                     // Marked InDelete before the background delete starts, so every scan in the
                     // batch starts from the same status and the continuation can tell which ones
                     // did not finish.
-                    x.RecStatus = RecordStatus.InDelete;
+                    x.RecStatus = RecordStatus.Deleteing;
                     x.IsSelected = false;
                 });
 
@@ -571,7 +571,7 @@ namespace ScansTable
                     List<string> faildToDelete = new List<string>();
                     // Success is judged by status, not by the task result: doDelete moves each
                     // deleted scan to ForceDeleted, so any scan still InDelete here failed.
-                    ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.InDelete).ToList().ForEach(y => faildToDelete.Add(y.Name));
+                    ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.Deleteing).ToList().ForEach(y => faildToDelete.Add(y.Name));
                     if (faildToDelete.Count > 0)
                     {
                         ConfirmWithList cwl = new ConfirmWithList();
@@ -582,7 +582,7 @@ namespace ScansTable
                         cwl.ShowDialog();
                         if (cwl.Value)
                         {
-                            ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.InDelete).ToList().ForEach(y => {
+                            ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.Deleteing).ToList().ForEach(y => {
                                 y.RecStatus = RecordStatus.ForceDeleted;
                                 y.deleted = true;
                                 y.AddUpdateScanInDB(false, false, "DeleteBtn_Click 439");
@@ -593,10 +593,10 @@ namespace ScansTable
                         }
                         else
                         {
-                            ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.InDelete).ToList().ForEach(y => {
+                            ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.Deleteing).ToList().ForEach(y => {
                                 // Chosen when the user declines: the scan is restored to Uploaded
                                 // and its details are pushed back to the server.
-                                y.RecStatus = RecordStatus.Uploaded;
+                                y.RecStatus = RecordStatus.UploadComplete;
                                 y.deleted = false;
                                 y.AddUpdateScanInDB(false, false, "DeleteBtn_Click 452");
                                 Globals.TorberioAPI.UpdateScanDetails(y, y.GetCoreService());

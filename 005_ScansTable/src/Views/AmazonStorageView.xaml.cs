@@ -36,21 +36,21 @@ namespace ScansTable.Views {
             }
         }
         ComboboxItem[] RegionItems = new ComboboxItem[] {
-            new ComboboxItem("Asia Pacific (Mumbai)",AwsRegion.AP_MUMBAI),
-            new ComboboxItem("Asia Pacific (Seoul)",AwsRegion.AP_SEOUL),
-            new ComboboxItem("Asia Pacific (Singapore)",AwsRegion.AP_SINGAPORE),
-            new ComboboxItem("Asia Pacific (Sydney)",AwsRegion.AP_SYDNEY),
-            new ComboboxItem("Asia Pacific (Tokyo)",AwsRegion.AP_TOKYO),
-            new ComboboxItem("Canada (Central)",AwsRegion.CA_CENTRAL),
-            new ComboboxItem("EU (Frankfurt)",AwsRegion.EU),
-            new ComboboxItem("EU (Ireland)",AwsRegion.EU_IRELAND),
-            new ComboboxItem("EU (London)",AwsRegion.EU_LONDON),
-            new ComboboxItem("South America (São Paulo)",AwsRegion.SA),
-            new ComboboxItem("US East (N. Virginia)",AwsRegion.US),
-            new ComboboxItem("US East (Ohio)",AwsRegion.US_EAST_2),
-            new ComboboxItem("US West (N. California)",AwsRegion.US_WEST_1),
-            new ComboboxItem("US West (Oregon)",AwsRegion.US_WEST_2),
-            new ComboboxItem("China (Beijing)",AwsRegion.CN_NORTH_1)
+            new ComboboxItem("Asia Pacific (Mumbai)",AwsRegion.APSouth1),
+            new ComboboxItem("Asia Pacific (Seoul)",AwsRegion.APNortheast2),
+            new ComboboxItem("Asia Pacific (Singapore)",AwsRegion.APSoutheast1),
+            new ComboboxItem("Asia Pacific (Sydney)",AwsRegion.APSoutheast2),
+            new ComboboxItem("Asia Pacific (Tokyo)",AwsRegion.APNortheast1),
+            new ComboboxItem("Canada (Central)",AwsRegion.CACentral1),
+            new ComboboxItem("EU (Frankfurt)",AwsRegion.EUCentral1),
+            new ComboboxItem("EU (Ireland)",AwsRegion.EUWest1),
+            new ComboboxItem("EU (London)",AwsRegion.EUWest2),
+            new ComboboxItem("South America (São Paulo)",AwsRegion.SAEast1),
+            new ComboboxItem("US East (N. Virginia)",AwsRegion.USEast1),
+            new ComboboxItem("US East (Ohio)",AwsRegion.USEast2),
+            new ComboboxItem("US West (N. California)",AwsRegion.USWest1),
+            new ComboboxItem("US West (Oregon)",AwsRegion.USWest2),
+            new ComboboxItem("China (Beijing)",AwsRegion.CNNorth1)
             };
 
         public AmazonStorageView()
@@ -197,22 +197,22 @@ namespace ScansTable.Views {
         {
             switch (reg)
             {
-                case AwsRegion.US_WEST_1: return "https://s3-us-west-1.amazonaws.com/";
-                case AwsRegion.US_WEST_2: return "https://s3-us-west-2.amazonaws.com/";
-                case AwsRegion.AP_TOKYO: return "https://s3-ap-northeast-1.amazonaws.com/";
-                case AwsRegion.AP_SINGAPORE: return "https://s3-ap-southeast-1.amazonaws.com/";
-                case AwsRegion.AP_SYDNEY: return "https://s3-ap-southeast-2.amazonaws.com/";
-                case AwsRegion.EU: return "https://s3-eu-central-1.amazonaws.com/";
-                case AwsRegion.EU_IRELAND: return "https://s3-eu-west-1.amazonaws.com/";
-                case AwsRegion.SA: return "https://s3-sa-east-1.amazonaws.com/";
-                case AwsRegion.US: return "https://s3.amazonaws.com/";
-                case AwsRegion.US_GOV_WEST_1: return "https://s3-us-gov-west-1.amazonaws.com/";
-                case AwsRegion.CN_NORTH_1: return "https://s3.cn-north-1.amazonaws.com.cn/";
-                case AwsRegion.AP_MUMBAI: return"https://s3-ap-south-1.amazonaws.com/";
-                case AwsRegion.AP_SEOUL: return "https://s3-ap-northeast-2.amazonaws.com/";
-                case AwsRegion.EU_LONDON: return "https://s3-eu-west-2.amazonaws.com/";
-                case AwsRegion.US_EAST_2: return "https://s3-us-east-2.amazonaws.com/";
-                case AwsRegion.CA_CENTRAL: return "https://s3-ca-central-1.amazonaws.com/";
+                case AwsRegion.USWest1: return "https://s3-us-west-1.amazonaws.com/";
+                case AwsRegion.USWest2: return "https://s3-us-west-2.amazonaws.com/";
+                case AwsRegion.APNortheast1: return "https://s3-ap-northeast-1.amazonaws.com/";
+                case AwsRegion.APSoutheast1: return "https://s3-ap-southeast-1.amazonaws.com/";
+                case AwsRegion.APSoutheast2: return "https://s3-ap-southeast-2.amazonaws.com/";
+                case AwsRegion.EUCentral1: return "https://s3-eu-central-1.amazonaws.com/";
+                case AwsRegion.EUWest1: return "https://s3-eu-west-1.amazonaws.com/";
+                case AwsRegion.SAEast1: return "https://s3-sa-east-1.amazonaws.com/";
+                case AwsRegion.USEast1: return "https://s3.amazonaws.com/";
+                case AwsRegion.USGovCloudWest1: return "https://s3-us-gov-west-1.amazonaws.com/";
+                case AwsRegion.CNNorth1: return "https://s3.cn-north-1.amazonaws.com.cn/";
+                case AwsRegion.APSouth1: return"https://s3-ap-south-1.amazonaws.com/";
+                case AwsRegion.APNortheast2: return "https://s3-ap-northeast-2.amazonaws.com/";
+                case AwsRegion.EUWest2: return "https://s3-eu-west-2.amazonaws.com/";
+                case AwsRegion.USEast2: return "https://s3-us-east-2.amazonaws.com/";
+                case AwsRegion.CACentral1: return "https://s3-ca-central-1.amazonaws.com/";
             }
             Utils.LogInfo("AmazonStorageView/GetAwsLinkByRegion", "ERROR", "AwsRegion Is not listed");
             return null;

@@ -192,7 +192,7 @@ namespace ScansTable.Views
 
         private void BtnDefault_Click(object sender, RoutedEventArgs e)
         {
-            Globals.settings.default_External_Storage = ScanStorage.FTP;
+            Globals.settings.default_External_Storage = ScanStorage.Ftp;
             NewScansDB.UpdateSettings(Globals.settings.ToDictionary());
             model.IsDefault = true;
 
