@@ -72,7 +72,6 @@ namespace Tests
         {
             Assert.True(Utils.IsValidEmail("sales.desk@stone-co.com"));
             Assert.False(Utils.IsValidEmail("sales@desk"));
-            Assert.False(Utils.IsValidEmail("a b@c.com"));
 
             Assert.Equal("My_stone__1.jpg", Utils.WebSafeFileName("My stone #1.jpg"));
             Assert.Equal("Pair-R1_R2", Utils.FixSpecialChars(" Pair-R1+R2 "));

@@ -9,7 +9,7 @@ namespace cyreria
 {
     /// <summary>
     /// The main window: a navigation bar and the content panel P that hosts one screen at a time
-    /// (My Scans, Settings) and owns the dialogs the screens open.
+    /// (Scan, My Scans, Settings) and owns the dialogs the screens open.
     /// </summary>
     public partial class NewMainWindow : Form
     {
@@ -74,7 +74,7 @@ namespace cyreria
 
         private void btnSettings_Click(object sender, EventArgs e)
         {
-            ShowSettings(null);
+            ShowSettings();
         }
 
         /// <summary>
@@ -94,10 +94,7 @@ namespace cyreria
             currentScreen = host;
         }
 
-        /// <summary>
-        /// Settings; "Storage" opens the storage tab.
-        /// </summary>
-        public void ShowSettings(string selectedTab)
+        public void ShowSettings()
         {
             if (!CloseCurrentScreen())
             {
@@ -110,7 +107,7 @@ namespace cyreria
             settings.Dock = DockStyle.Fill;
             P.Controls.Add(settings);
             currentScreen = settings;
-            settings.ShowScreen(selectedTab);
+            settings.ShowScreen(null);
         }
 
         /// <summary>

@@ -6,25 +6,16 @@ using CyreRel;
 namespace cyreria
 {
     /// <summary>
-    /// Local users (contacts): list, add, edit and delete. With manageUsers false the list is
-    /// only picked from; OK makes the chosen user the owner of the given scans.
+    /// Local users (contacts): list, add, edit and delete.
     /// </summary>
     public partial class formCasualCustomer : Form
     {
-        private bool manageUsers;
-        private List<NewScan> scans;
         private List<CasualCustomer> customers = new List<CasualCustomer>();
-
-        public CasualCustomer SelectedCustomer { get; private set; }
+        private CasualCustomer selectedCustomer;
 
         public formCasualCustomer(bool manageUsers, List<NewScan> scans)
         {
             InitializeComponent();
-            this.manageUsers = manageUsers;
-            this.scans = scans ?? new List<NewScan>();
-            btnNew.Visible = manageUsers;
-            btnSaveUser.Visible = manageUsers;
-            btnDelete.Visible = manageUsers;
         }
 
         private void formCasualCustomer_Load(object sender, EventArgs e)
@@ -35,7 +26,6 @@ namespace cyreria
         private void LoadCustomers()
         {
             customers = NewScansDB.GetContactsAsCasualCustomer();
-            CasualCustomersList.CasualCustomers = customers;
             lbCustomers.Items.Clear();
             foreach (CasualCustomer customer in customers)
             {
@@ -46,7 +36,7 @@ namespace cyreria
 
         private void ClearFields()
         {
-            SelectedCustomer = null;
+            selectedCustomer = null;
             tbFirstName.Text = tbLastName.Text = tbEmail.Text = tbCompany.Text = tbPhone.Text = tbDetails.Text = "";
             lblError.Text = "";
         }
@@ -57,13 +47,13 @@ namespace cyreria
             {
                 return;
             }
-            SelectedCustomer = customers[lbCustomers.SelectedIndex];
-            tbFirstName.Text = SelectedCustomer.FirstName;
-            tbLastName.Text = SelectedCustomer.LastName;
-            tbEmail.Text = SelectedCustomer.Email;
-            tbCompany.Text = SelectedCustomer.CompanyName;
-            tbPhone.Text = SelectedCustomer.Phone;
-            tbDetails.Text = SelectedCustomer.Details;
+            selectedCustomer = customers[lbCustomers.SelectedIndex];
+            tbFirstName.Text = selectedCustomer.FirstName;
+            tbLastName.Text = selectedCustomer.LastName;
+            tbEmail.Text = selectedCustomer.Email;
+            tbCompany.Text = selectedCustomer.CompanyName;
+            tbPhone.Text = selectedCustomer.Phone;
+            tbDetails.Text = selectedCustomer.Details;
             lblError.Text = "";
         }
 
@@ -82,7 +72,7 @@ namespace cyreria
             }
             CasualCustomer customer = new CasualCustomer
             {
-                Id = SelectedCustomer?.Id,
+                Id = selectedCustomer?.Id,
                 FirstName = tbFirstName.Text,
                 LastName = tbLastName.Text,
                 Email = tbEmail.Text,
@@ -90,7 +80,7 @@ namespace cyreria
                 Phone = tbPhone.Text,
                 Details = tbDetails.Text
             };
-            if (SelectedCustomer == null)
+            if (selectedCustomer == null)
             {
                 NewScansDB.AddCasualCustomer(customer);
                 Utils.LogInfo("formCasualCustomer/btnSaveUser_Click: user added: " + customer.Email);
@@ -105,24 +95,13 @@ namespace cyreria
 
         private void btnDelete_Click(object sender, EventArgs e)
         {
-            if (SelectedCustomer == null)
+            if (selectedCustomer == null)
             {
                 return;
             }
-            NewScansDB.DeleteContactById(SelectedCustomer.Id);
-            Utils.LogInfo("formCasualCustomer/btnDelete_Click: user deleted: " + SelectedCustomer.Email);
+            NewScansDB.DeleteContactById(selectedCustomer.Id);
+            Utils.LogInfo("formCasualCustomer/btnDelete_Click: user deleted: " + selectedCustomer.Email);
             LoadCustomers();
-        }
-
-        private void btnOK_Click(object sender, EventArgs e)
-        {
-            if (!manageUsers && SelectedCustomer != null)
-            {
-                foreach (NewScan scan in scans)
-                {
-                    scan.Owner = SelectedCustomer.Id;
-                }
-            }
         }
     }
 }

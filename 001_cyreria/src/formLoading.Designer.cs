@@ -17,7 +17,6 @@ namespace cyreria
         {
             this.lblStatus = new System.Windows.Forms.Label();
             this.progressBar = new System.Windows.Forms.ProgressBar();
-            this.linkSite = new System.Windows.Forms.LinkLabel();
             this.SuspendLayout();
             // 
             // lblStatus
@@ -36,16 +35,6 @@ namespace cyreria
             this.progressBar.Size = new System.Drawing.Size(360, 20);
             this.progressBar.TabIndex = 1;
             // 
-            // linkSite
-            // 
-            this.linkSite.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            this.linkSite.Location = new System.Drawing.Point(20, 120);
-            this.linkSite.Name = "linkSite";
-            this.linkSite.Size = new System.Drawing.Size(360, 20);
-            this.linkSite.TabIndex = 2;
-            this.linkSite.Text = "www.vendor.example";
-            this.linkSite.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkSite_LinkClicked);
-            // 
             // formLoading
             // 
             this.BackColor = System.Drawing.Color.White;
@@ -56,7 +45,6 @@ namespace cyreria
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Controls.Add(this.lblStatus);
             this.Controls.Add(this.progressBar);
-            this.Controls.Add(this.linkSite);
             this.Name = "formLoading";
             this.Text = "Loading";
             this.Shown += new System.EventHandler(this.formLoading_Shown);
@@ -67,6 +55,5 @@ namespace cyreria
 
         private System.Windows.Forms.Label lblStatus;
         private System.Windows.Forms.ProgressBar progressBar;
-        private System.Windows.Forms.LinkLabel linkSite;
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
@@ -37,11 +36,11 @@ namespace cyreria
             }
             SetStatus("Loading settings...", 10);
 
+            // ReadUserSettings loads Globals.settings from the settings table when it has a row.
             int appSettingRowID = NewScansDB.CheckSettings();
             Globals.sysChecks.LoadUserSettings = Utils.ReadUserSettings() || appSettingRowID != -1;
             if (appSettingRowID > -1)
             {
-                Globals.settings = new CyreRel.Settings(NewScansDB.GetSetttings(appSettingRowID), true);
                 Globals.DiacamAPI.GetUser(Globals.settings.token);
             }
             Utils.LogInfo("formLoading/formLoading_Shown: settings loaded: " + Globals.sysChecks.LoadUserSettings.ToString());
@@ -180,11 +179,6 @@ namespace cyreria
             {
                 Utils.LogInfo("formLoading/updateAutoUpdater: *** EXCEPTION *** failed to delete update file | Exception details: " + ex);
             }
-        }
-
-        private void linkSite_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
-        {
-            Process.Start(new ProcessStartInfo("https://www.vendor.example"));
         }
     }
 }

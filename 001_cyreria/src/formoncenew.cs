@@ -44,8 +44,6 @@ namespace cyreria
             Globals.settings.phone_number = tbPhone.Text;
             Globals.settings.email = tbEmail.Text;
             Globals.settings.website = tbWebsite.Text;
-            // Kept in the settings table, from which formLoading reloads the settings.
-            NewScansDB.UpdateSettingsFromDictionary(Globals.settings.ToDictionary());
             Utils.WriteUserSettings();
             Utils.LogInfo("formoncenew/btnAgree_Click: user details saved");
 

@@ -4,17 +4,15 @@ namespace CyreRel
 {
     /// <summary>
     /// The scan record used before NewScan. It keeps the paths a scan was saved under and the
-    /// details of its one or two stones; links are built from those paths only.
+    /// details of its stone; links are built from those paths only.
     /// </summary>
     [Serializable]
     public class ScanResult
     {
         public Guid ScanID { get; set; } = Guid.NewGuid();
-        public string Name { get; set; }
         public ScanType scanType { get; set; }
         public DateTime scanDate { get; set; } = DateTime.Now;
         public ScanData scan1 { get; set; } = new ScanData();
-        public ScanData scan2 { get; set; }
 
         public bool savedAWS { get; set; }
         public bool SavedExternalAws { get; set; }
@@ -37,11 +35,6 @@ namespace CyreRel
         public int pair_scan2No { get; set; }
         public int pair_scan1_rapnet_videoID { get; set; }
         public int pair_scan2_rapnet_videoID { get; set; }
-
-        public bool PairScan
-        {
-            get { return scanType == ScanType.Pair; }
-        }
 
         /// <summary>
         /// The page link of the first storage the scan was saved to: the DiaCam server link, then

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace CyreRel
 {
     /// <summary>
-    /// The scan store used before NewScansDB. It holds the legacy ScanResult records in memory,
-    /// and backs up the NewScansDB file (data/NewData.db) to the cloud.
+    /// The scan store used before NewScansDB. Its records now live in NewScansDB, so GetScans is
+    /// empty; it backs up the NewScansDB file (data/NewData.db) to the cloud.
     /// </summary>
     public class ScansDB
     {
         private static ScansDB _instance;
-        private readonly List<ScanResult> _scans = new List<ScanResult>();
 
         public static ScansDB Instance
         {
@@ -27,7 +27,7 @@ namespace CyreRel
 
         public IEnumerable<ScanResult> GetScans
         {
-            get { return _scans; }
+            get { return Enumerable.Empty<ScanResult>(); }
         }
 
         /// <summary>

@@ -35,24 +35,23 @@ namespace CyreRel
 
         private readonly string _rootDirectory;
         private HttpListener _listener;
+        private readonly int _port;
         private Thread _serverThread;
-
-        public int Port { get; private set; }
 
         public SimpleHTTPServer(string path, int port)
         {
             _rootDirectory = path;
-            Port = port;
+            _port = port;
             try
             {
                 _listener = new HttpListener();
-                _listener.Prefixes.Add("http://*:" + Port + "/");
+                _listener.Prefixes.Add("http://*:" + _port + "/");
                 _listener.Start();
-                Utils.LogInfo("SimpleHTTPServer: serving " + _rootDirectory + " on port " + Port);
+                Utils.LogInfo("SimpleHTTPServer: serving " + _rootDirectory + " on port " + _port);
             }
             catch (Exception ex)
             {
-                Utils.LogInfo("SimpleHTTPServer: *** EXCEPTION! *** failed to start on port " + Port + " | Exception details: " + ex);
+                Utils.LogInfo("SimpleHTTPServer: *** EXCEPTION! *** failed to start on port " + _port + " | Exception details: " + ex);
                 _listener = null;
                 return;
             }

@@ -4,6 +4,5 @@ namespace CyreRel
 {
     public class StatusChangedEventHandlerArgs : EventArgs
     {
-        public string Status { get; set; }
     }
 }

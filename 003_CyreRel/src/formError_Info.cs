@@ -24,7 +24,6 @@ namespace CyreRel
 
         public string Header
         {
-            get { return lblHeader.Text; }
             set { lblHeader.Text = value; this.Refresh(); }
         }
 

@@ -49,19 +49,16 @@ namespace ScansTable
 
         public string Header
         {
-            get => HeaderTB.Text;
             set => Title = HeaderTB.Text = value;
         }
 
         public string TopMessage
         {
-            get => MessageTB.Text;
             set => MessageTB.Text = value;
         }
 
         public double MessageSize
         {
-            get => MessageTB.FontSize;
             set => MessageTB.FontSize = value;
         }
 

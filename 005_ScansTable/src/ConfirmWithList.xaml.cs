@@ -17,19 +17,16 @@ namespace ScansTable
 
         public string Header
         {
-            get => HeaderTB.Text;
             set => Title = HeaderTB.Text = value;
         }
 
         public string TopMessage
         {
-            get => TopMessageTB.Text;
             set => TopMessageTB.Text = value;
         }
 
         public string BottomMessage
         {
-            get => BottomMessageTB.Text;
             set => BottomMessageTB.Text = value;
         }
 

@@ -570,7 +570,7 @@ namespace ScansTable
                     Console.WriteLine("DeleteBtn_Click ContinueWith Task on thread {0} started.", Thread.CurrentThread.ManagedThreadId);
                     List<string> faildToDelete = new List<string>();
                     // Success is judged by status, not by the task result: doDelete moves each
-                    // deleted scan to ForceDeleted, so any scan still InDelete here failed.
+                    // deleted scan to ForceDeleted, so any scan still Deleteing here failed.
                     ScansToDeleteWithPairs.Where(x => x.RecStatus == RecordStatus.Deleteing).ToList().ForEach(y => faildToDelete.Add(y.Name));
                     if (faildToDelete.Count > 0)
                     {

@@ -1,5 +1,5 @@
 // Stand-in for the HtmlRichText control (namespace HtmlRichText): a WinForms RichTextBox whose
-// AddHTML shows the small HTML subset of 001's e-mail preview (b, i, u, font color/face/size,
+// AddHTML shows the small HTML subset of 001's e-mail preview (b, u, font color/face/size,
 // a, br, div, p, hr, img with a base64 data source; elements styled display:none are left out).
 // The HTML is read by HtmlAgilityPack.
 using System;
@@ -63,12 +63,7 @@ namespace HtmlRichText
                         AddImage(node);
                         break;
                     case "b":
-                    case "strong":
                         childFont = new Font(font, font.Style | FontStyle.Bold);
-                        break;
-                    case "i":
-                    case "em":
-                        childFont = new Font(font, font.Style | FontStyle.Italic);
                         break;
                     case "u":
                         childFont = new Font(font, font.Style | FontStyle.Underline);

@@ -1,13 +1,11 @@
 // Stand-in for the Simplexcel library (namespace Simplexcel): a worksheet cell with the value and
 // the formatting that the Excel exports of 001, 003 and 005 set. Written out by Workbook.Save.
-using System;
 using System.Drawing;
 
 namespace Simplexcel
 {
     public enum CellBorder
     {
-        None = 0,
         All = 15
     }
 
