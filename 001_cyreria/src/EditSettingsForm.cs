@@ -6,19 +6,17 @@ using CyreRel;
 namespace cyreria
 {
     /// <summary>
-    /// Admin editor of a settings file: every settings value as a name/value row; Save writes
-    /// the edited settings with Utils.WriteSettingsFile.
+    /// Admin editor of the stored settings: every settings value as a name/value row; Save makes
+    /// the edited settings the current ones and writes them to the settings table.
     /// </summary>
     public partial class EditSettingsForm : Form
     {
         private CyreRel.Settings settings;
-        private string fileName;
 
-        public EditSettingsForm(CyreRel.Settings settings, string fileName)
+        public EditSettingsForm(CyreRel.Settings settings)
         {
             InitializeComponent();
             this.settings = settings;
-            this.fileName = fileName;
         }
 
         private void EditSettingsForm_Load(object sender, EventArgs e)
@@ -42,15 +40,16 @@ namespace cyreria
             try
             {
                 settings = new CyreRel.Settings(values, true);
-                Utils.WriteSettingsFile(fileName, settings);
-                Utils.LogInfo("EditSettingsForm/btnSave_Click: settings file saved: " + fileName);
+                Globals.settings = settings;
+                Utils.WriteUserSettings();
+                Utils.LogInfo("EditSettingsForm/btnSave_Click: settings saved");
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
             catch (Exception ex)
             {
-                Utils.LogInfo("EditSettingsForm/btnSave_Click: *** EXCEPTION *** failed to save settings file | Exception details: " + ex);
-                Utils.ShowMessage("Error", "Unable to save the settings file", this);
+                Utils.LogInfo("EditSettingsForm/btnSave_Click: *** EXCEPTION *** failed to save settings | Exception details: " + ex);
+                Utils.ShowMessage("Error", "Unable to save the settings", this);
             }
         }
     }

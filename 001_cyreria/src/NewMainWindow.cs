@@ -145,7 +145,13 @@ namespace cyreria
 
         private void NewMainWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // A scan in progress keeps the window, and its screen, open.
+            // The settings screen may keep itself open (unsaved changes), so it is asked before
+            // the program shuts down. A scan in progress keeps the window, and its screen, open.
+            if (currentScreen is formsettings && !CloseCurrentScreen())
+            {
+                e.Cancel = true;
+                return;
+            }
             Globals.SomeFormIsClosing(e);
             if (!e.Cancel && !CloseCurrentScreen())
             {

@@ -161,7 +161,17 @@ namespace cyreria
                         }
                         if (entry.Name != "")
                         {
-                            entry.ExtractToFile(entryPath, true);
+                            // Each entry is applied on its own, so one failed file leaves the
+                            // others applied.
+                            try
+                            {
+                                Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
+                                entry.ExtractToFile(entryPath, true);
+                            }
+                            catch (Exception ex)
+                            {
+                                Utils.LogInfo("formLoading/updateAutoUpdater: *** EXCEPTION *** failed to update " + entry.FullName + " | Exception details: " + ex);
+                            }
                         }
                     }
                 }

@@ -186,7 +186,7 @@ namespace cyreria
 		private void btnEditSettings_Click(object sender, EventArgs e)
 		{
 			string userConfigPath = "";
-			EditSettingsForm editSettingsForm = new EditSettingsForm(CyreRel.Utils.ReadSettingsFile(userConfigPath), userConfigPath);
+			EditSettingsForm editSettingsForm = new EditSettingsForm(CyreRel.Utils.ReadSettingsFile(userConfigPath));
 			editSettingsForm.ShowDialog();
 		}
 

@@ -10,6 +10,7 @@ namespace cyreria
             this.btnSave = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.ChangesComboBox = new System.Windows.Forms.ComboBox();
+            this.linkLabel1 = new System.Windows.Forms.LinkLabel();
             this.tabCompanyDetils = new System.Windows.Forms.TabPage();
             this.label3 = new System.Windows.Forms.Label();
             this.tbCompany = new System.Windows.Forms.TextBox();
@@ -166,6 +167,7 @@ namespace cyreria
             this.panel1.Controls.Add(this.btnSave);
             this.panel1.Controls.Add(this.btnCancel);
             this.panel1.Controls.Add(this.ChangesComboBox);
+            this.panel1.Controls.Add(this.linkLabel1);
             this.panel1.Location = new System.Drawing.Point(0, 0);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(780, 620);
@@ -217,6 +219,16 @@ namespace cyreria
             this.ChangesComboBox.Name = "ChangesComboBox";
             this.ChangesComboBox.Size = new System.Drawing.Size(300, 21);
             this.ChangesComboBox.TabIndex = 4;
+            // 
+            // linkLabel1
+            // 
+            this.linkLabel1.Location = new System.Drawing.Point(330, 578);
+            this.linkLabel1.Name = "linkLabel1";
+            this.linkLabel1.Size = new System.Drawing.Size(200, 17);
+            this.linkLabel1.TabIndex = 135;
+            this.linkLabel1.TabStop = true;
+            this.linkLabel1.Text = "Visit our website";
+            this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked_1);
             // 
             // tabCompanyDetils
             // 
@@ -1589,5 +1601,7 @@ namespace cyreria
             this.PerformLayout();
 
         }
+
+        private System.Windows.Forms.LinkLabel linkLabel1;
     }
 }

@@ -180,11 +180,15 @@ namespace CyreRel
             return replacement;
         }
 
+        /// <summary>
+        /// quality is the index the settings quality combos store (items 0, 5, ... 100), so the
+        /// JPEG quality is five times it; the default 17 is 85.
+        /// </summary>
         private void SaveJpeg(Image image, string path, int quality)
         {
             using (EncoderParameters parameters = new EncoderParameters(1))
             {
-                parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)quality);
+                parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)quality * 5);
                 image.Save(path, _jpegCodec, parameters);
             }
         }
