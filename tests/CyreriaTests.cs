@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -42,6 +43,27 @@ namespace Tests
                     typeof(PasswordForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
                     return form.DialogResult;
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The scan screen's auto crop, as onFrameEvent calls it with 640x480 DisplayWindow.
+    /// </summary>
+    public class AutoCropTests
+    {
+        [Fact]
+        public void StoneOnBlackGivesA4To3FrameAboveItByTheMargin()
+        {
+            using (Bitmap frame = new Bitmap(640, 480))
+            {
+                using (Graphics g = Graphics.FromImage(frame))
+                {
+                    g.Clear(Color.Black);
+                    g.FillRectangle(Brushes.White, 300, 300, 40, 80);
+                }
+                // Top 300 less margin 20; the left side, 20 from the centre, is the wider.
+                Assert.Equal(new Rectangle(187, 280, 267, 200), AutoCrop.Calculate(frame, new Size(640, 480), 60, 20));
             }
         }
     }

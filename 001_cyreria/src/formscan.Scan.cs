@@ -331,6 +331,25 @@ namespace cyreria
                         old.Dispose();
                 }));
 
+                // Before the scan, auto crop sets the crop frame from each frame until a crop
+                // button turns it off.
+                if (scanState == ScanState.CloseLid && AutoCropChecked)
+                {
+                    Rectangle autoCrop = AutoCrop.Calculate(frame, DisplayWindow.Size, Globals.settings.Senstivity, Globals.settings.cropMarginNumber);
+                    DisplayWindow.BeginInvoke(new Action(() =>
+                    {
+                        if (scanState != ScanState.CloseLid || !AutoCropChecked)
+                            return;
+                        cropStartX = DisplayWindow.Left + autoCrop.X;
+                        cropStartY = DisplayWindow.Top + autoCrop.Y;
+                        cropWidth = autoCrop.Width;
+                        cropHeight = autoCrop.Height;
+                        buildCropRectangle(cropStartX, cropStartY, cropWidth, cropHeight);
+                        lblCropWidth.Text = "Width: " + getCropWidht().ToString();
+                        lblCropHeight.Text = "Height: " + getCropHeight().ToString();
+                    }));
+                }
+
                 if (scanState == ScanState.Scanning && !isCanecllationScan)
                 {
                     SaveFrame(frame);
@@ -411,6 +430,19 @@ namespace cyreria
             NS.NumOfFrames = Arduino.snaps;
             NS.Name = NS.ScanNumber.ToString();
             NS.RecStatus = RecordStatus.WaitToProcess;
+            // The levels 005's preview saves for untouched sliders; hue and brightness stay 0.
+            // Saturation and contrast 0 would turn the frames grey.
+            NS.saturationLevel = 1f;
+            NS.contrastLevel = 1f;
+            NS.sharpenLevel = 0.7;
+            // The Scan Options tab's choices, copied as 005's preview copies its own.
+            NS.CompanyDetalesAndLogo = Globals.settings.owner_details;
+            NS.FrontPic = Globals.settings.front;
+            NS.BackPic = Globals.settings.back;
+            NS.ShowCert = Globals.settings.cert;
+            NS.Zoom = !Globals.settings.magnify;
+            NS.GTG = Globals.settings.FrontView;
+            NS.SizeValueFromIndex = (int)Globals.settings.scan360ViewSize;
             NS.Changed = false;
             NS.AddUpdateScanInDB();
             Utils.LogInfo("formscan/ScanEnded: scan " + NS.ScanNumber + " saved, waiting to be processed and uploaded");
@@ -653,6 +685,64 @@ namespace cyreria
                     mainWindow.ShowMyScans();
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// 005's TryToCalculateAutoCrop (MyScan) for the scan screen. The frame is scaled to the
+    /// display and its top-left pixel is the background; a pixel whose alpha differs, or whose R,
+    /// G or B differs by more than the sensitivity, is the stone. The topmost stone row less the
+    /// margin and the wider side from the centre give a 4:3 frame on the bottom edge, in display
+    /// pixels: the whole display when too large, 200x150 when too small.
+    /// </summary>
+    public static class AutoCrop
+    {
+        public static Rectangle Calculate(Bitmap frame, Size display, int senstivity, int cropMargin)
+        {
+            int cropHeight = 0, cropWidth = 0, cropSide = 0;
+            using (Bitmap image = new Bitmap(frame, display))
+            {
+                Color pxChecker = image.GetPixel(0, 0);
+                Func<int, int, bool> isStone = (x, y) =>
+                {
+                    Color px = image.GetPixel(x, y);
+                    return px.A != pxChecker.A || Math.Abs(px.R - pxChecker.R) > senstivity
+                        || Math.Abs(px.G - pxChecker.G) > senstivity || Math.Abs(px.B - pxChecker.B) > senstivity;
+                };
+
+                // top, left and right; a hit on the first row or the centre column counts as none
+                for (int i = 0; i < display.Height && cropHeight == 0; i++)
+                    for (int j = 0; j < display.Width && cropHeight == 0; j++)
+                        if (isStone(j, i)) cropHeight = i;
+                for (int i = 0; i < display.Width / 2 && cropWidth == 0; i++)
+                    for (int j = 0; j < display.Height && cropWidth == 0; j++)
+                        if (isStone(i, j)) cropWidth = display.Width / 2 - i;
+                for (int i = display.Width - 1; i >= display.Width / 2 && cropSide == 0; i--)
+                    for (int j = 0; j < display.Height && cropSide == 0; j++)
+                        if (isStone(i, j)) cropSide = i - display.Width / 2;
+            }
+            cropSide = cropWidth > cropSide ? cropWidth : cropSide;
+            cropHeight = cropHeight - cropMargin;
+
+            double cropByHeight = display.Height - cropHeight;
+            double cropByWidth = cropSide * 2;
+            if (cropByWidth * .75 > cropByHeight)
+            {
+                cropByHeight = cropByWidth * .75;
+                cropHeight = (int)Math.Ceiling(display.Height - cropByHeight);
+            }
+            else if (cropByWidth * .75 < cropByHeight)
+            {
+                cropByWidth = cropByHeight / .75;
+            }
+            Rectangle crop = new Rectangle((int)Math.Ceiling(display.Width / 2 - (cropByWidth / 2)), cropHeight,
+                (int)Math.Ceiling(cropByHeight * 1.33333), (int)Math.Ceiling(cropByHeight));
+
+            if (crop.Width > display.Width || crop.Height > display.Height)
+                crop = new Rectangle(Point.Empty, display);
+            if (crop.Width < 200 && crop.Height < 150)
+                crop = new Rectangle(display.Width / 2 - 100, display.Height - 150, 200, 150);
+            return crop;
         }
     }
 }
