@@ -25,7 +25,11 @@ namespace Tests
                 front = false,
                 default_External_Storage = ScanStorage.Ftp,
                 ExternalCloudRegion = AwsRegion.EUWest2,
-                scan360ViewSize = (Scan360ViewSize)1
+                scan360ViewSize = (Scan360ViewSize)1,
+                ProxyEnable = true,
+                ProxyIP = "10.0.0.8",
+                HTTPProxy = 3128,
+                sslFingerprint = "a1:b2:c3"
             };
 
             var copy = new Settings(settings.ToDictionary(), true);
@@ -38,6 +42,10 @@ namespace Tests
             Assert.Equal(ScanStorage.Ftp, copy.default_External_Storage);
             Assert.Equal(AwsRegion.EUWest2, copy.ExternalCloudRegion);
             Assert.Equal((Scan360ViewSize)1, copy.scan360ViewSize);
+            Assert.True(copy.ProxyEnable);
+            Assert.Equal("10.0.0.8", copy.ProxyIP);
+            Assert.Equal(3128, copy.HTTPProxy);
+            Assert.Equal("a1:b2:c3", copy.sslFingerprint);
             Assert.True(copy.IsValidSetup());
             Assert.False(new Settings().IsValidSetup());
         }

@@ -96,6 +96,17 @@ namespace Tests
             Assert.True(ftp.DownloadFolder("scans/Stone_2/", back));
             Assert.Equal("frame 1", File.ReadAllText(Path.Combine(back, "frame_001.jpg")));
             Assert.Equal("zoom 1", File.ReadAllText(Path.Combine(back, "zoom", "frame_001.jpg")));
+
+            // The mask path Utils passes for the video of an FTP-stored scan.
+            LocalFile("R1_42/cam1/cam1_normal_001.jpg", "normal 1");
+            LocalFile("R1_42/cam1/cam1_zoom_001.jpg", "zoom 1");
+            LocalFile("R1_42/cam1/cam1_zoom_002.jpg", "zoom 2");
+            LocalFile("R1_42/cam1/thumb.jpg", "thumb");
+            Assert.True(ftp.UploadFolder(Path.Combine(_dir, "local", "R1_42"), "scans"));
+            string cam1 = Path.Combine(_dir, "cam1");
+            Assert.True(ftp.DownloadFolder("scans/R1_42/cam1/cam1_*_*", cam1 + "/"));
+            Assert.Equal(3, Directory.GetFiles(cam1).Length);
+            Assert.Equal("zoom 2", File.ReadAllText(Path.Combine(cam1, "cam1_zoom_002.jpg")));
         }
 
         [Fact]

@@ -212,7 +212,7 @@ namespace cyreria
                 if (!Globals.work_Online || Globals.settings.local_storage)
                 {
                     Utils.LogInfo("Program/Main: starting local web server on port 80");
-                    
+                    _ = Globals.LocalServer;
                 }
                 // Blocks until the main window closes.
                 RunScanMenuScreen(isAdmin, bestSize);

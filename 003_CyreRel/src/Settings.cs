@@ -422,6 +422,61 @@ namespace CyreRel
 					this.ftp_connectionCheck =  Convert.ToBoolean(APIinfo["ftp_connectionCheck"]);
                 }
 
+                if (APIinfo.ContainsKey("sslFingerprint"))
+                {
+					this.sslFingerprint = APIinfo["sslFingerprint"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("ProxyEnable"))
+                {
+					this.ProxyEnable = Convert.ToBoolean(APIinfo["ProxyEnable"]);
+                }
+
+                if (APIinfo.ContainsKey("ProxyIP"))
+                {
+					this.ProxyIP = APIinfo["ProxyIP"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("HTTPProxy"))
+                {
+					this.HTTPProxy = int.Parse(APIinfo["HTTPProxy"]);
+                }
+
+                if (APIinfo.ContainsKey("HTTPSProxy"))
+                {
+					this.HTTPSProxy = int.Parse(APIinfo["HTTPSProxy"]);
+                }
+
+                if (APIinfo.ContainsKey("UsernameProxy"))
+                {
+					this.UsernameProxy = APIinfo["UsernameProxy"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("PasswordProxy"))
+                {
+					this.PasswordProxy = APIinfo["PasswordProxy"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("ProxyEnableDomain"))
+                {
+					this.ProxyEnableDomain = Convert.ToBoolean(APIinfo["ProxyEnableDomain"]);
+                }
+
+                if (APIinfo.ContainsKey("ProxyDomain"))
+                {
+					this.ProxyDomain = APIinfo["ProxyDomain"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("backgroudType"))
+                {
+					this.backgroudType = APIinfo["backgroudType"].ToString();
+                }
+
+                if (APIinfo.ContainsKey("colorFamily"))
+                {
+					this.colorFamily = APIinfo["colorFamily"].ToString();
+                }
+
                 if (APIinfo.ContainsKey("ExternalCloudAccessKey"))
                 {
 					this.ExternalCloudAccessKey = APIinfo["ExternalCloudAccessKey"].ToString();

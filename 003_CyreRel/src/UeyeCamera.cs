@@ -39,10 +39,10 @@ namespace CyreRel
                 return false;
             }
 
-            LoadSettings(settingsFilePath);
+            bool loaded = LoadSettings(settingsFilePath);
             // The camera needs a moment to apply the new parameters.
             Thread.Sleep(1500);
-            return true;
+            return loaded;
         }
 
         /// <summary>

@@ -259,7 +259,7 @@ namespace CyreRel
             if (scansToProcess.Count > 0)
             {
                 ProssesTask = DoProcess();
-                Utils.LogInfo("ProssesTask = DoProcess();  " + ProssesTask.Result.ToString());
+                Utils.LogInfo("ProssesTask = DoProcess();  " + ProssesTask.Status.ToString());
             }
            
         }

@@ -1,12 +1,14 @@
 // Stand-in for the WinSCP .NET assembly (WinSCPnet.dll, namespace WinSCP): the Session that
 // FtpService (003) opens for each job. It does real FTP/FTPS work by handing on to FluentFTP.
 // Paths follow WinSCP: a remote path ending in "/" is a folder the source goes into, a local
-// folder path ending in a separator stands for the folder's contents.
+// folder path ending in a separator stands for the folder's contents; a remote name holding "*" or
+// "?" is a file mask over its folder.
 using System;
 using System.IO;
 using System.Linq;
 using System.Net.Security;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using FluentFTP;
 
 namespace WinSCP
@@ -157,9 +159,25 @@ namespace WinSCP
             string remote = Absolute(remotePath).TrimEnd('/');
             bool localIsFolder = localPath.EndsWith("/") || localPath.EndsWith("\\") || Directory.Exists(localPath);
             string localFolder = localPath.TrimEnd('/', '\\');
+            string mask = remote.Substring(remote.LastIndexOf('/') + 1);
             try
             {
-                if (client.DirectoryExists(remote))
+                if (mask.IndexOfAny(new[] { '*', '?' }) >= 0)
+                {
+                    Regex match = new Regex("^" + Regex.Escape(mask).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
+                    string[] files = client.GetListing(remote.Substring(0, remote.Length - mask.Length))
+                        .Where(i => i.Type == FtpObjectType.File && match.IsMatch(i.Name)).Select(i => i.FullName).ToArray();
+                    foreach (FtpResult r in client.DownloadFiles(localFolder, files, FtpLocalExists.Overwrite,
+                        FtpVerify.None, FtpError.None, ReportProgress).Where(r => r.IsFailed))
+                    {
+                        result.AddFailure("Error transferring " + r.RemotePath, r.Exception ?? new IOException(r.LocalPath));
+                    }
+                    if (remove && result.IsSuccess)
+                    {
+                        Array.ForEach(files, client.DeleteFile);
+                    }
+                }
+                else if (client.DirectoryExists(remote))
                 {
                     string target = contents ? localFolder : Path.Combine(localFolder, Path.GetFileName(remote));
                     foreach (FtpResult r in client.DownloadDirectory(target, remote, FtpFolderSyncMode.Update,

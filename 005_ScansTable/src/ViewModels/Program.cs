@@ -200,6 +200,7 @@ namespace ScansTable.ViewModels
                     if (CyreRel.Globals.work_Online == false || CyreRel.Globals.settings.local_storage)
                     {
                         CyreRel.Utils.LogInfo("Program/Main: starting local web server on port 80");
+                        _ = CyreRel.Globals.LocalServer;
                     }
 
                     RunScanMenuScreen(argAdmin, argBest);
