@@ -278,11 +278,15 @@ namespace ScansTable
 
         private void chkWspSelect_Checked(object sender, RoutedEventArgs e)
         {
-            ListBoxItem ListBoxItemObj = dgUsers.ContainerFromElement(e.OriginalSource as DependencyObject) as ListBoxItem;
+            DataGridRow ListBoxItemObj = dgUsers.ContainerFromElement(e.OriginalSource as DependencyObject) as DataGridRow;
             if (ListBoxItemObj != null)
             {
                 ListBoxItemObj.IsSelected = true;
+                ((NewScan)ListBoxItemObj.Item).IsSelected = true;
             }
+            // Counted after the row's scan is marked, as select-all does.
+            Selected = NewScansDB.GetScans(allSeg: true).Count;
+            buttonsStatus(Selected > 0);
         }
 
         /// <summary>
@@ -431,11 +435,14 @@ namespace ScansTable
 
         private void chkWspSelect_Unchecked(object sender, RoutedEventArgs e)
         {
-            ListBoxItem ListBoxItemObj = dgUsers.ContainerFromElement(e.OriginalSource as DependencyObject) as ListBoxItem;
+            DataGridRow ListBoxItemObj = dgUsers.ContainerFromElement(e.OriginalSource as DependencyObject) as DataGridRow;
             if (ListBoxItemObj != null)
             {
                 ListBoxItemObj.IsSelected = false;
+                ((NewScan)ListBoxItemObj.Item).IsSelected = false;
             }
+            Selected = NewScansDB.GetScans(allSeg: true).Count;
+            buttonsStatus(Selected > 0);
             // Set after the row change so that the select-all Unchecked event that may follow
             // returns early instead of clearing every row.
             individualChkBxUnCheckedFlag = true;
@@ -586,7 +593,7 @@ namespace ScansTable
                         {
 
                             ((System.Windows.Controls.Image)b.Template.FindName("imgLineItemAdd", b)).Source =
-                                new BitmapImage(new Uri("../Images/arrow_down.png", UriKind.RelativeOrAbsolute));
+                                new BitmapImage(new Uri("pack://application:,,,/ScansTable;component/Images/arrow_down.png", UriKind.RelativeOrAbsolute));
                             // dockOpen mirrors the row's details visibility.
                             mm.dockOpen = true;
                             dgr.DetailsVisibility = Visibility.Visible;
@@ -598,7 +605,7 @@ namespace ScansTable
                             if (!mm.Changed)
                             {
                                 ((System.Windows.Controls.Image)b.Template.FindName("imgLineItemAdd", b)).Source =
-                                new BitmapImage(new Uri("../Images/arrow_right.png", UriKind.RelativeOrAbsolute));
+                                new BitmapImage(new Uri("pack://application:,,,/ScansTable;component/Images/arrow_right.png", UriKind.RelativeOrAbsolute));
                                 mm.dockOpen = false;
                                 dgr.DetailsVisibility = Visibility.Collapsed;
                             }
@@ -626,7 +633,7 @@ namespace ScansTable
                                     }
                                 }
                                 NewScansDB.RestoreScan(mm.ScanNumber);
-                                ((System.Windows.Controls.Image)b.Template.FindName("imgLineItemAdd", b)).Source = new BitmapImage(new Uri("Images/arrow_right.png", UriKind.RelativeOrAbsolute));
+                                ((System.Windows.Controls.Image)b.Template.FindName("imgLineItemAdd", b)).Source = new BitmapImage(new Uri("pack://application:,,,/ScansTable;component/Images/arrow_right.png", UriKind.RelativeOrAbsolute));
                                 dgr = TempDgrSelectedRowObj;
                                 mm.dockOpen = false;
                                 dgr.DetailsVisibility = Visibility.Collapsed;

@@ -32,6 +32,11 @@ namespace ScansTable
             grid.Children.Add(center);
 
             Controls.Add(new ElementHost { Dock = System.Windows.Forms.DockStyle.Fill, Child = grid });
+            // As in 001's main window: the top panel a right-click on the Settings header shows, and
+            // the shared closing checks.
+            Globals.TopMainPanel = new System.Windows.Forms.Panel { Dock = System.Windows.Forms.DockStyle.Top, Visible = false };
+            Controls.Add(Globals.TopMainPanel);
+            FormClosing += (s, e) => Globals.SomeFormIsClosing(e);
         }
     }
 }

@@ -37,6 +37,7 @@ namespace ScansTable.ViewModels
 
             CyreRel.Globals.Mainthread = System.Threading.Thread.CurrentThread;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+            System.Windows.Forms.Application.ThreadException += Application_ThreadException;
             // A fixed en-US culture keeps number, date and Version parsing the same whatever the
             // Windows region is.
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US", false);

@@ -222,7 +222,8 @@ namespace ScansTable.Views
             Globals.MainModel.extScan2Enabled = false;
             tbSpin.Foreground = FontEnableBrush;
             scanModel.scanState = ScanState.selectScn;
-
+            // Set after selectScn, so the LED boxes taking the model's values send nothing.
+            DataContext = scanModel;
         }
         private bool InitArduino()
         {
