@@ -28,6 +28,7 @@ namespace cyreria
             InitializeComponent();
             txtrplyTo.Text = Globals.settings.email;
             ScanList = pScanList;
+            NewScanList = new List<NewScan>();
             btnSend.EnabledChanged += Utils.btn_EnabledChanged;
             btnClose.EnabledChanged += Utils.btn_EnabledChanged;
             b2cCb.Visible = Globals.DiacamAPI.GetFeatures(Features.B2CGeneration, false);
@@ -141,7 +142,7 @@ namespace cyreria
             // it.
             ScanMetaHash = new Hashtable();
             NewScansDB.GetContactsEmails().ForEach(x =>
-            txtTo.Items.Add(x));
+            { if (!txtTo.Items.Contains(x)) txtTo.Items.Add(x); });
             AutoGenerateEmailBody();
         }
 
@@ -331,6 +332,7 @@ namespace cyreria
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Embed code - ", "#008040", true) + WrapText(embededLink, "#000000"));
                         }
+                        autoGenertedText.AppendLine("</div></div>");
                         o++;
                     }
                     if (scanResult.SavedExternalAws)
@@ -371,11 +373,6 @@ namespace cyreria
                         string embeddedLink = GenerateEmbedCode(scanResult, pat);
                         if (o == 0)
                         {
-
-                            // This preview comes from the cache filled just above, so it costs no
-                            // second fetch.
-                            string i = GenerateImageMeta(link);
-                            autoGenertedText.AppendLine(i);
                             autoGenertedText.Append(WrapText(pattern, "#000000"));
                             autoGenertedText.AppendLine("<b>" + scanResult.Name + " - " + scanResult.getDetails + "</b></br>");
                         }
@@ -402,6 +399,7 @@ namespace cyreria
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Embed code - ", "#008040", true) + WrapText(embededLinkb2c, "#000000"));
                         }
+                        autoGenertedText.AppendLine("</div></div>");
                         o++;
                     }
 
@@ -439,8 +437,6 @@ namespace cyreria
                         string embeddedLink = GenerateEmbedCode(scanResult, pat);
                         if (o == 0)
                         {
-                            string i = GenerateImageMeta(link);
-                            autoGenertedText.AppendLine(i); 
                             autoGenertedText.Append(WrapText(pattern, "#000000"));
                             autoGenertedText.AppendLine("<b>" + scanResult.Name + " - " + scanResult.getDetails + "</b></br>");
                         }
@@ -467,6 +463,7 @@ namespace cyreria
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Embed code - ", "#008040", true) + WrapText(embededLink, "#000000"));
                         }
+                        autoGenertedText.AppendLine("</div></div>");
                         o++;
                     }
 
@@ -526,6 +523,7 @@ namespace cyreria
                         {
                             autoGenertedText.AppendLine("<br/>" + WrapText(pattern + " B2C Embed code - ", "#008040", true) + WrapText(embededLink, "#000000"));
                         }
+                        autoGenertedText.AppendLine("</div></div>");
                         o++;
                     }
                 }
