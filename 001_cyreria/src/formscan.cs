@@ -418,7 +418,9 @@ namespace cyreria
 
         private void textBox1_TextChanged(object sender, EventArgs e)
         {
-            degrees = Convert.ToDouble(textBox1.Text);
+            double parsedDegrees;
+            if (double.TryParse(textBox1.Text, out parsedDegrees))
+                degrees = parsedDegrees;
 
         }
 
@@ -695,7 +697,9 @@ namespace cyreria
 
         private void textBox2_TextChanged(object sender, EventArgs e)
         {
-            angleModifier = Convert.ToDouble(textBox2.Text);
+            double parsedModifier;
+            if (double.TryParse(textBox2.Text, out parsedModifier))
+                angleModifier = parsedModifier;
         }
 
         private void textBox3_TextChanged(object sender, EventArgs e)
