@@ -100,8 +100,9 @@ namespace cyreria {
                 if (Globals.TorberioAPI.GetFeatures(Features.ModifyScanLink)) {
                     if (cbModifyScanLink.Checked) {
                         if(rbScanName.Checked) {
-                            // The options are rewritten only when the selection differs from what
-                            // was saved, or modification was previously off. Re-saving the same
+                            // The options are rewritten only when the selection (or, for free
+                            // text, the text) differs from what was saved, or modification was
+                            // previously off. Re-saving the same
                             // choice is not counted as a change.
                             if((Globals.settings.ScanNameScanOption == false) || (Globals.settings.ModifyScanLinkOption == false)) {
                                 Globals.settings.ScanNameScanOption = true;
@@ -121,7 +122,7 @@ namespace cyreria {
                             }
                         } 
                         if(rbFreeText.Checked) {
-                            if((Globals.settings.FreeText == false) || (Globals.settings.ModifyScanLinkOption == false)) {
+                            if((Globals.settings.FreeText == false) || (Globals.settings.ModifyScanLinkOption == false) || (Globals.settings.FreeTextScanOption != tbFreeText.Text)) {
                                 Globals.settings.ScanNameScanOption = false;
                                 Globals.settings.CompanyNameScanOption = false;
                                 Globals.settings.FreeText = true;
@@ -594,7 +595,7 @@ namespace cyreria {
         private void bgk_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
             // Success is the only way ftp_connectionCheck becomes true, and saving FTP settings
             // depends on it. Failure disables Save.
-            if ((bool)e.Result) {
+            if (e.Error == null && (bool)e.Result) {
                 btnCheckConnection.Text = "Connection Valid!";
                 lblCheckResult.Text = "connection success";
                 btnCheckConnection.Enabled = true;
