@@ -278,7 +278,11 @@ namespace cyreria
 		{
 			// Height is derived from a 4:3 ratio. A width of 640 gives 640 / 1.33333 ≈ 480.0002,
 			// which Convert.ToInt32 rounds to 480.
-			Globals.NormalFrameWidth = Convert.ToInt32(tbNormalFrameWidth.Text);
+			if (!int.TryParse(tbNormalFrameWidth.Text, out int width))
+			{
+				return;
+			}
+			Globals.NormalFrameWidth = width;
 			Globals.NormalFrameHeight = Convert.ToInt32(Globals.NormalFrameWidth / 1.33333);
 			tbNormalFrameHeight.Text = Globals.NormalFrameHeight.ToString();
 		}
