@@ -691,7 +691,10 @@ namespace cyreria
                     }
                     this.tbLogoPath.Text = logoDirectory;
                     FileStream fs = new FileStream(CyreRel.Globals.settings.company_logo, FileMode.Open, FileAccess.Read);
-                    this.logo.Image = Image.FromStream(fs);
+                    using (Image img = Image.FromStream(fs))
+                    {
+                        this.logo.Image = new Bitmap(img);
+                    }
                     fs.Close();
                     btnRemoveLogo.Enabled = true;
                 }
