@@ -261,11 +261,11 @@ namespace CyreRel
                             {
                                 // Past the halfway point the table keeps turning in direction D0
                                 // through the remaining shots. For example, with snaps 36 and
-                                // scanNo 20: (36 - 20 + 1) * 10 * 10 * 2.2222222222222 = 3777.8,
-                                // which rounds to 3778 and is sent as "S3778D0V006~". snaps must
+                                // scanNo 20: (36 - 20 - 1) * 10 * 10 * 2.2222222222222 = 3333.3,
+                                // which rounds to 3333 and is sent as "S3333D0V006~". snaps must
                                 // be positive, because 360.00 / 0 is infinity and Convert.ToInt32
                                 // throws on it.
-                                t = Convert.ToInt32((snaps - scanNo + 1) * (360.00 / snaps) * 10 * angleModifier);
+                                t = Convert.ToInt32((snaps - scanNo - 1) * (360.00 / snaps) * 10 * angleModifier);
                                 tCommandRaw = t.ToString("0000");
                                 command = "S" + tCommandRaw + "D0V006~";
                             }
