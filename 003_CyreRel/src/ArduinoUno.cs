@@ -186,12 +186,12 @@ namespace CyreRel
                     int itmp;
                     // The table turns back the shorter way: past half the snaps it continues in
                     // D0, otherwise it reverses in D1. With 36 snaps and scanNo 20, 21 > 18, so
-                    // the count is 17 * 10 * 10 * angleModifier = 3777.8, which rounds to
-                    // "S3778D0V006~". snaps must be positive, or Convert.ToInt32 throws on the
+                    // the count is 15 * 10 * 10 * angleModifier = 3333.3, which rounds to
+                    // "S3333D0V006~". snaps must be positive, or Convert.ToInt32 throws on the
                     // infinite value.
                     if (scanNo + 1 > snaps / 2)
                     {
-                        itmp = Convert.ToInt32((snaps - scanNo + 1) * (360.0 / snaps) * 10 * angleModifier);
+                        itmp = Convert.ToInt32((snaps - (scanNo + 1)) * (360.0 / snaps) * 10 * angleModifier);
                         sNo = itmp.ToString("0000");
                         command = "S" + sNo + "D0V006~";
                     }
@@ -357,16 +357,15 @@ namespace CyreRel
                     sNo = itmp.ToString("0000");
                     if (scanNo == 1)
                     {
-                        // Only the last two digits of the four-digit count are kept behind "00".
-                        // For 10 degrees, 222 becomes "0222", then "22", giving "S0022D0V030~" at
-                        // fps 30. Counts above 9999 give five digits, and the middle two are
-                        // taken.
-                        command = "S" + "00" + sNo.Substring(2, 2) + "D0" + "V" + fps.ToString("000") + "~";
+                        // The whole four-digit count follows "S". For 10 degrees, 222 becomes
+                        // "0222", giving "S0222D0V030~" at fps 30. Counts above 9999 give five
+                        // digits.
+                        command = "S" + sNo + "D0" + "V" + fps.ToString("000") + "~";
                         Command = command;
                     }
                     else
                     {
-                        command = "S" + "00" + sNo.Substring(2, 2) + "D0" + "V" + fps.ToString("000") + "~";
+                        command = "S" + sNo + "D0" + "V" + fps.ToString("000") + "~";
                         Command = command;
                     }
                     WriteSerial(Command);
