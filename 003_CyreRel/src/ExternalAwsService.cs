@@ -429,6 +429,8 @@ namespace CyreRel
                             Directory.CreateDirectory(dest);
                         foreach (var obj in listresponse.S3Objects)
                         {
+                            if (cancellation.IsCancellationRequested)
+                                return false;
                             if (obj.Size > 1)
                             {
                                 uploadEvnt.Status = Convert.ToInt32((Convert.ToDouble(index) / Convert.ToDouble(listresponse.S3Objects.Count)) * 100);
@@ -507,7 +509,7 @@ namespace CyreRel
                             // The divisor is half the listed count, using integer division. With
                             // 10 objects, 3 finished frames report 60; with 7 objects the divisor
                             // is 3.
-                            uploadEvnt.Status = Convert.ToInt32((Convert.ToDouble(index) / Convert.ToDouble(listresponse.S3Objects.Count / 2)) * 100);
+                            uploadEvnt.Status = Convert.ToInt32((Convert.ToDouble(index) / Convert.ToDouble(Math.Max(1, listresponse.S3Objects.Count / 2))) * 100);
                             if (DownloadProgress != null)
                                 DownloadProgress(uploadEvnt);
                             var request2 = new GetObjectRequest
@@ -572,7 +574,7 @@ namespace CyreRel
                         Directory.CreateDirectory(dest);
                     foreach (var obj in listresponse.S3Objects)
                     {
-                        if (obj.Size > 0 || filesNames.Contains(obj.Key))
+                        if (obj.Size > 0 && filesNames.Contains(obj.Key))
                         {
                             uploadEvnt.Status = Convert.ToInt32((Convert.ToDouble(index) / Convert.ToDouble(listresponse.S3Objects.Count)) * 100);
                             if (DownloadProgress != null)
@@ -665,7 +667,7 @@ namespace CyreRel
                 var tempLst = Bucket.Split('/').ToList();
                 request.BucketName = bucketRoot = tempLst[0];
                 tempLst.Remove(tempLst[0]);
-                try { request.Prefix = String.Join("/", tempLst) + "/" + source; }
+                try { request.Prefix = String.Join("/", tempLst) + "/" + source + "/"; }
                 catch { request.Prefix = source + "/"; }
             }
             else
@@ -1039,7 +1041,7 @@ namespace CyreRel
             string htmlPath = Path.GetDirectoryName(outputPath);
             Utils.LogInfo("ExternalAwsService/uploadPair: htmlPath=" + htmlPath);
             scanResult.AwsFolder = Utils.FixSpecialChars(scanResult.Name);
-            scanResult.AWSPath = Globals.settings.ExternalCloudBasePath.Replace("http:", "https:") + (!string.IsNullOrEmpty(Globals.settings.ExternalCloudBucket) ? Globals.settings.ExternalCloudBucket : "") + scanResult.AwsFolder + "/scanresult.html";
+            scanResult.AWSPath = fixPathMissingBucketName(Globals.settings.ExternalCloudBasePath.Replace("http:", "https:") + scanResult.AwsFolder + "/scanresult.html", Globals.settings.ExternalCloudBasePath, Globals.settings.ExternalCloudBucket, scanResult.AwsFolder);
             Utils.LogInfo("ExternalAwsService/uploadPair: AWSPath=" + scanResult.AWSPath + " | AwsFolder=" + scanResult.AwsFolder);
             Utils.GetCompanyLogo(htmlPath);
             if (!uploadFolder(scanResult.AwsFolder, Path.GetDirectoryName(outputPath)))
