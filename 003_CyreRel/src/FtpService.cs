@@ -74,11 +74,11 @@ namespace CyreRel
                     }
                 }
                 // The FTPS branch runs after the plain port default, so a zero port ends up as 990
-                // for both Implicit and Explicit FTPS, not 21. A non-zero configured port is
+                // for Implicit FTPS and 21 for Explicit FTPS. A non-zero configured port is
                 // always used as is.
                 if (Globals.settings.ftp_Port == 0)
                 {
-                    ftpClient.PortNumber = sftpPort;
+                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? sftpPort : defaultPort;
                 }
                 else
                 {
@@ -134,7 +134,7 @@ namespace CyreRel
                 }
                 if (port == 0)
                 {
-                    ftpClient.PortNumber = sftpPort;
+                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? sftpPort : defaultPort;
                 }
                 else
                 {
@@ -868,7 +868,7 @@ namespace CyreRel
                         File.SetAttributes(scanResult.certFile, FileAttributes.Normal);
                         File.Copy(scanResult.certFile,
                             htmlPath + "\\" + Utils.WebSafeFileName(Path.GetFileName(scanResult.certFile)), true);
-                        if (!scanResult.savedLocal)
+                        if (!scanResult.savedLocal && scanResult.certFile.Contains(Globals.local_path))
                         {
                             File.Delete(scanResult.certFile);
                         }
