@@ -54,7 +54,7 @@ namespace CyreRel
                     var _proxy = new WebProxy(Globals.settings.ProxyIP) { BypassProxyOnLocal = false };
                     client.Proxy = _proxy;
                     client.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1; SV1; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
-                    if (Globals.settings.ProxyEnableDomain)
+                    if (!Globals.settings.ProxyEnableDomain)
                     {
                         _proxy.Credentials = new NetworkCredential(
                            Globals.settings.UsernameProxy,
@@ -230,10 +230,10 @@ namespace CyreRel
                 var response = client.Execute(request);
                 var deserializer = new JsonDeserializer();
                 var serializer = new JavaScriptSerializer();
-                Dictionary<string, string> diaCloudScansCount = null;
+                List<NewScan> diaCloudScansCount = null;
                 try
                 {
-                    diaCloudScansCount = serializer.Deserialize<Dictionary<string, string>>(response.Content);
+                    diaCloudScansCount = serializer.Deserialize<List<NewScan>>(response.Content);
 
                 }
                 catch (Exception ex)
@@ -241,7 +241,7 @@ namespace CyreRel
                     return "0";
                 }
 
-                return diaCloudScansCount["Count"];
+                return diaCloudScansCount.Count.ToString();
             }
             else
                 return "No Internet Connection...";
@@ -265,7 +265,7 @@ namespace CyreRel
             var request = new RestRequest("getSpeed", Method.GET);
             request.RequestFormat = RestSharp.DataFormat.Json;
             request.AddHeader("Content-type", "application/json; charset=utf-8");
-            request.AddBody(new { token = userToken });
+            request.AddParameter("token", userToken);
             var response = client.Execute(request);
             var deserializer = new JsonDeserializer();
             var result = deserializer.Deserialize<Dictionary<string, string>>(response);
