@@ -507,9 +507,10 @@ namespace CyreRel
             checkIfDeleting();
             checkIfUpdating();
 
-            // The camera is shut down and APIHandler disposed before the cancel checks. A refused
-            // close therefore still ends live view and the camera session.
-            if (MainCamera?.IsLiveViewOn ?? false)
+            // The camera is shut down and APIHandler disposed before the cancel checks, but only
+            // when the close will not be refused below.
+            var canClose = !ScanDeleting && !ScanProcessing && !e.Cancel;
+            if (canClose && (MainCamera?.IsLiveViewOn ?? false))
             {
                 try
                 {
@@ -524,12 +525,13 @@ namespace CyreRel
                 MainCamera.StopLiveView();
             }
 
-            if (MainCamera?.SessionOpen ?? false)
+            if (canClose && (MainCamera?.SessionOpen ?? false))
             {
                 MainCamera.CloseSession();
             }
 
-            APIHandler?.Dispose();
+            if (canClose)
+                APIHandler?.Dispose();
 
             // A pending delete takes priority over processing, and only one dialog is shown per
             // close attempt. A cancel already set by another handler is respected and no dialog
