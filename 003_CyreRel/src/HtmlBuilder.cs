@@ -200,8 +200,10 @@ namespace CyreRel
             }
             else
             {
-                // Without duplication only the normal variant is adjusted; GTG alone decides its
-                // front view.
+                // Without duplication GTG alone decides the front view, for the B2C variant as
+                // for the normal one.
+                B2CparamsPairs["frontView"] = (scanResult.GTG) ? "1" : "0";
+                B2Cresult.Replace("{frontViewOption}", (scanResult.GTG) ? "" : "//");
                 if (scanResult.GTG)
                 {//if scan is a GTG scan, add front stone 360 view
                     paramsPairs["frontView"] = "1";
@@ -500,6 +502,9 @@ namespace CyreRel
             }
             else
             {
+                B2CparamsPairs["frontView"] = (scanResult.GTG) ? "1" : "0";
+                B2Cresult.Replace("{frontViewOption-1}", (scanResult.GTG) ? "" : "//");
+                B2Cresult.Replace("{frontViewOption-2}", (scanResult.GTG) ? "" : "//");
                 if (scanResult.GTG)
                 {//if scan is a GTG scan, add front stone 360 view
                     paramsPairs["frontView"] = "1";
