@@ -86,7 +86,7 @@ namespace CyreRel
                 if (Globals.TorberioAPI.GetFeatures(Features.videoNameAsScanName, true) && File.Exists(htmlPath + "/video.mp4"))
                 {
                     //change the name of the file in the temporary folder
-                    File.Replace(htmlPath + "/video.mp4", htmlPath + "/" + Utils.FixSpecialChars(scanResult.Name) + ".mp4", htmlPath + "/" + Utils.FixSpecialChars(scanResult.Name) + ".mp4");
+                    File.Move(htmlPath + "/video.mp4", htmlPath + "/" + Utils.FixSpecialChars(scanResult.Name) + ".mp4");
                 }
 
                 Utils.CopyDirectory(htmlPath, scanPath);
@@ -251,7 +251,10 @@ namespace CyreRel
             // delete temporary directory when done
             try
             {
-                Utils.DeleteFilesAndFoldersRecursively(htmlPath);
+                if (deleteTempFiles)
+                {
+                    Utils.DeleteFilesAndFoldersRecursively(htmlPath);
+                }
             }
             catch (Exception exp)
             {
