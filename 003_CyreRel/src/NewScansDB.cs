@@ -1258,6 +1258,10 @@ namespace CyreRel
             {
                 lastid = 0;
             }
+            else
+            {
+                lastid++;
+            }
 
             vals = "(?,?)";
 
@@ -2176,14 +2180,14 @@ namespace CyreRel
                 NS.ScanID.ToString(),
                 NS.Id.ToString(),
                 NS.Item,
-                NS.Catagory,
+                NS.Stype,
                 NS.Name,
                 NS.Shape,
                 NS.Weight,
                 NS.Color,
                 NS.Clarity,
                 NS.Lab,
-                NS.ScanDate.ToString("M/D/YYYY"),
+                NS.ScanDate.ToString("MM/dd/yyyy hh:mm:ss tt", new CultureInfo("en-US")),
                 NS.Link,
                 NS.Cut,
                 NS.Polish,
@@ -2305,7 +2309,7 @@ namespace CyreRel
                 NS.Color,
                 NS.Clarity,
                 NS.Lab,
-                NS.ScanDate.ToString("D/M/YYYY"),
+                NS.ScanDate.ToString("MM/dd/yyyy hh:mm:ss tt", new CultureInfo("en-US")),
                 NS.Link,
                 NS.Cut,
                 NS.Polish,
@@ -2577,7 +2581,7 @@ namespace CyreRel
 
             if (!CheckScanSettingsExist(tableType))
             {
-                if (!CreateScanSettingsTable(tableType))
+                if (CreateScanSettingsTable(tableType))
                 {
                     Utils.LogInfo("NewScanDB/InsertOrUpdateScanSettings: Created the DB " + tableType.ToString());
                 }
