@@ -29,7 +29,7 @@ namespace CyreRel
         private int _contrast = 0;
         private int _saturation = 0;
         private int _colorTemp = 3500;
-        private int _colorTone = 3500;
+        private int _colorTone = 0;
         private int _cameraTilt = 0;
         private int _cameraZoom = 0;
         private int _cameraVertical = 0;
@@ -545,8 +545,8 @@ namespace CyreRel
         public ScanSettingsModel(string item, string type, string scanType, string background)
         {
             // Each key setter strips spaces and lowercases, and throws on null. The other settings
-            // keep their field defaults: zoom 1, Tv 400, ISO 400, colour temperature and tone
-            // 3500.
+            // keep their field defaults: zoom 1, Tv 400, ISO 400, colour temperature 3500 and
+            // colour tone 0.
             this.Item = item;
             this.Type = type;
             this.ScanType = scanType;
