@@ -550,8 +550,7 @@ namespace CyreRel
 
         public static Dictionary<string,string> FromJsonToDictionary(string json)
         {
-           return json.Replace("{", string.Empty).Replace("}", string.Empty).Replace("\"", string.Empty).Split(',')
-            .ToDictionary(item => item.Split(':')[0], item => item.Split(':')[1]);
+           return JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
         }
 
         public static void GetCompanyLogo(string htmlPath)
@@ -1488,7 +1487,7 @@ namespace CyreRel
                 }
                 else
                 {
-                    if (!NS.savedFTP && !NS.savedLocal)
+                    if (!NS.SavedExternalAws && !NS.savedFTP && !NS.savedLocal)
                     {
                         DeleteFilesAndFoldersRecursively(LocalScanFolder);
                         LogInfo("Utils/UploadScanFolder: video converted and uploaded successfully");
@@ -1538,7 +1537,8 @@ namespace CyreRel
             {
                 try
                 {
-                    CopyFolderContent(LocalScanFolder, NS.LocalSavedFolder);
+                    if (!CopyFolderContent(LocalScanFolder, NS.LocalSavedFolder))
+                        return false;
                     DeleteFilesAndFoldersRecursively(LocalScanFolder);
                 }
                 catch
@@ -1564,7 +1564,7 @@ namespace CyreRel
                 Directory.CreateDirectory(LocalScanFolder);
                 if (NS.savedLocal && NS.ShowCert == true)
                 {
-                    Copy(NS.LocalSavedFolder + @"/" + NS.certFile, NS.LocalScanFolder + "/" + NS.certFile);
+                    File.Copy(NS.LocalSavedFolder + @"/" + NS.certFile, NS.LocalScanFolder + "/" + NS.certFile, true);
                     return true;
                 }
                 return true;
@@ -2299,7 +2299,7 @@ namespace CyreRel
                 makePairImages &= task.Result;
             }
             
-            if (await MakePairImagesFromScansAsync(Scans[0].LocalScanCam1Folder, Scans[1].LocalScanCam1Folder, pair.LocalScanCam1Folder, Scans[0].NumOfFrames,pair.SBackground)){
+            if (makePairImages && await MakePairImagesFromScansAsync(Scans[0].LocalScanCam1Folder, Scans[1].LocalScanCam1Folder, pair.LocalScanCam1Folder, Scans[0].NumOfFrames,pair.SBackground)){
                 //Delete Temp Scans
                 try
                 {
@@ -2316,8 +2316,7 @@ namespace CyreRel
                     string inputImagesPath = Globals.local_path + "/data/scans/" + pair.ScanID.ToString() + "/cam1" + '\\';
                     int spinInterval2 = Globals.settings.spinInterval;
                     string resultPath = Globals.local_path + "/data/scans/" + pair.ScanID.ToString() + '\\' + @"video.mp4";
-                    await Task.WhenAll(ConvertImagesToH264Async(inputImagesPath, spinInterval2, resultPath));
-                    pair.IsVideoCreated = true;
+                    pair.IsVideoCreated = await ConvertImagesToH264Async(inputImagesPath, spinInterval2, resultPath);
                     Utils.LogInfo("NewScan/PairBtn_Click", "Info", "Finish Creating Pair Video");
                 }
                 else
@@ -2916,6 +2915,7 @@ namespace CyreRel
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum + 2, images_fordmat + numFrames2.PadLeft(3,'0') + ".jpg");
 
                     }
+                    colNum += 3;
                 }
                 if (obj.SavedExternalAws)
                 {
@@ -2987,6 +2987,7 @@ namespace CyreRel
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum + 1, images_Link + numFrames.PadLeft(3, '0') + ".jpg");
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum + 2, images_Link + numFrames2.PadLeft(3, '0') + ".jpg");
                     }
+                    colNum += 3;
                 }
                 if (obj.savedFTP)
                 {
@@ -3059,6 +3060,7 @@ namespace CyreRel
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum + 1, images_Link + numFrames.PadLeft(3, '0') + ".jpg");
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum + 2, images_Link + numFrames2.PadLeft(3, '0') + ".jpg");
                     }
+                    colNum += 3;
                 }
                 if (obj.savedLocal)
                 {
@@ -3068,9 +3070,9 @@ namespace CyreRel
                     colNum++;
                     
                     //B2C Embed
-                    if (obj.B2C)
+                    if (containsB2CB2C)
                     {
-                        var embedCodeB2c = obj.SpacialLink(ScanStorage.Local,"b2c");
+                        var embedCodeB2c = obj.B2C ? obj.SpacialLink(ScanStorage.Local,"b2c") : "";
                         SetCellDataAndStyle(sheet, rowNumIndex, colNum, embedCodeB2c);
                         colNum++;
                     }
@@ -3078,6 +3080,13 @@ namespace CyreRel
                     videoLink = obj.SpacialLink(ScanStorage.Local, "video");
                     SetCellDataAndStyle(sheet, rowNumIndex, colNum, videoLink);
                     colNum++;
+                    sheet.Cells[rowNumIndex, colNum] = obj.SpacialLink(ScanStorage.Local, "embedcode");
+                    colNum++;
+                    if (containsB2CB2C)
+                    {
+                        sheet.Cells[rowNumIndex, colNum] = obj.B2C ? obj.SpacialLink(ScanStorage.Local, "embedb2ccode") : "";
+                        colNum++;
+                    }
 
                     String images_Link = link;
                     images_Link = images_Link.Replace("embed.html", "cam1/cam1_zoom_").Replace("scanresult.html", "cam1/cam1_zoom_");
@@ -3160,9 +3169,20 @@ namespace CyreRel
             }
         }
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public static BitmapSource ConvertBitmapToBitmapSource(Bitmap source)
         {
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(source.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = source.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         public static ImageSource ConvertImage(Image image)
