@@ -240,7 +240,7 @@ namespace CyreRel.ViewModels
            }
            set
            {
-               _SizeValue = value;
+               _SizeIndex = (int)value;
                NotifyPropertyChanged("SizeValue");
                NotifyPropertyChanged("SizeIndex");
                NotifyPropertyChanged("Size");
@@ -309,9 +309,9 @@ namespace CyreRel.ViewModels
                // Booleans are written as 'True' or 'False'. GTG is stored under FrontView, the
                // same setting it is loaded from.
                settings.Add("FrontView", "'" + this.GTG.ToString() + "'");
-               settings.Add("Zoom", "'" + this.Zoom.ToString() + "'");
+               settings.Add("magnify", "'" + (!this.Zoom).ToString() + "'");
                // The size is stored by enum name rather than by index.
-               settings.Add("SizeValue", "'" + this.SizeValue.ToString() + "'");
+               settings.Add("scan360ViewSize", "'" + this.SizeValue.ToString() + "'");
            }
            else
            {
