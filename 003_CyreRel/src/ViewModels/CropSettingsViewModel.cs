@@ -80,6 +80,8 @@ namespace CyreRel.ViewModels
         public CropSettingsViewModel(CropSettingsViewModel model)
         {
             this.AutoCrop = model.AutoCrop;
+            this.Margins = model.Margins;
+            this.MarginNumber = model.MarginNumber;
         }
 
         public CropSettingsViewModel(bool FromSettings = false)
