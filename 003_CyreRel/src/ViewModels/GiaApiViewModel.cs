@@ -58,6 +58,8 @@ namespace CyreRel.ViewModels
                 loading = true;
                 Task.Run(() =>
                 {
+                    try
+                    {
                     giaData = Globals.TorberioAPI.getGiaData();
                     // A reply with zero or one entries counts as no data, and all three values
                     // become "". Otherwise the indexer needs all three keys and throws
@@ -76,7 +78,17 @@ namespace CyreRel.ViewModels
                         MonthlyLookupsLimit = "";
                     }
 
-                    loading = false;
+                    }
+                    catch (Exception)
+                    {
+                        GiaKey = "";
+                        MonthlyUsage = "";
+                        MonthlyLookupsLimit = "";
+                    }
+                    finally
+                    {
+                        loading = false;
+                    }
                 });
             }
         }
