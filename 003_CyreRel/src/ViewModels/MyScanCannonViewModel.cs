@@ -442,10 +442,11 @@ namespace CyreRel.ViewModels
             get { return _PictureStyleSharpness; }
             set
             {
-                // Sharpness uses its own range of 0..7 instead of -4..4. Only the description
-                // field is compared before storing.
+                // Sharpness uses its own range of 0..7 instead of -4..4. The comparisons work
+                // the same way as for ColorTone.
                 value = Math.Min(7, Math.Max(0, value));
-                if (value != _PictureStyleDesc.Sharpness)
+                if (value != _PictureStyleDesc.Sharpness
+                  || value != _PictureStyleSharpness)
                 {
                     _PictureStyleSharpness = _PictureStyleDesc.Sharpness = value;
                     NotifyPropertyChanged("PictureStyleDesc");
