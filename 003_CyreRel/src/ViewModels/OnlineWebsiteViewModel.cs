@@ -8,7 +8,7 @@ using System.Linq;
 namespace CyreRel.ViewModels
 {
 	/// <summary>
-	/// Only WebsiteStatus and WebsitePlan raise change notifications. The other five values are
+	/// Only WebsiteStatus, WebsitePlan and GuestLink raise change notifications. The other four values are
 	/// read by bindings only when the bindings first evaluate.
 	/// </summary>
 	class OnlineWebsiteViewModel : INotifyPropertyChanged
@@ -91,6 +91,7 @@ namespace CyreRel.ViewModels
 				NotifyPropertyChanged("WebsiteStatus");
 			}
 		}
+		string _ServerGuestLink;
 		Plan _WebsitePlan;
 		public Plan WebsitePlan
 		{
@@ -102,6 +103,11 @@ namespace CyreRel.ViewModels
 			{
 				_WebsitePlan = value;
 				NotifyPropertyChanged("WebsitePlan");
+				if (_ServerGuestLink != null)
+				{
+					GuestLink = value == Plan.Free ? "Not available in Basic plan" : _ServerGuestLink;
+					NotifyPropertyChanged("GuestLink");
+				}
 			}
 		}
 
@@ -124,10 +130,11 @@ namespace CyreRel.ViewModels
 				Password = Globals.settings.email;
 				// The link is built from the first 4 hex characters, an underscore, and then the
 				// uuid.
+				_ServerGuestLink = "https://showcase.example/?id=" + md5.Substring(0,4) + "_" + Globals.settings.uuid.ToString();
 				if (WebsitePlan == Plan.Free)
 			    GuestLink = "Not available in Basic plan";
 			    else
-				GuestLink = "https://showcase.example/?id=" + md5.Substring(0,4) + "_" + Globals.settings.uuid.ToString();
+				GuestLink = _ServerGuestLink;
 			}
 		}
 
