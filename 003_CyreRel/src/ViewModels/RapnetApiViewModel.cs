@@ -47,7 +47,7 @@ namespace CyreRel.ViewModels
             {
                 this.RapnetChecked = Globals.settings.RapnetChecked;
                 // The ID is copied without the null-to-empty step the proxy model uses, so
-                // RapnetIDNumber can be null here, and == cannot take a null ID.
+                // RapnetIDNumber can be null here.
                 this.RapnetIDNumber = Globals.settings.RapnetIDNumber;
             }
         }
@@ -87,10 +87,10 @@ namespace CyreRel.ViewModels
         /// </returns>
         public static bool operator ==(RapnetApiViewModel modelA, RapnetApiViewModel modelB)
         {
-            // Both operands, and RapnetIDNumber on each, must be non-null. Since == is overloaded,
+            // Both operands must be non-null. Since == is overloaded,
             // use ReferenceEquals to test a model for null.
             if (modelA.RapnetChecked == modelB.RapnetChecked
-                && String.Compare(modelA.RapnetIDNumber.ToString(), modelB.RapnetIDNumber.ToString()) == 0)
+                && String.Compare(modelA.RapnetIDNumber, modelB.RapnetIDNumber) == 0)
             {
                 return true;
             }
