@@ -208,12 +208,15 @@ namespace CyreRel.ViewModels
         /// </param>
         public ShowItemsViewModel(ShowItemsViewModel model)
         {
-            // This copies the same five values that == compares, so a copy always compares equal
+            // This copies the same values that == compares, so a copy always compares equal
             // to its source.
             this.ownerDetails = model.ownerDetails;
             this.front = model.front;
             this.back = model.back;
             this.cert = model.cert;
+            this.left = model.left;
+            this.right = model.right;
+            this.rightView = model.rightView;
             this.speed = model.speed;
         }
 
@@ -253,12 +256,14 @@ namespace CyreRel.ViewModels
         /// </returns>
         public static bool operator == (ShowItemsViewModel modelA, ShowItemsViewModel modelB)
         {
-            // Both operands must be non-null. Only these five values take part in the comparison;
-            // right, left and rightView do not.
+            // Both operands must be non-null. Only these values take part in the comparison.
             return (modelA.ownerDetails == modelB.ownerDetails
                 && modelA.front == modelB.front
                 && modelA.back == modelB.back
                 && modelA.cert == modelB.cert
+                && modelA.left == modelB.left
+                && modelA.right == modelB.right
+                && modelA.rightView == modelB.rightView
                 && modelA.speed == modelB.speed);
         }
 
