@@ -70,7 +70,9 @@ namespace CyreRel.ViewModels
         /// </summary>
         public static bool operator == (WorkingDirectoryViewModel modelA, WorkingDirectoryViewModel modelB)
         {
-            if (string.Compare(modelA.WorkingFolder.ToString(), modelB.WorkingFolder.ToString()) == 0)
+            if (object.ReferenceEquals(modelA, modelB)) return true;
+            if (object.ReferenceEquals(modelA, null) || object.ReferenceEquals(modelB, null)) return false;
+            if (string.Compare(modelA.WorkingFolder, modelB.WorkingFolder) == 0)
                 return true;
             else
                 return false;
