@@ -151,6 +151,7 @@ namespace ScansTable
                                 sb.AppendLine("<br/>" + WrapText("Side-to-Side Embed code - ", "#008040", true) + WrapText(b2cEmbedCode, "#000000"));
                             }
                         }
+                        sb.AppendLine("</div></div>");
                         ScanCount += 1;
                     }
                     else if (scanResult.SavedExternalAws)
@@ -211,6 +212,7 @@ namespace ScansTable
                                 sb.AppendLine("<br/>" + WrapText(" Side-to-Side Embed code - ", "#008040", true) + WrapText(b2cEmbedCode, "#000000"));
                             }
                         }
+                        sb.AppendLine("</div></div>");
                         ScanCount += 1;
                     }
                     else if (scanResult.savedFTP)
@@ -263,6 +265,7 @@ namespace ScansTable
                                 sb.AppendLine("<br/>" + WrapText(" Side-to-Side Embed code - ", "#008040", true) + WrapText(b2cEmbedCode, "#000000"));
                             }
                         }
+                        sb.AppendLine("</div></div>");
                         ScanCount += 1;
                     }
                     else if (scanResult.savedLocal)
@@ -319,6 +322,7 @@ namespace ScansTable
                                 sb.AppendLine("<br/>" + WrapText(relativeLink + " Side-to-Side Embed code - ", "#008040", true) + WrapText(b2cEmbedCode, "#000000"));
                             }
                         }
+                        sb.AppendLine("</div></div>");
                         ScanCount += 1;
                     }
                 }
@@ -905,7 +909,7 @@ namespace ScansTable
                 // List.Remove drops only the first matching entry, so a duplicate address stays in
                 // the recipient list.
                 emails.Remove((sender as Button).Uid.Replace("[at]", "@").Replace("[dot]", "."));
-                (((((sender as Button).Parent as Border).Parent as Panel).Parent) as ListViewItem).Visibility = Visibility.Collapsed;
+                (((((sender as Button).Parent as Panel).Parent as Border).Parent) as ListViewItem).Visibility = Visibility.Collapsed;
             }
             catch (Exception e1)
             {
