@@ -188,12 +188,12 @@ namespace ScansTable
             //local
             if (local && TempOriginalScan.savedLocal)
             {
-                // Local storage follows the same order as AWS. Here CloudUpdateLocal is raised
-                // only for a rename, while UpdateLocal is set either way.
+                // Local storage follows the same order as AWS. Here CloudUpdateLocal and
+                // UpdateLocal are both set when the scan is found.
                 if (!popIfScanExist && IsScanDirectoryAvailableLocal(TempOriginalScan.Name))
                 {
                     popIfScanNotExistsOnCloud = true;
-                    CloudUpdateLocal = scanNameChanged;
+                    CloudUpdateLocal = true;
                     TempOriginalScan.UpdateLocal = true;
                 }
                 else if (scanNameChanged == false)
