@@ -359,7 +359,7 @@ namespace ScansTable
             }
             // Frames are merged using the first scan's frame count. The source scans' local
             // folders are deleted, and the video is made, only when the merge succeeds.
-            if (await Utils.MakePairImagesFromScansAsync(Scans[0].LocalScanCam1Folder, Scans[1].LocalScanCam1Folder, pair.LocalScanCam1Folder, Scans[0].NumOfFrames, pair.SBackground))
+            if (makePairImages && await Utils.MakePairImagesFromScansAsync(Scans[0].LocalScanCam1Folder, Scans[1].LocalScanCam1Folder, pair.LocalScanCam1Folder, Scans[0].NumOfFrames, pair.SBackground))
             {
                 try
                 {
@@ -379,10 +379,9 @@ namespace ScansTable
                     var path = Globals.local_path + "/data/scans/" + pair.ScanID.ToString() + "/cam1\\";
                     var fps = Globals.settings.spinInterval;
                     var savepath = Globals.local_path + "/data/scans/" + pair.ScanID.ToString() + "\\video.mp4";
-                    // Awaits the single conversion task, so IsVideoCreated is set only after the
-                    // video file has been written.
-                    await Task.WhenAll(Utils.ConvertImagesToH264Async(path, fps, savepath));
-                    pair.IsVideoCreated = true;
+                    // IsVideoCreated takes the conversion's result, so a failed conversion leaves
+                    // the pair without a video.
+                    pair.IsVideoCreated = await Utils.ConvertImagesToH264Async(path, fps, savepath);
                     Utils.LogInfo("NewScan/PairBtn_Click", "Info", "Finish Creating Pair Video");
                 }
                 else
