@@ -184,7 +184,7 @@ namespace ScansTable
             NewScansDB.LoadData();
             Populate(true);
             view.Refresh();
-            view.DeferRefresh();
+            view.DeferRefresh().Dispose();
         }
 
 
@@ -194,7 +194,7 @@ namespace ScansTable
             var view = (ListCollectionView)CollectionViewSource.GetDefaultView(dgUsers.ItemsSource);
             view.CommitEdit();
             view.Refresh();
-            view.DeferRefresh();
+            view.DeferRefresh().Dispose();
         }
         public void ResetClick(object sender, RoutedEventArgs e)
         {
@@ -244,9 +244,10 @@ namespace ScansTable
             // Clears the single-row flag so that a later uncheck of select-all clears all rows
             // again.
             individualChkBxUnCheckedFlag = false;
+            var items = dgUsers.Items.Cast<NewScan>().ToList();
             await Task.Run(() =>
             {
-                foreach (NewScan scan in dgUsers.Items)
+                foreach (NewScan scan in items)
                 {
                     // Imported and load-error scans are skipped unless the user is an admin.
                     if ((scan.RecStatus != RecordStatus.Imported && scan.RecStatus != RecordStatus.LoadError) || Globals.IsAdmin)
