@@ -172,9 +172,9 @@ namespace ScansTable.ViewModels
         }
         public static bool operator ==(AmazonStorageViewModel modelA, AmazonStorageViewModel modelB)
         {
-            if (string.Compare(modelA.AWSAccessKey.ToString(), modelB.AWSAccessKey.ToString()) == 0 &&
-                string.Compare(modelA.AWSSecretAccessKey.ToString(), modelB.AWSSecretAccessKey.ToString()) == 0 &&
-                string.Compare(modelA.AWSBucket.ToString(), modelB.AWSBucket.ToString()) == 0)
+            if (string.Compare(modelA.AWSAccessKey, modelB.AWSAccessKey) == 0 &&
+                string.Compare(modelA.AWSSecretAccessKey, modelB.AWSSecretAccessKey) == 0 &&
+                string.Compare(modelA.AWSBucket, modelB.AWSBucket) == 0)
                 if (string.Compare(modelA.AWSRegion.ToString(), modelB.AWSRegion.ToString()) == 0)
                 {
                     return true;
@@ -195,14 +195,14 @@ namespace ScansTable.ViewModels
             Dictionary<string, string> dict = new Dictionary<string, string>();
             if (ForDB)
             {
-                dict.Add("ExternalCloudAccessKey", "'" + this.AWSAccessKey.ToString() + "'");
+                dict.Add("ExternalCloudAccessKey", "'" + this.AWSAccessKey + "'");
                 dict.Add("ExternalCloudSecretAccessKey", "'" + this.AWSSecretAccessKey + "'");
                 dict.Add("ExternalCloudBucket", "'" + this.AWSBucket + "'");
                 dict.Add("ExternalCloudRegion", "'" + this.AWSRegion.ToString() + "'");
             }
             else
             {
-                dict.Add("AWSAccessKey", this.AWSAccessKey.ToString());
+                dict.Add("AWSAccessKey", this.AWSAccessKey);
                 dict.Add("AWSSecretAccessKey", this.AWSSecretAccessKey);
                 dict.Add("AWSBucket", this.AWSBucket);
                 dict.Add("AWSRegion", this.AWSRegion.ToString());
