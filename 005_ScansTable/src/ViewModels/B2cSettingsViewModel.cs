@@ -199,6 +199,7 @@ namespace ScansTable.ViewModels
             set
             {
                 _SizeValue = value;
+                _SizeIndex = (int)value;
                 NotifyPropertyChanged("SizeValue");
                 NotifyPropertyChanged("SizeIndex");
                 NotifyPropertyChanged("Size");
