@@ -46,6 +46,8 @@ namespace ScansTable.ViewModels {
 
         public CropSettingsViewModel(CropSettingsViewModel model) {
             AutoCrop = model.AutoCrop;
+            Margins = model.Margins;
+            MarginNumber = model.MarginNumber;
         }
         public CropSettingsViewModel(bool FromSettings = false) {
             if (FromSettings) {
