@@ -68,6 +68,7 @@ namespace ScansTable.ViewModels {
                 // The fetch runs off the calling thread. The three properties and loading are set
                 // from the background task when it finishes.
                 System.Threading.Tasks.Task.Run(() => { 
+                    try {
                     giaData = Globals.DiacamAPI.getGiaData();
                     // The indexing below needs the ApiKey, MonthlyUsage and MonthlyLookupsLimit
                     // keys. With one entry or none, all three fields are cleared to "" instead.
@@ -82,7 +83,13 @@ namespace ScansTable.ViewModels {
                         MonthlyUsage = "";
                         MonthlyLookupsLimit = "";
                     }
-                    loading = false;
+                    } catch {
+                        GiaKey = "";
+                        MonthlyUsage = "";
+                        MonthlyLookupsLimit = "";
+                    } finally {
+                        loading = false;
+                    }
                 });
             }
         }
@@ -91,6 +98,10 @@ namespace ScansTable.ViewModels {
         /// hold the placeholder and compare equal.
         /// </summary>
         public static bool operator ==(GiaApiViewModel modelA, GiaApiViewModel modelB) {
+            if (ReferenceEquals(modelA, modelB))
+                return true;
+            if (ReferenceEquals(modelA, null) || ReferenceEquals(modelB, null))
+                return false;
             if (string.Compare(modelA.GiaKey, modelB.GiaKey) == 0 &&
                 string.Compare(modelA.MonthlyLookupsLimit, modelB.MonthlyLookupsLimit) == 0 &&
                 string.Compare(modelA.MonthlyUsage, modelB.MonthlyUsage) == 0) {
