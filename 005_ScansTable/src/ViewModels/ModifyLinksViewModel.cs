@@ -96,10 +96,18 @@ namespace ScansTable.ViewModels
 
         public static bool operator ==(ModifyLinksViewModel modelA, ModifyLinksViewModel modelB)
         {
+            if (ReferenceEquals(modelA, modelB))
+            {
+                return true;
+            }
+            if (ReferenceEquals(modelA, null) || ReferenceEquals(modelB, null))
+            {
+                return false;
+            }
             if ((modelA.ScanNameScanOption == modelB.ScanNameScanOption) &&
                 (modelA.CompanyNameScanOption == modelB.CompanyNameScanOption) &&
                 (modelA.FreeTextScanOption == modelB.FreeTextScanOption) &&
-                (string.Compare(modelA.FreeText.ToString(), modelB.FreeText.ToString()) == 0))
+                (string.Compare(modelA.FreeText, modelB.FreeText) == 0))
             {
                 return true;
             }
@@ -131,7 +139,7 @@ namespace ScansTable.ViewModels
                 tmpDictionary.Add("ScanNameScanOption", "'" + ScanNameScanOption.ToString() + "'");
                 tmpDictionary.Add("CompanyNameScanOption", "'" + CompanyNameScanOption.ToString() + "'");
                 tmpDictionary.Add("FreeText", "'" + FreeTextScanOption.ToString() + "'");
-                tmpDictionary.Add("FreeTextScanOption", "'" + FreeText.ToString().Replace("'", "''") + "'");
+                tmpDictionary.Add("FreeTextScanOption", "'" + (FreeText ?? string.Empty).Replace("'", "''") + "'");
             }
             else
             {
@@ -139,7 +147,7 @@ namespace ScansTable.ViewModels
                 tmpDictionary.Add("ScanNameScanOption", ScanNameScanOption.ToString());
                 tmpDictionary.Add("CompanyNameScanOption", CompanyNameScanOption.ToString());
                 tmpDictionary.Add("FreeText", FreeTextScanOption.ToString());
-                tmpDictionary.Add("FreeTextScanOption", FreeText.ToString());
+                tmpDictionary.Add("FreeTextScanOption", FreeText ?? string.Empty);
             }
 
             return tmpDictionary;
