@@ -29,7 +29,7 @@ namespace ScansTable.ViewModels
             set
             {
                 _CamImage = value;
-                NotifyPropertyChanged("Credit");
+                NotifyPropertyChanged("CamImage");
             }
         }
 
@@ -176,7 +176,7 @@ namespace ScansTable.ViewModels
             set
             {
                 _hightPres = value;
-                NotifyPropertyChanged("heightPres");
+                NotifyPropertyChanged("hightPres");
             }
         }
 
@@ -196,7 +196,7 @@ namespace ScansTable.ViewModels
             set
             {
                 _frameheight = value;
-                NotifyPropertyChanged("framehight");
+                NotifyPropertyChanged("frameheight");
             }
         }
         public bool cropEnabled
