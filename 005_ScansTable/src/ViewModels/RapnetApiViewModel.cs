@@ -60,12 +60,12 @@ namespace ScansTable.ViewModels
 
 
         /// <summary>
-        /// Both operands and both IDs must be non-null, because ToString is called on each ID.
+        /// Both operands must be non-null; a null ID equals only another null ID.
         /// </summary>
         public static bool operator ==(RapnetApiViewModel modelA, RapnetApiViewModel modelB)
         {
             if (modelA.RapnetChecked == modelB.RapnetChecked 
-                && String.Compare(modelA.RapnetIDNumber.ToString(), modelB.RapnetIDNumber.ToString()) == 0)
+                && String.Compare(modelA.RapnetIDNumber, modelB.RapnetIDNumber) == 0)
                 return true;
             return false;
         }
