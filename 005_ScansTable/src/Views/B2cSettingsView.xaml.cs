@@ -48,6 +48,7 @@ namespace ScansTable.Views
             // would throw DivideByZeroException.
             playerTimer.Interval = 1000 / Globals.settings.spinInterval;
             playerTimer.Tick += new EventHandler(playerTimer_Tick);
+            this.Loaded += (s, e) => playerTimer.Start();
 
             NS = new NewScan(false);
 
@@ -380,6 +381,7 @@ namespace ScansTable.Views
             // The logo reference is dropped before the forced collection so its bitmap can be
             // reclaimed.
             imgLogo.Source = null;
+            playerTimer.Stop();
             GC.Collect();
             GC.WaitForPendingFinalizers();
         }
