@@ -116,6 +116,7 @@ namespace ScansTable.Views
                 }
             }
             else {
+                OldDatamodel.Logo = model.Logo;
                 // Failures here are swallowed. If Delete throws, company_logo keeps its old path.
                 try
                 {
