@@ -85,7 +85,14 @@ namespace ScansTable.Views
             lblCheckResult.Text = "Checking...";
             lblCheckResult.Visibility = Visibility.Visible;
             // Awaiting keeps the UI responsive. The result is handled back on the UI thread.
-            connectionCheck = await this.bgk_DoWork();
+            try
+            {
+                connectionCheck = await this.bgk_DoWork();
+            }
+            catch (Exception)
+            {
+                connectionCheck = false;
+            }
             bgk_RunWorkerCompleted(connectionCheck);
         }
 
