@@ -100,11 +100,11 @@ namespace ScansTable.Views.LoadingViews
                 {
                     File.Copy(Globals.local_path + "/data/settings.dia", Globals.local_path + "/data/_settings.dia");
                     coreLoad = false;
+                    File.Delete(Globals.local_path + "/data/settings.dia");
                 }
                 catch
                 {
                 }
-                File.Delete(Globals.local_path + "/data/settings.dia");
             }
             else
             {
@@ -168,6 +168,7 @@ namespace ScansTable.Views.LoadingViews
                             }
                             if (entry.Name != "")
                             {
+                                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(entryPath));
                                 entry.ExtractToFile(entryPath, true);
                             }
                         }
