@@ -1067,18 +1067,26 @@ namespace ScansTable.Views
                     Camera.Memory.Lock(s32MemID);
                     int iWidth, iHeight;
                     Camera.Memory.GetSize(s32MemID, out iWidth, out iHeight);
-                    Camera.Memory.ToBitmap(s32MemID, out frameCamera);
+                    System.Drawing.Bitmap cameraBitmap;
+                    Camera.Memory.ToBitmap(s32MemID, out cameraBitmap);
                     System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, iWidth, iHeight);
 
                     // The clone is forced to 24-bit because loadBitmap builds a Bgr24 source
                     // straight from the locked bits. Any other pixel layout would be read with the
                     // wrong stride.
-                    using (System.Drawing.Bitmap frame = frameCamera.Clone(rect, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+                    using (System.Drawing.Bitmap frame = cameraBitmap.Clone(rect, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
                     {
 
                         this.Dispatcher.Invoke(() =>
                         {
                             pbMainImage.Source = loadBitmap(frame);
+                            // frameCamera keeps a copy of the last frame for GetFirstFrame, which
+                            // also runs on the UI thread, so the copy is only replaced here.
+                            if (frameCamera != null)
+                            {
+                                frameCamera.Dispose();
+                            }
+                            frameCamera = new Bitmap(frame);
                         });
                         // Auto crop runs only before the scan starts (waitingforstone) and while
                         // cropEnabled is set. SelectionRectangle_MouseDown and the crop buttons
@@ -1089,9 +1097,9 @@ namespace ScansTable.Views
                         }
 
                         Camera.Memory.Unlock(s32MemID);
-                        if (frameCamera != null)
+                        if (cameraBitmap != null)
                         {
-                            frameCamera.Dispose();
+                            cameraBitmap.Dispose();
                         }
 
                         // Every frame that arrives while the state is scanning counts as one snap.
@@ -1144,7 +1152,7 @@ namespace ScansTable.Views
                             {
                                 Utils.LogInfo("formscan/onFrameEvent", "WHY", String.Format("isCanecllationScan : {0}", isCanecllationScan));
                             }
-                            if (Globals.rawImages[Arduino.scanNo - 1] == null)
+                            if (Globals.rawImages.Count < Arduino.scanNo || Globals.rawImages[Arduino.scanNo - 1] == null)
                             {
                                 Utils.LogInfo("formscan/onFrameEvent", "ISSUE", String.Format("Global raw image [{0}] is null", Arduino.scanNo - 1));
                             }
@@ -2812,7 +2820,7 @@ namespace ScansTable.Views
                 this.Dispatcher.Invoke(() => SelectingPanel.Visibility = Visibility.Visible);
                 Globals.MainModel.scanModel.CameraMessage = "The motor reports an error";
                 Globals.MainModel.scanModel.CameraMessageColor = Brushes.Red;
-                btnOpenCamera.IsEnabled = true;
+                this.Dispatcher.Invoke(() => btnOpenCamera.IsEnabled = true);
                 return;
             }
         }
