@@ -1157,7 +1157,7 @@ namespace ScansTable.Views
         {
             Utils.LogInfo("MyScanCanon/HasShutdown", "Camera Message", "Camera Shutdown");
             UnloadCamera();
-            btnOpenCamera.IsEnabled = false;
+            Dispatcher.Invoke(() => { btnOpenCamera.IsEnabled = false; });
             Arduino.IsCanonCameraOn = false;
         }
         private void MainCamera_ObjectChanged(object sender, EOSDigital.SDK.ObjectEventID obEvId, IntPtr intptr)
@@ -1334,19 +1334,18 @@ namespace ScansTable.Views
             //setting the scan preview dimentions 
             double height = Globals.MainModel.scanCanonModel.CroppedImageDimentions.Height,
                 width = Globals.MainModel.scanCanonModel.CroppedImageDimentions.Width;
-            // height × 300 < 400 × width holds when width / height > 0.75. Example: a 400×300 crop
-            // takes this branch, gets 400 / 300 × 400 = 533 for height, and the clamp below brings
-            // that back to 300, giving 400×300.
-            if (height * MAX_heightOut < Max_WidthOut * width)
+            // height × 400 < 300 × width holds when width / height > 4:3. Example: an 800×300 crop
+            // takes this branch and gets 300 / 800 × 400 = 150 for height, giving 400×150.
+            if (height * Max_WidthOut < MAX_heightOut * width)
             {
-                ImageBrustHeightOut = (int)(width / height * Max_WidthOut);
+                ImageBrustHeightOut = (int)(height / width * Max_WidthOut);
                 ImageBrustWidthOut = Max_WidthOut;
             }
             else
             {
-                // Example: a 300×400 crop gives 400 / 300 × 300 = 400 for width and 300 for
-                // height; the clamps below leave 400×300.
-                ImageBrustWidthOut = (int)(height / width * MAX_heightOut);
+                // Example: a 300×400 crop gives 300 / 400 × 300 = 225 for width and 300 for
+                // height, giving 225×300.
+                ImageBrustWidthOut = (int)(width / height * MAX_heightOut);
                 ImageBrustHeightOut = MAX_heightOut;
             }
             // The preview size always ends within 400×300 and is never negative, whatever the crop
@@ -3200,7 +3199,7 @@ namespace ScansTable.Views
             {
                 Utils.LogInfo("MyScanCannon", "Camera Commands Order", $"MainCamera.SessionOpen");
             }
-            if (camera.SessionOpen)
+            if (camera?.SessionOpen ?? false)
                 CloseSession();
         }
         private void BtZoom_Click(object sender, RoutedEventArgs e)
@@ -3586,11 +3585,11 @@ namespace ScansTable.Views
             Arduino.WriteDone();
 
             #region "cancel / return"
-            // This block runs only while scanState is start. Each serial line advances
+            // This block runs while scanState is start or a cancellation is pending. Each serial line advances
             // cancellation by one step: isCancellationNeeded starts Arduino.CancelScan, the next
             // line with isCanecllationInProgress deletes the scan folder and restores the loading
             // UI.
-            if (scanModel.scanState == ScanState.start)
+            if (scanModel.scanState == ScanState.start || isCancellationNeeded || isCanecllationInProgress)
             {
                 // In-progress is checked before needed. The line that starts CancelScan therefore
                 // cannot also delete the folder; deletion waits for the next line from the
