@@ -71,10 +71,9 @@ namespace ScansTable.Views
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            // Both port fields must hold integers by now; int.Parse throws on empty or non-numeric
-            // text.
-            Globals.settings.HTTPProxy = int.Parse(model.HTTPPort);
-            Globals.settings.HTTPSProxy = int.Parse(model.HTTPSPort);
+            // A port field that does not hold an integer keeps its previously stored value.
+            Globals.settings.HTTPProxy = int.TryParse(model.HTTPPort, out int httpPort) ? httpPort : Globals.settings.HTTPProxy;
+            Globals.settings.HTTPSProxy = int.TryParse(model.HTTPSPort, out int httpsPort) ? httpsPort : Globals.settings.HTTPSProxy;
             Globals.settings.PasswordProxy = model.ProxyPassword;
             Globals.settings.ProxyIP = model.ProxyIP;
             Globals.settings.ProxyDomain = model.ProxyDomain;
@@ -147,10 +146,15 @@ namespace ScansTable.Views
                             confirm.Close();
                             new Confirm(ConfirmMessageType.OkButton) { Header = "Validating...", TopMessage = "Validation of Proxy Settings Failed" }.ShowDialog();
                         }
+                        else
+                            confirm.Close();
                     }
                 }
                 else
+                {
                     ok = Utils.CheckInternet();
+                    confirm.Close();
+                }
             }
 
             // A passing check enables Save and Cancel even when nothing differs from the saved
