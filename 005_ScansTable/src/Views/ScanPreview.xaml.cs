@@ -87,12 +87,13 @@ namespace ScansTable.Views
                 {
                 }
             }
-            // currentFrame serves as the fill index here, so afterwards it holds the count of
-            // loaded frames.
+            // currentFrame serves as the fill index here, so it is set back to zero once the
+            // frames are loaded.
             foreach (var item in Globals.rawImages) {
                 ImageSourceConverter imageConverter = new ImageSourceConverter();
                 imageSources[currentFrame++] = (ImageSource)imageConverter.ConvertFrom(item);
             }
+            currentFrame = 0;
             AutoGenerateEmailBody();
         }
 
@@ -181,7 +182,7 @@ namespace ScansTable.Views
                         currentFrame = NS.NumOfFrames - 1;
                     }
                     ImageSourceConverter imageConverter = new ImageSourceConverter();
-                    imgPreview.ImageSource = (ImageSource)imageConverter.ConvertFrom(processedImages[currentFrame--]);
+                    imgPreview.ImageSource = (ImageSource)imageConverter.ConvertFrom(processedImages[currentFrame]);
                     pbOriginal.ImageSource = imageSources[currentFrame--];
                     
                 }
@@ -192,7 +193,7 @@ namespace ScansTable.Views
                         currentFrame = 0;
                     }
                     ImageSourceConverter imageConverter = new ImageSourceConverter();
-                    imgPreview.ImageSource = (ImageSource)imageConverter.ConvertFrom(processedImages[currentFrame++]);
+                    imgPreview.ImageSource = (ImageSource)imageConverter.ConvertFrom(processedImages[currentFrame]);
                     pbOriginal.ImageSource = imageSources[currentFrame++];
                    
                 }
