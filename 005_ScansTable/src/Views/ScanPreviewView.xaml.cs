@@ -217,6 +217,8 @@ namespace ScansTable.Views
 		private void UserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
 			Playing = false;
+			playerTimer.Stop();
+			filtersTimer.Stop();
 			// This frees the frames shown by this view. Nothing else in this view disposes them.
 			foreach (System.Drawing.Image img in processedImages)
 			{
@@ -471,20 +473,30 @@ namespace ScansTable.Views
 			NS.hueLevel = (float)(Convert.ToInt32(model.Hue) * 1.5f);
 			NS.brightnessLevel = (float)(Convert.ToInt32(model.Brightness) / 50f);
 			NS.contrastLevel = (float)(Convert.ToInt32(model.Contrast) / 20f + 1f);
-			// Values below "0" match no case and leave NS.sharpenLevel as it was.
+			// Same mapping as the sharpen levels in ApplyFilters, except that "0" saves the
+			// default level 0.7.
 			switch (model.Sharpen)
 			{
+				case "-3":
+					NS.sharpenLevel = -0.3;
+					break;
+				case "-2":
+					NS.sharpenLevel = -0.2;
+					break;
+				case "-1":
+					NS.sharpenLevel = -0.1;
+					break;
 				case "0":
 					NS.sharpenLevel = 0.7;
 					break;
 				case "1":
-					NS.sharpenLevel = 0.4;
+					NS.sharpenLevel = 0.2;
 					break;
 				case "2":
-					NS.sharpenLevel = 0.7;
+					NS.sharpenLevel = 0.5;
 					break;
 				case "3":
-					NS.sharpenLevel = 1.0;
+					NS.sharpenLevel = 0.8;
 					break;
 			}
 
@@ -663,16 +675,26 @@ namespace ScansTable.Views
 				{
 					// Each run starts from a fresh copy of sourceImages, so filters never stack on
 					// top of an earlier run's output.
-					processedImages[i] = new Bitmap((Bitmap)sourceImages[i].Clone());
+					var previousFrame = processedImages[i];
+					using (var clone = (Bitmap)sourceImages[i].Clone())
+						processedImages[i] = new Bitmap(clone);
+					if (previousFrame != null && !ReferenceEquals(previousFrame, sourceImages[i]))
+						previousFrame.Dispose();
 					message = $"\nCloned image: {i}it is: {saturationLevel != 1f || hueLevel != 0f || brightnessLevel != 0f || contrastLevel != 1f}";
 					if (saturationLevel != 1f || hueLevel != 0f || brightnessLevel != 0f || contrastLevel != 1f)
 					{
+						var unfiltered = processedImages[i];
 						processedImages[i] = ImageProcessor.ApplyFiltersStatic((Bitmap)processedImages[i], saturationLevel, hueLevel, brightnessLevel, contrastLevel);
+						if (!ReferenceEquals(unfiltered, processedImages[i]))
+							unfiltered.Dispose();
 					}
 					message += $"\nSharpining ";
 					if (model.Sharpen != "0")
 					{
+						var unsharpened = processedImages[i];
 						processedImages[i] = ImageProcessor.Sharpen((Bitmap)processedImages[i], sharpenLevel);
+						if (!ReferenceEquals(unsharpened, processedImages[i]))
+							unsharpened.Dispose();
 					}
 					message += $"\nSharpened";
 					// This is awaited, so the progress bar reads i before the loop moves it on.
