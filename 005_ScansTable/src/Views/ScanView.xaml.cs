@@ -18,14 +18,10 @@ namespace ScansTable.Views
         #region ScanView
 
         // CTOR
-        /// <summary>create the new live scan view and pull the hwnd for the image drawing</summary>
+        /// <summary>create the new live scan view; Loaded pulls the hwnd for the image drawing</summary>
         public ScanView()
         {
             InitializeComponent();
-
-            // Runs right after InitializeComponent, so pbMainImage already exists when its
-            // presentation source is looked up.
-            hwndSource = (PresentationSource.FromVisual(pbMainImage)) as HwndSource;
         }
 
         #endregion
@@ -44,6 +40,9 @@ namespace ScansTable.Views
             // Panel1 is made visible on every load, so a hide from an earlier session does not
             // carry over.
             Panel1.Visibility = Visibility.Visible;
+
+            // The control is attached to a window by now, so its presentation source is available.
+            hwndSource = (PresentationSource.FromVisual(pbMainImage)) as HwndSource;
         }
 
         #endregion
