@@ -67,6 +67,13 @@ namespace ScansTable.Views
             // positive integer.
             playerTimer.Interval = 1000 / int.Parse(model.speed);
             playerTimer.Tick += playerTimer_Tick;
+            Loaded += (s, e) =>
+            {
+                if (playing)
+                {
+                    playerTimer.Start();
+                }
+            };
 
             NS = new NewScan(false);
             NS.ScanID = Guid.Empty;
@@ -381,6 +388,7 @@ namespace ScansTable.Views
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            playerTimer.Stop();
             // The logo is released before the forced collection so the image it held can be
             // reclaimed.
             imgLogo.Source = null;
