@@ -37,12 +37,12 @@ namespace ScansTable
         {
             get
             {
-                return (string)GetValue(MainScansTable.SortedCountProperty);
+                return (string)GetValue(TotalProperty);
             }
 
             set
             {
-                SetValue(MainScansTable.SortedCountProperty, value);
+                SetValue(TotalProperty, value);
             }
         }
 
