@@ -32,7 +32,7 @@ namespace ScansTable
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
         public static readonly DependencyProperty diamondDetailsProperty =
-       DependencyProperty.Register("diamondDetails", typeof(DiamondDetails), typeof(dock), new UIPropertyMetadata());
+       DependencyProperty.Register("diamondDetails", typeof(DiamondDetails), typeof(Diamond_Details), new UIPropertyMetadata());
         /// <summary>
         /// Kept in a dependency property so it can be a binding target.
         /// </summary>
