@@ -222,7 +222,7 @@ namespace ScansTable
         public static void CreateExcle2007File(string filePath, NewScan tempscan = null)
         {
             // The header is built only when this call returns at least one scan. The rows below
-            // come from a separate GetScans() call with no arguments.
+            // come from a separate GetScans() call with no arguments, or from tempscan if given.
             if (NewScansDB.GetScans(null, true, true).Count >= 1)
             {
                 Worksheet sheet = new Worksheet("Galrodor Scans");
@@ -263,13 +263,13 @@ namespace ScansTable
                 int CertMaxLength = sheet.Cells[0, 7].Value.ToString().Length + 2;
                 int colNum = 13;
 
-                // Rows are written only when tempscan is null. With a scan passed in, the file
-                // holds just the header row.
-                if (tempscan == null)
+                // Rows come from GetScans() when tempscan is null. With a scan passed in, the file
+                // holds the header row and that scan.
+                List<NewScan> rowScans = tempscan == null ? NewScansDB.GetScans() : new List<NewScan> { tempscan };
                 {
-                    if (NewScansDB.GetScans().Count >= 1)
+                    if (rowScans.Count >= 1)
                     {
-                        foreach (var scan in NewScansDB.GetScans())
+                        foreach (var scan in rowScans)
                         {
                             int i = 0;
                             sheet.Cells[rowNum, i++] = (Cell)scan.Name;
@@ -589,7 +589,7 @@ namespace ScansTable
                 try
                 {
                     // The open actions use only the first scan, which is why they are disabled
-                    // when more than one scan is listed.
+                    // unless exactly one scan is listed.
                     Process.Start(Scans[0].SpacialLink(ScanStorage.thumbnails, "video", false));
                 }
                 catch (Exception ex)
@@ -678,7 +678,7 @@ namespace ScansTable
             }
             else
             {
-                if (Scans.Count > 1)
+                if (Scans.Count != 1)
                     OpenMP4.IsEnabled = OpenMP4High.IsEnabled = false;
                 else
                     OpenMP4.IsEnabled = OpenMP4High.IsEnabled = true;
