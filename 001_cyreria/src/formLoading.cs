@@ -78,11 +78,11 @@ namespace cyreria
                 try
                 {
                     File.Copy(Globals.local_path + "/data/settings.dia", Globals.local_path + "/data/_settings.dia");
+                    File.Delete(Globals.local_path + "/data/settings.dia");
                 }
                 catch
                 {
                 }
-                File.Delete(Globals.local_path + "/data/settings.dia");
             }
             else
             {
