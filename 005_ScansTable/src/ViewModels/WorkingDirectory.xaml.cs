@@ -57,7 +57,7 @@ namespace ScansTable.ViewModels
         /// </summary>
         public static bool operator == (WorkingDirectoryViewModel modelA, WorkingDirectoryViewModel modelB)
         {
-            if (string.Compare(modelA.WorkingFolder.ToString(), modelB.WorkingFolder.ToString()) == 0)
+            if (string.Compare(modelA.WorkingFolder, modelB.WorkingFolder) == 0)
                 return true;
             else
                 return false;
