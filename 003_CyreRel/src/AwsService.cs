@@ -459,7 +459,7 @@ namespace CyreRel
                             // The divisor is half the listed object count, using integer division
                             // before the conversion. For example, 9 objects gives 4, so the status
                             // after 2 downloaded frames is 50.
-                            eg.Status = Convert.ToInt32((Convert.ToDouble(NumberOfFilesDownloaded) / Convert.ToDouble(list.S3Objects.Count / 2)) * 100);
+                            eg.Status = Convert.ToInt32((Convert.ToDouble(NumberOfFilesDownloaded) / Convert.ToDouble(Math.Max(1, list.S3Objects.Count / 2))) * 100);
                             if (this.DownloadProgress != null)
                             {
                                 this.DownloadProgress(eg);
