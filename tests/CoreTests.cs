@@ -85,7 +85,7 @@ namespace Tests
             Assert.Equal("Pair-R1_R2", Utils.FixSpecialChars(" Pair-R1+R2 "));
             Assert.Equal("a &amp; b<br>c", Utils.TextToHtml("a & b\r\nc"));
 
-            var data = new Dictionary<string, string> { { "status", "ok" }, { "count", "3" } };
+            var data = new Dictionary<string, string> { { "status", "ok" }, { "count", "3" }, { "link", "https://stone-co.com/scan/1,2" } };
             Assert.Equal(data, Utils.FromJsonToDictionary(Utils.FromDictionaryToJson(data)));
         }
 
@@ -132,6 +132,7 @@ namespace Tests
                             Assert.True(reader.Read());
                             Assert.Equal(40, Convert.ToInt32(reader["Zoom"]));
                             Assert.True(Convert.ToBoolean(reader["Led1Spark"]));
+                            Assert.Equal(0, preset.ColorToneValue);
                         }
                     }
                 }
