@@ -402,10 +402,10 @@ namespace cyreria
 			}
 			// Keeps the ID box and validate button enabled exactly when the checkbox is checked,
 			// including after the unlicensed rollback above.
-			checkBoxRapnetInflate();
+			enableRapnetIdControls();
 		}
 
-		private void checkBoxRapnetInflate()
+		private void enableRapnetIdControls()
 		{
 			textBoxRapnetID.Enabled = checkBoxRapnet.Checked;
 			buttonRapnetValidateID.Enabled = checkBoxRapnet.Checked;

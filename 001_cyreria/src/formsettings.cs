@@ -290,7 +290,7 @@ namespace cyreria
             } else
             {
                 this.checkBoxRapnet.Enabled = true;
-                checkBoxRapnetInflate();
+                enableRapnetIdControls();
             }
 
             // The Sydelor tabs are removed before SelectTab(tab) runs, so the tab argument indexes

@@ -28,7 +28,7 @@ namespace CyreRel
         public FtpService()
         {
             const int defaultPort = 21;
-            const int sftpPort = 990;
+            const int implicitFtpsPort = 990;
             ftpClient = new SessionOptions
             {
                 Protocol = Protocol.Ftp,
@@ -78,7 +78,7 @@ namespace CyreRel
                 // always used as is.
                 if (Globals.settings.ftp_Port == 0)
                 {
-                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? sftpPort : defaultPort;
+                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? implicitFtpsPort : defaultPort;
                 }
                 else
                 {
@@ -91,7 +91,7 @@ namespace CyreRel
         public FtpService(string protocol, string sslFingerPrint, string host, string login, string password, int port)
         {
             const int defaultPort = 21;
-            const int sftpPort = 990;
+            const int implicitFtpsPort = 990;
             ftpClient = new SessionOptions
             {
                 Protocol = Protocol.Ftp,
@@ -134,7 +134,7 @@ namespace CyreRel
                 }
                 if (port == 0)
                 {
-                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? sftpPort : defaultPort;
+                    ftpClient.PortNumber = (ftpClient.FtpSecure == FtpSecure.Implicit) ? implicitFtpsPort : defaultPort;
                 }
                 else
                 {

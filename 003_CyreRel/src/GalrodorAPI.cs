@@ -1708,18 +1708,18 @@ namespace CyreRel
                     JObject json2 = JObject.Parse(request11.Content);
                     // Get Attributes
                     var status = json2["status"].ToString();
-                    var foo = json2["reportDtls"]["reportDtl"][0];
-                    string color = foo["color"].ToString();
-                    string clarity = foo["clarity"].ToString();
-                    string weight = foo["weight"].ToString();
-                    string shape = foo["fullShapeDescription"].ToString();
-                    string cut = foo["finalCut"].ToString();
-                    string comment = foo["reportComments"].ToString();
-                    string errMsg = foo["message"].ToString();
+                    var reportDetail = json2["reportDtls"]["reportDtl"][0];
+                    string color = reportDetail["color"].ToString();
+                    string clarity = reportDetail["clarity"].ToString();
+                    string weight = reportDetail["weight"].ToString();
+                    string shape = reportDetail["fullShapeDescription"].ToString();
+                    string cut = reportDetail["finalCut"].ToString();
+                    string comment = reportDetail["reportComments"].ToString();
+                    string errMsg = reportDetail["message"].ToString();
                     bool IsPdfAvailable = false;
                     try
                     {
-                        IsPdfAvailable = (bool)foo["isPdfAvailable"];
+                        IsPdfAvailable = (bool)reportDetail["isPdfAvailable"];
                     }
                     catch(Exception ex)
                     {
@@ -1727,7 +1727,7 @@ namespace CyreRel
                     }
                     if (color == "*")
                     {
-                        color = foo["colorDesc"].ToString();
+                        color = reportDetail["colorDesc"].ToString();
                         color = color.Replace("[*],", "");
                     }
                     result.Add("color", color);

@@ -3371,15 +3371,15 @@ namespace CyreRel
                     try
                     {
                         var getPdf = new RestRequest("viewpdf.php", Method.GET);
-                        var clientyy = new RestClient();
+                        var pdfClient = new RestClient();
 
-                        clientyy.BaseUrl = new Uri(" https://igi.org/viewpdf.php");
+                        pdfClient.BaseUrl = new Uri(" https://igi.org/viewpdf.php");
 
                         getPdf.AddParameter("r", Cert_Number);
                         getPdf.RequestFormat = DataFormat.Json;
                         getPdf.AddHeader("Content-type", "application/json; charset=utf-8");
                         Utils.LogInfo("GalrodorAPI/GetCertificate: requesting PDF cert from server");
-                        var responsePdf = clientyy.Execute(getPdf);
+                        var responsePdf = pdfClient.Execute(getPdf);
 
                         string fileName = Globals.local_path + "\\" + Cert_Number + ".pdf";
                         var encData_byte = responsePdf.RawBytes;

@@ -65,7 +65,7 @@ namespace CyreRel
         public static void FixLocalScansPairs1and2ToTorbeRioServerID(bool reload=false)
         {
 
-            List<string> NfixPairScanPath = new List<string>();
+            List<string> unfixedScanNumbers = new List<string>();
             int Fixed = 0;
             int c = 0;
             Utils.LogInfo("NewScansDB/FixLocalScansPairs1and2ToTorbeRioServerID", "INFO", "starting work");
@@ -97,7 +97,7 @@ namespace CyreRel
                         {
                             // Reached only when both IDs fail. The field keeps its old value and
                             // the scan number goes to the report file.
-                            NfixPairScanPath.Add(NS.ScanNumber.ToString());
+                            unfixedScanNumbers.Add(NS.ScanNumber.ToString());
                         }
 
                     }
@@ -117,9 +117,9 @@ namespace CyreRel
                         }
                         catch
                         {
-                            if (!NfixPairScanPath.Contains(NS.ScanNumber.ToString()))
+                            if (!unfixedScanNumbers.Contains(NS.ScanNumber.ToString()))
                             {
-                                NfixPairScanPath.Add(NS.ScanNumber.ToString());
+                                unfixedScanNumbers.Add(NS.ScanNumber.ToString());
                             }
                         }
                     }
@@ -146,7 +146,7 @@ namespace CyreRel
                 // with the unresolved scan numbers joined by commas, e.g. "14,22"; the file is
                 // empty when all resolved.
                 File.CreateText(Globals.local_path + "FixLocalScansPairs1and2ToTorbeRioServerID.txt").Dispose();
-                File.WriteAllText(Globals.local_path + "FixLocalScansPairs1and2ToTorbeRioServerID.txt", string.Join(",", NfixPairScanPath));
+                File.WriteAllText(Globals.local_path + "FixLocalScansPairs1and2ToTorbeRioServerID.txt", string.Join(",", unfixedScanNumbers));
                 Utils.LogInfo("NewScansDB/FixLocalScansPairs1and2ToTorbeRioServerID", "INFO", "finish work. converted "+Fixed+ " out of "+c+" scans");
             }
 

@@ -795,32 +795,32 @@ namespace ScansTable.Views
 
 		private void SizeCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			var witch = ScansTable.Properties.Resources.Slider100of100;
+			var sliderBitmap = ScansTable.Properties.Resources.Slider100of100;
 			switch (SizeCombo.SelectedIndex)
 			{
 				case 0:
 					SetEditedPreviewDimensions(110, 110);
-					witch = ScansTable.Properties.Resources.Slider50of100;
+					sliderBitmap = ScansTable.Properties.Resources.Slider50of100;
 					break;
 				case 1:
 					SetEditedPreviewDimensions(250, 190);
-					witch = ScansTable.Properties.Resources.Slider75of100;
+					sliderBitmap = ScansTable.Properties.Resources.Slider75of100;
 					break;
 				case 2:
 					SetEditedPreviewDimensions(400, 300);
-					witch = ScansTable.Properties.Resources.Slider100of100;
+					sliderBitmap = ScansTable.Properties.Resources.Slider100of100;
 					break;
 
 			}
 			// GetHbitmap makes a GDI copy. The source bitmap is disposed once WPF has built its
 			// own image from that copy.
 			var bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-				witch.GetHbitmap(),
+				sliderBitmap.GetHbitmap(),
 				IntPtr.Zero,
 				Int32Rect.Empty,
 				BitmapSizeOptions.FromEmptyOptions());
 			SliderImg.ImageSource = bs;
-			witch.Dispose();
+			sliderBitmap.Dispose();
 			AlignImagesInSlider_htmlPreview();
 		}
 
