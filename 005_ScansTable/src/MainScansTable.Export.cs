@@ -141,7 +141,7 @@ namespace ScansTable
                     iTextSharp.text.Font normalfont = FontFactory.GetFont(FontFactory.HELVETICA, 3, Font.BOLD, BaseColor.Black);
                     writer = PdfWriter.GetInstance(doc, fs);
 
-                    // step 5: we add content
+                    // we add content
                     doc.Open();
 
                     foreach (var s in Scans)
@@ -182,7 +182,7 @@ namespace ScansTable
 
                         doc.Add(table);
                     }
-                    // step 6: we close the document
+                    // we close the document
                     doc.Close();
                     // The viewer is started only after Close, so it opens a finished file. Any
                     // failure, including in Start, is swallowed by the catch.
