@@ -25,7 +25,7 @@ namespace Tests
                 front = false,
                 default_External_Storage = ScanStorage.Ftp,
                 ExternalCloudRegion = AwsRegion.EUWest2,
-                scan360ViewSize = (Scan360ViewSize)1,
+                scan360ViewSize = Scan360ViewSize.scale75,
                 ProxyEnable = true,
                 ProxyIP = "10.0.0.8",
                 HTTPProxy = 3128,
@@ -41,7 +41,7 @@ namespace Tests
             Assert.False(copy.front);
             Assert.Equal(ScanStorage.Ftp, copy.default_External_Storage);
             Assert.Equal(AwsRegion.EUWest2, copy.ExternalCloudRegion);
-            Assert.Equal((Scan360ViewSize)1, copy.scan360ViewSize);
+            Assert.Equal(Scan360ViewSize.scale75, copy.scan360ViewSize);
             Assert.True(copy.ProxyEnable);
             Assert.Equal("10.0.0.8", copy.ProxyIP);
             Assert.Equal(3128, copy.HTTPProxy);

@@ -3245,7 +3245,7 @@ namespace CyreRel
             double totalFrames = Globals.MainModel.scanCanonModel.TotalFrames;
             if (videoDurationTask.Result > 0)
             {
-                double duration = (double)videoDurationTask.Result;
+                double duration = videoDurationTask.Result;
 
 
                 fps = Math.Round(totalFrames / duration, 5);

@@ -469,10 +469,10 @@ namespace ScansTable.Views
 			NS.Cert_Number = "";
 			// Same mapping as ApplyFilters. Saturation 0 gives 1.0 and contrast 0 gives 1.0, which
 			// means unchanged.
-			NS.saturationLevel = (float)(Convert.ToInt32(model.Saturation) / 20f + 1f);
-			NS.hueLevel = (float)(Convert.ToInt32(model.Hue) * 1.5f);
-			NS.brightnessLevel = (float)(Convert.ToInt32(model.Brightness) / 50f);
-			NS.contrastLevel = (float)(Convert.ToInt32(model.Contrast) / 20f + 1f);
+			NS.saturationLevel = Convert.ToInt32(model.Saturation) / 20f + 1f;
+			NS.hueLevel = Convert.ToInt32(model.Hue) * 1.5f;
+			NS.brightnessLevel = Convert.ToInt32(model.Brightness) / 50f;
+			NS.contrastLevel = Convert.ToInt32(model.Contrast) / 20f + 1f;
 			// Same mapping as the sharpen levels in ApplyFilters, except that "0" saves the
 			// default level 0.7.
 			switch (model.Sharpen)
@@ -649,10 +649,10 @@ namespace ScansTable.Views
 			// the preview showed. Saturation and hue range from -50 to 50, so saturation 10 gives
 			// 1.5 and hue 50 gives 75. Brightness -50..50 gives -1..1, and contrast -20..40 gives
 			// 0..3.
-			float saturationLevel = (float)((Convert.ToInt32(model.Saturation) / 20f) + 1f);
-			float hueLevel = (float)((Convert.ToInt32(model.Hue) * 1.5f));
-			float brightnessLevel = (float)(Convert.ToInt32(model.Brightness) / 50f);
-			float contrastLevel = (float)(Convert.ToInt32(model.Contrast) / 20f + 1f);
+			float saturationLevel = (Convert.ToInt32(model.Saturation) / 20f) + 1f;
+			float hueLevel = Convert.ToInt32(model.Hue) * 1.5f;
+			float brightnessLevel = Convert.ToInt32(model.Brightness) / 50f;
+			float contrastLevel = Convert.ToInt32(model.Contrast) / 20f + 1f;
 			// "0" maps to a level but is never used, because sharpening runs only when Sharpen is
 			// not "0".
 			double sharpenLevel = model.Sharpen switch

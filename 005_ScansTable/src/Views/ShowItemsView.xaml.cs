@@ -144,25 +144,25 @@ namespace ScansTable.Views
             }
             // Reset after loading so playback starts at the first frame.
             currentFrame = 0;
-            // Only sizes 0, 1 and 2 are handled; any other value keeps the XAML defaults
+            // Only scale50, scale75 and scale100 are handled; any other value keeps the XAML defaults
             // (180x135).
-            switch ((int)Globals.settings.scan360ViewSize)
+            switch (Globals.settings.scan360ViewSize)
             {
-                case 0:
+                case Scan360ViewSize.scale50:
                     FrameimgPreview.Width = 80;
                     FrameimgPreview.Height = 60;
                     SidePicsPanel.Orientation = Orientation.Horizontal;
                     model.Col = 3;
                     ButtonsPanel.Margin = new Thickness(5, 0, 0, 0);
                     break;
-                case 1:
+                case Scan360ViewSize.scale75:
                     FrameimgPreview.Width = 180;
                     FrameimgPreview.Height = 135;
                     SidePicsPanel.Orientation = Orientation.Vertical;
                     model.Col = 2;
                     ButtonsPanel.Margin = new Thickness(20, 0, 0, 0);
                     break;
-                case 2:
+                case Scan360ViewSize.scale100:
                     FrameimgPreview.Width = 280;
                     FrameimgPreview.Height = 200;
                     SidePicsPanel.Orientation = Orientation.Vertical;
