@@ -1442,8 +1442,7 @@ namespace CyreRel
         {
             get
             {
-                var haveCert = !string.IsNullOrWhiteSpace(this.certFile);
-                return haveCert;
+                return !string.IsNullOrWhiteSpace(this.certFile);
             }
         }
         public bool CanGetCert
@@ -2376,8 +2375,7 @@ namespace CyreRel
         {
             get
             {
-                var list = new List<string> { "14K Yellow Gold", "14K White Gold", "18K Yellow Gold", "18K White Gold", "Platinum", "Rose Gold" };
-                return list;
+                return new List<string> { "14K Yellow Gold", "14K White Gold", "18K Yellow Gold", "18K White Gold", "Platinum", "Rose Gold" };
 
             }
             set

@@ -69,9 +69,7 @@ namespace CyreRel
 
         private string getAccountID()
         {
-            string result = Globals.settings.RapnetIDNumber;
-
-            return result;
+            return Globals.settings.RapnetIDNumber;
         }
 
         /// <summary>

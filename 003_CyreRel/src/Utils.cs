@@ -104,9 +104,7 @@ namespace CyreRel
 
       public static String GetFormatedDate()
         {
-            DateTime now = DateTime.Now;
-            String fileName = now.ToString("dd_MM_yy_HH_mm_ss");
-            return fileName;
+            return DateTime.Now.ToString("dd_MM_yy_HH_mm_ss");
         }
  
         public static Boolean IsValidEmail(String email)
