@@ -1948,7 +1948,7 @@ namespace ScansTable.Views
                                 deltawidth = deltawidth * -1;
                             }
                             SelectionRectangle.Width = SelectionRectangle.Width + deltawidth;
-                            SelectionRectangle.Height = Convert.ToDouble(SelectionRectangle.Width / 1.33333);
+                            SelectionRectangle.Height = SelectionRectangle.Width / 1.33333;
 
                             //adjust location
                             Globals.MainModel.scanModel.frameY = Globals.MainModel.scanModel.frameY - (deltawidth / 2) / 1.33333;
@@ -1971,7 +1971,7 @@ namespace ScansTable.Views
                             }
                             //scale down
                             SelectionRectangle.Width = SelectionRectangle.Width - deltawidth;
-                            SelectionRectangle.Height = Convert.ToDouble(SelectionRectangle.Width / 1.33333);
+                            SelectionRectangle.Height = SelectionRectangle.Width / 1.33333;
 
                             //adjust location
                             Globals.MainModel.scanModel.frameY = Globals.MainModel.scanModel.frameY + (deltawidth / 2) / 1.33333;
@@ -2003,12 +2003,12 @@ namespace ScansTable.Views
                                 deltawidth = deltawidth * -1;
                             }
                             SelectionRectangle.Width = SelectionRectangle.Width + deltawidth;
-                            deltaheight = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            deltaheight = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                             if (deltaheight < 0)
                             {
                                 deltaheight = deltaheight * -1;
                             }
-                            SelectionRectangle.Height = Convert.ToDouble(SelectionRectangle.Width / 1.33333);
+                            SelectionRectangle.Height = SelectionRectangle.Width / 1.33333;
                             //adjust location
                             Globals.MainModel.scanModel.frameY -= deltaheight / 2;
                         }
@@ -2029,12 +2029,12 @@ namespace ScansTable.Views
                             }
                             //scale down
                             SelectionRectangle.Width = SelectionRectangle.Width - deltawidth;
-                            deltaheight = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            deltaheight = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                             if (deltaheight < 0)
                             {
                                 deltaheight = deltaheight * -1;
                             }
-                            SelectionRectangle.Height = Convert.ToDouble(SelectionRectangle.Width / 1.33333);
+                            SelectionRectangle.Height = SelectionRectangle.Width / 1.33333;
                             //adjust location
                             Globals.MainModel.scanModel.frameY += deltaheight / 2;
                         }
@@ -2068,12 +2068,12 @@ namespace ScansTable.Views
                                 deltaheight = deltaheight * -1;
                             }
                             SelectionRectangle.Height = SelectionRectangle.Height + deltaheight;
-                            var deltawidth2 = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            var deltawidth2 = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                             if (deltawidth2 < 0)
                             {
                                 deltawidth2 = deltawidth2 * -1;
                             }
-                            SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
 
                             //adjust location
                             Globals.MainModel.scanModel.frameX -= deltawidth2 / 2;
@@ -2097,12 +2097,12 @@ namespace ScansTable.Views
 
                             //scale down
                             SelectionRectangle.Height = SelectionRectangle.Height - deltaheight;
-                            var deltawidth3 = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            var deltawidth3 = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                             if (deltawidth3 < 0)
                             {
                                 deltawidth3 = deltawidth3 * -1;
                             }
-                            SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                             //adjust location
                             Globals.MainModel.scanModel.frameX += deltawidth3 / 2;
                         }
@@ -2132,12 +2132,12 @@ namespace ScansTable.Views
                                 deltaheight = deltaheight * -1;
                             }
                             SelectionRectangle.Height = SelectionRectangle.Height + deltaheight  ;
-                            var deltawidth2 = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            var deltawidth2 = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                             if (deltawidth2 < 0)
                             {
                                 deltawidth2 = deltawidth2 * -1;
                             }
-                            SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
 
                             // fix .y
                             Globals.MainModel.scanModel.frameY -= deltaheight;
@@ -2170,7 +2170,7 @@ namespace ScansTable.Views
                                 deltaheight = deltaheight * -1;
                             }
 
-                            SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                            SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                             //adjust location
                             Globals.MainModel.scanModel.frameY = Globals.MainModel.scanModel.frameY + deltaheight;
                             Globals.MainModel.scanModel.frameX = Globals.MainModel.scanModel.frameX + deltaheight / 2;
@@ -3050,12 +3050,12 @@ namespace ScansTable.Views
                 Globals.MainModel.scanModel.cropEnabled = false;
                 var deltaheight = 0.0;
                 SelectionRectangle.Height = SelectionRectangle.Height + 1;
-                deltaheight = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                deltaheight = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                 if (deltaheight < 0)
                 {
                     deltaheight = deltaheight * -1;
                 }
-                SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                 //adjust location
                 Globals.MainModel.scanModel.frameY -= 1;
                 Globals.MainModel.scanModel.frameX -= deltaheight / 2;
@@ -3077,12 +3077,12 @@ namespace ScansTable.Views
                 Globals.MainModel.scanModel.cropEnabled = false;
                 var deltaheight = 0.0;
                 SelectionRectangle.Height = SelectionRectangle.Height - 1;
-                deltaheight = SelectionRectangle.Width - Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                deltaheight = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                 if (deltaheight < 0)
                 {
                     deltaheight = deltaheight * -1;
                 }
-                SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                 //adjust location
                 Globals.MainModel.scanModel.frameY += 1;
                 Globals.MainModel.scanModel.frameX += deltaheight / 2;

@@ -970,10 +970,10 @@ namespace ScansTable.Views
                 // Height changes by 1 and width is set to height × 1.33333 (4:3). x moves by half
                 // the width change so the rectangle stays horizontally centred. Example: 150 → 151
                 // high, 200 → 201.33 wide, x −0.67.
-                firstDifrence = SelectionRectangle.Width - (Convert.ToDouble(SelectionRectangle.Height * 1.33333));
+                firstDifrence = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                 if (firstDifrence < 0)
                     firstDifrence *= -1;
-                SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                 scanModel.frameY -= 1;
                 scanModel.frameX -= firstDifrence / 2;
                 scanModel.frameHeight = SelectionRectangle.Height;
@@ -990,10 +990,10 @@ namespace ScansTable.Views
                 scanModel.cropEnabled = false;
                 double firstDifrence = 0;
                 SelectionRectangle.Height -= 1;
-                firstDifrence = SelectionRectangle.Width - (Convert.ToDouble(SelectionRectangle.Height * 1.33333));
+                firstDifrence = SelectionRectangle.Width - SelectionRectangle.Height * 1.33333;
                 if (firstDifrence < 0)
                     firstDifrence *= -1;
-                SelectionRectangle.Width = Convert.ToDouble(SelectionRectangle.Height * 1.33333);
+                SelectionRectangle.Width = SelectionRectangle.Height * 1.33333;
                 scanModel.frameY += 1;
                 scanModel.frameX += firstDifrence / 2;
                 scanModel.frameHeight = SelectionRectangle.Height;
