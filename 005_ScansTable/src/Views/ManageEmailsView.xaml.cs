@@ -234,14 +234,14 @@ namespace ScansTable.Views
                 return;
             DataGrid dataGrid = (DataGrid)sender;
             ManageEmailsViewModel viewModel = (ManageEmailsViewModel)this.DataContext;
-            DependencyObject parent = VisualTreeHelper.HitTest((Visual)dataGrid, e.GetPosition(
-                (IInputElement)dataGrid)).VisualHit;
+            DependencyObject parent = VisualTreeHelper.HitTest(dataGrid, e.GetPosition(
+                dataGrid)).VisualHit;
             while (parent != null && !(parent is DataGridCell))
                 parent = VisualTreeHelper.GetParent(parent);
             DataGridCell dataGridCell = parent as DataGridCell;
-            if (!viewModel.RightClickCommand.CanExecute((object)dataGridCell))
+            if (!viewModel.RightClickCommand.CanExecute(dataGridCell))
                 return;
-            viewModel.RightClickCommand.Execute((object)dataGridCell);
+            viewModel.RightClickCommand.Execute(dataGridCell);
         }
 
         private void BtnAddToContact_Click(object sender, RoutedEventArgs e)
