@@ -847,24 +847,24 @@ namespace ScansTable.Views
         {
 
 
-            double u_Hight = 500;
-            double u_Weight = 660;
-            double s_Weight = 1920; //Actual size - height in pixels
-            double s_Hight = 2560; //Actual size - width in pixels
+            double displayHeight = 500;
+            double displayWidth = 660;
+            double sensorHeight = 1920; //Actual size - height in pixels
+            double sensorWidth = 2560; //Actual size - width in pixels
 
-            var p_Weight = Globals.MainModel.scanModel.frameX; //x_currentImage
-            var p_Hight = Globals.MainModel.scanModel.frameY;  //y_currentImage
+            var pointX = Globals.MainModel.scanModel.frameX; //x_currentImage
+            var pointY = Globals.MainModel.scanModel.frameY;  //y_currentImage
 
             // Scales by display/sensor ratios, the opposite direction of buildCropRectangle. For
             // example, frameX 256 gives 256 * 660 / 2560 = 66.
-            var x_End = Math.Round(p_Weight * (u_Weight / s_Hight));
-            var y_End = Math.Round(p_Hight * (u_Hight / s_Weight));
+            var x_End = Math.Round(pointX * (displayWidth / sensorWidth));
+            var y_End = Math.Round(pointY * (displayHeight / sensorHeight));
 
             Globals.CropArea = new System.Drawing.Rectangle(
                 (int)x_End,
                 (int)y_End,
-                 (int)Math.Round(croppingBorder.ActualWidth * (u_Weight / s_Hight)), //widths
-                 (int)Math.Round(croppingBorder.ActualHeight * (u_Hight / s_Weight)) //hights
+                 (int)Math.Round(croppingBorder.ActualWidth * (displayWidth / sensorWidth)), //widths
+                 (int)Math.Round(croppingBorder.ActualHeight * (displayHeight / sensorHeight)) //hights
                 );
 
         }
@@ -3571,23 +3571,23 @@ namespace ScansTable.Views
         /// </summary>
         public void buildCropRectangle(double x, double y, double width, double height)
         {
-            double u_Hight = 500;
-            double u_Weight = 660;
+            double displayHeight = 500;
+            double displayWidth = 660;
 
-            double s_Weight = 1920; //Actual size - height in pixels
-            double s_Hight = 2560; //Actual size - width in pixels
+            double sensorHeight = 1920; //Actual size - height in pixels
+            double sensorWidth = 2560; //Actual size - width in pixels
 
-            var p_Weight = x;
-            var p_Hight = y;
+            var pointX = x;
+            var pointY = y;
 
-            var x_End = Math.Round(p_Weight * (s_Hight / u_Weight));
-            var y_End = Math.Round(p_Hight * (s_Weight / u_Hight));
+            var x_End = Math.Round(pointX * (sensorWidth / displayWidth));
+            var y_End = Math.Round(pointY * (sensorHeight / displayHeight));
 
             Globals.CropArea = new System.Drawing.Rectangle(
                 (int)x_End,
                 (int)y_End,
-                (int)Math.Round(width * (s_Hight / u_Weight)), //width
-                (int)Math.Round(height * (s_Weight / u_Hight))); //height
+                (int)Math.Round(width * (sensorWidth / displayWidth)), //width
+                (int)Math.Round(height * (sensorHeight / displayHeight))); //height
 
             // The frame values are written back so scanModel, transPoint and the red rectangle
             // always agree after a call. Callers that pass scanModel's own values get them
