@@ -54,12 +54,12 @@ namespace CyreRel
                 // Both branches use the us-west-2 region.
                 transferUtility = new TransferUtility(Resources.AWS_user, Resources.AWS_key, RegionEndpoint.USWest2);
             }
-            // Bucket can later be changed by Backup and BackupAsync.
+            // Backup and BackupAsync pass the backup bucket to uploadFile and leave Bucket as it is.
             Bucket = Resources.AWS_Bucket;
             Utils.LogInfo("AwsService/AwsService: aws service created | bucket=" + Bucket);
         }
 
-        public bool uploadFile(string awsFolder, string fileName)
+        public bool uploadFile(string awsFolder, string fileName, string bucket = null)
         {
             // In show mode, nothing is sent and success is reported. Only this method checks show
             // mode; the folder uploads do not.
@@ -75,12 +75,12 @@ namespace CyreRel
             {
                 TransferUtilityUploadRequest request = new TransferUtilityUploadRequest
                 {
-                    BucketName = Bucket,
+                    BucketName = bucket ?? Bucket,
                     Key = awsFolder + "/" + Path.GetFileName(fileName),
                     FilePath = fileName
                 };
 
-                Utils.LogInfo("AwsService/uploadFile: uploading file | bucket=" + Bucket + " | awsFolder=" + awsFolder + " | fileName=" + fileName);
+                Utils.LogInfo("AwsService/uploadFile: uploading file | bucket=" + (bucket ?? Bucket) + " | awsFolder=" + awsFolder + " | fileName=" + fileName);
 
                 request.UploadProgressEvent +=
                     (sender, e) =>
@@ -887,13 +887,8 @@ namespace CyreRel
                     try
                     {
                         Utils.LogInfo("AwsService/BackupAsync: backuping file | fileToBackup=" + fileToBackup + " | CompanyAWSFolder=" + Globals.settings.CompanyAWSFolder);
-                        // This sets Bucket on the shared instance and never restores it. From here
-                        // on, every upload and download through this AwsService uses the backup
-                        // bucket, including scan uploads. The assignment runs on a thread-pool
-                        // thread.
-                        Bucket = "galrodorbackup";
-
-                        uploadFile(Globals.settings.CompanyAWSFolder, fileToBackup);
+                        // The backup bucket is passed to this upload only; Bucket is left as it is.
+                        uploadFile(Globals.settings.CompanyAWSFolder, fileToBackup, "galrodorbackup");
                     }
                     catch (Exception ex)
                     {
@@ -920,9 +915,7 @@ namespace CyreRel
                 {
                     Utils.LogInfo("AwsService/Backup: backuping file | fileToBackup=" + fileToBackup + " | CompanyAWSFolder=" + Globals.settings.CompanyAWSFolder);
 
-                    Bucket = "galrodorbackup";
-
-                    uploadFile(Globals.settings.CompanyAWSFolder, fileToBackup);
+                    uploadFile(Globals.settings.CompanyAWSFolder, fileToBackup, "galrodorbackup");
                 }
                 catch (Exception ex)
                 {
