@@ -1116,10 +1116,9 @@ namespace CyreRel
         private bool updateSingleScan(NewScan scanResult)
         {
             Utils.LogInfo("AwsService/updateSingleScan: starting update scan " + scanResult.Name);
-            // GetScanUrl returns its path unchanged. The second call is given TorbeRioServerPath,
-            // so the embedded path ends up equal to the share path.
+            // GetScanUrl returns its path unchanged, so both paths keep their saved values.
             scanResult.TorbeRioServerPath = GetScanUrl(scanResult, scanResult.TorbeRioServerPath, false, true);
-            scanResult.TorbeRioServerEmbededPath = GetScanUrl(scanResult, scanResult.TorbeRioServerPath, true, true);
+            scanResult.TorbeRioServerEmbededPath = GetScanUrl(scanResult, scanResult.TorbeRioServerEmbededPath, true, true);
 
             Utils.LogInfo("AwsService/updateSingleScan: TorbeRioServerID=" + scanResult.TorbeRioServerID + " | TorbeRioServerPath=" + scanResult.TorbeRioServerPath + " | TorbeRioServerEmbededPath=" + scanResult.TorbeRioServerEmbededPath);
 
@@ -1226,7 +1225,7 @@ namespace CyreRel
         {
             Utils.LogInfo("AwsService/updatePair: starting update pair " + scanResult.Name);
             scanResult.TorbeRioServerPath = GetScanUrl(scanResult, scanResult.TorbeRioServerPath, false, true);
-            scanResult.TorbeRioServerEmbededPath = GetScanUrl(scanResult, scanResult.TorbeRioServerPath, true, true);
+            scanResult.TorbeRioServerEmbededPath = GetScanUrl(scanResult, scanResult.TorbeRioServerEmbededPath, true, true);
 
             Utils.LogInfo("AwsService/updatePair: TorbeRioServerID=" + scanResult.TorbeRioServerID + " | TorbeRioServerPath=" + scanResult.TorbeRioServerPath + " | TorbeRioServerEmbededPath=" + scanResult.TorbeRioServerEmbededPath);
 
