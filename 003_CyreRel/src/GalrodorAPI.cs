@@ -1517,8 +1517,11 @@ namespace CyreRel
 
         public bool DeleteScanEverywhere(NewScan scanResult)
         {
-            if (scanResult.savedAWS 
-                || scanResult.SavedExternalAws)
+            if (scanResult.savedAWS)
+            {
+                DeleteScan(scanResult.AwsFolder, scanResult);
+            }
+            if (scanResult.SavedExternalAws)
             {
                 DeleteScan(scanResult.AWSPath, scanResult);
             }
