@@ -68,6 +68,7 @@ namespace ScansTable
                             confirm.ShowDialog();
                         });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan not from current FTP path, cant create video");
+                        label.RecStatus = RecordStatus.UploadComplete;
                         return;
                     }
                 }
@@ -92,6 +93,7 @@ namespace ScansTable
                             confirm.ShowDialog();
                         });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan or directory not exists, cant create video");
+                        label.RecStatus = RecordStatus.UploadComplete;
                         return;
                     }
                 }
@@ -145,6 +147,7 @@ namespace ScansTable
                             confirm.ShowDialog();
                         });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan not from current FTP path, cant create video");
+                        label.RecStatus = RecordStatus.UploadComplete;
                         return;
                     }
                 }
@@ -165,6 +168,7 @@ namespace ScansTable
                             confirm.ShowDialog();
                         });
                         Utils.LogInfo("MainScansTable/btnCreateVideo_Click: *** ERROR! *** scan or directory not exists, cant create video");
+                        label.RecStatus = RecordStatus.UploadComplete;
                         return;
                     }
                 }
