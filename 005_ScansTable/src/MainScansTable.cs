@@ -30,7 +30,7 @@ namespace ScansTable
 			// edits.
 			NewScan tempObj = (from x in scans
 			where x.Changed
-			select x).ToList()[0];
+			select x).FirstOrDefault();
 			if (tempObj == null)
 			{
 				return;
