@@ -108,6 +108,7 @@ namespace ScansTable.Views
             Globals.settings.ftp_protocol = model.Protocol.ToString();
             Globals.settings.ftp_username = model.UserName;
             Globals.settings.ftp_PublicURL = model.PublicUrl;
+            Globals.settings.sslFingerprint = model.CertFingerprint;
             NewScansDB.UpdateSettingsFromDictionary(Globals.settings.ToDictionary());
             // Fresh baseline from the saved model, so CheckDiff clears the change flag.
             OldDatamodel = new FtpStorageViewModel(model);
