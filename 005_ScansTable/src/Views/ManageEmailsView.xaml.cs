@@ -246,6 +246,7 @@ namespace ScansTable.Views
 
         private void BtnAddToContact_Click(object sender, RoutedEventArgs e)
         {
+            Confirm confirm = null;
             try
             {
                 ManageEmailsViewModel selectedItem = this.dgUsers.SelectedItem as ManageEmailsViewModel;
@@ -274,7 +275,7 @@ namespace ScansTable.Views
                     return;
                 }
 
-                Confirm confirm = new Confirm(ConfirmMessageType.Message)
+                confirm = new Confirm(ConfirmMessageType.Message)
                 {
                     Header = "Processing...",
                     TopMessage = "Processing... Please wait."
@@ -300,10 +301,12 @@ namespace ScansTable.Views
             }
             catch
             {
+                // Before the processing window opens, the only failure is no selected row.
+                confirm?.Close();
                 new Confirm(ConfirmMessageType.OkButton)
                 {
                     Header = "Error",
-                    TopMessage = "Select a Row"
+                    TopMessage = confirm == null ? "Select a Row" : "There was a problem updating the owner of the scans."
                 }.ShowDialog();
             }
         }
