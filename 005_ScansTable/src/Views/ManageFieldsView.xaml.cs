@@ -159,8 +159,8 @@ namespace ScansTable.Views
             TextBlock text = new TextBlock() { Margin = new Thickness(5, 0, 5, 5), FontWeight = FontWeights.Normal, Foreground = Brushes.Black, FontSize = 12, FontFamily = new FontFamily("Bahnschrift"), Text = value };
 
             // The button Name carries the value, with '-' turned into '_' and then passed through
-            // FixSpecialChars. The remove handlers remove the list entry by this Name, so an entry
-            // is only taken out when the Name still equals the stored text.
+            // FixSpecialChars. The remove handlers remove the list entry by the Tag, which keeps
+            // the stored text unchanged.
             Button btn = new Button() {
                 HorizontalContentAlignment = HorizontalAlignment.Left,
                 VerticalContentAlignment = VerticalAlignment.Top,
@@ -169,7 +169,8 @@ namespace ScansTable.Views
                 Background = Brushes.Transparent,
                 BorderBrush = Brushes.Transparent,
                 Content = "X",
-                Name = CyreRel.Utils.FixSpecialChars(value.Replace("-","_"))
+                Name = CyreRel.Utils.FixSpecialChars(value.Replace("-","_")),
+                Tag = value
             };
             // type must be one of these names; any other leaves the button with no click handler.
             switch (type) {
@@ -194,15 +195,15 @@ namespace ScansTable.Views
         }
 
         /// <summary>
-        /// Removes the entry named by the button, then collapses its row rather than taking it out
-        /// of the ListView. If the row layout differs, the cast throws and is swallowed, so the row
+        /// Removes the entry held in the button's Tag, then collapses its row rather than taking it
+        /// out of the ListView. If the row layout differs, the cast throws and is swallowed, so the row
         /// stays visible although the list entry is already gone.
         /// </summary>
         private void RemoveItem(object sender, RoutedEventArgs e)
         {
             try
             {
-                ItemList.Remove(((Button)sender).Name);
+                ItemList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
             }
             catch { }
@@ -211,7 +212,7 @@ namespace ScansTable.Views
         {
             try
             {
-                TypeDiamondList.Remove(((Button)sender).Name);
+                TypeDiamondList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
@@ -221,7 +222,7 @@ namespace ScansTable.Views
         {
             try
             {
-                TypeRoughList.Remove(((Button)sender).Name);
+                TypeRoughList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
             }
             catch { }
@@ -230,7 +231,7 @@ namespace ScansTable.Views
         {
             try
             {
-                TypeGemStoneList.Remove(((Button)sender).Name);
+                TypeGemStoneList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
             }
             catch { }
@@ -239,7 +240,7 @@ namespace ScansTable.Views
         {
             try
             {
-                TypeJewelryList.Remove(((Button)sender).Name);
+                TypeJewelryList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
@@ -249,7 +250,7 @@ namespace ScansTable.Views
         {
             try
             {
-                ShapeList.Remove(((Button)sender).Name);
+                ShapeList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
@@ -259,7 +260,7 @@ namespace ScansTable.Views
         {
             try
             {
-                LabList.Remove(((Button)sender).Name);
+                LabList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
@@ -269,7 +270,7 @@ namespace ScansTable.Views
         {
             try
             {
-                ClarityList.Remove(((Button)sender).Name);
+                ClarityList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
@@ -279,7 +280,7 @@ namespace ScansTable.Views
         {
             try
             {
-                ColorList.Remove(((Button)sender).Name);
+                ColorList.Remove((string)((Button)sender).Tag);
                 ((ListViewItem)((Border)((StackPanel)((Button)sender).Parent).Parent).Parent).Visibility = Visibility.Collapsed;
 
             }
