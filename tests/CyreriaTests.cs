@@ -67,4 +67,24 @@ namespace Tests
             }
         }
     }
+
+    /// <summary>
+    /// The export dialog's message, set to a text more than twice as wide as its label.
+    /// </summary>
+    public class ExportMessageTests
+    {
+        [Fact]
+        public void LongMessageIsBrokenAtSpacesUntilEachLineFits()
+        {
+            string text = string.Join(" ", System.Linq.Enumerable.Repeat("The selected scans are exported to the chosen file.", 6));
+            using (formExport form = new formExport())
+            {
+                Assert.True(TextRenderer.MeasureText(text, form.MessageLbl.Font).Width > 2 * form.MessageLbl.Width);
+                form.Message = text;
+                Assert.Equal(text, form.Message.Replace("\r\n", " "));
+                foreach (string line in form.Message.Split(new[] { "\r\n" }, StringSplitOptions.None))
+                    Assert.True(TextRenderer.MeasureText(line, form.MessageLbl.Font).Width <= form.MessageLbl.Width, line);
+            }
+        }
+    }
 }

@@ -48,14 +48,16 @@ namespace cyreria
                     btnYes.Location = new Point(btnYes.Location.X, btnYes.Location.Y + addH);
                     btnNo.Location = new Point(btnNo.Location.X, btnNo.Location.Y + addH);
                 }
-                // When the text is too wide, a line break goes in at the first space after the
-                // midpoint and the setter runs again until the text fits. The text needs a space
-                // after its midpoint; with none, IndexOf returns -1 and Insert throws.
+                // When the text is too wide, a line break replaces the first space after the
+                // midpoint of its longest line and the setter runs again until the text fits.
+                // Each pass uses up a space, so it ends; with no space left after that midpoint,
+                // IndexOf returns -1 and Remove throws.
                 if (lblMessage.Size.Width < size.Width)
                 {
                     // Jump to New Line 
-                    int k = value.IndexOf(" ", value.Length / 2);
-                    Message = value.Insert(k, "\r\n");
+                    string line = value.Split('\n').OrderBy(l => l.Length).Last();
+                    int k = value.IndexOf(" ", value.IndexOf(line) + line.Length / 2);
+                    Message = value.Remove(k, 1).Insert(k, "\r\n");
                 }
                 this.Update();
                 this.Refresh();
