@@ -513,7 +513,6 @@ namespace cyreria
                         sheet1.Cells[0, rc] = "Cloud B2C Embed Code";
                     }
                 }
-                rc++;
             }
 
             if (Globals.settings.ExternalCloud)
@@ -540,7 +539,6 @@ namespace cyreria
                         sheet1.Cells[0, rc] = "AWS B2C Embed Code";
                     }
                 }
-                rc++;
             }
 
             if (Globals.settings.external_ftp)
@@ -567,7 +565,6 @@ namespace cyreria
                         sheet1.Cells[0, rc] = "FTP B2C Embed Code";
                     }
                 }
-                rc++;
             }
 
             if (Globals.settings.local_storage)
@@ -594,12 +591,11 @@ namespace cyreria
                         sheet1.Cells[0, rc] = "Local B2C Embed Code";
                     }
                 }
-                rc++;
             }
 
             // Image columns sit at a fixed index taken from the header. This lines image cells up
             // under their headers however many link cells a row filled.
-            int imgColIndex = rc;
+            int imgColIndex = ++rc;
             sheet1.Cells[0, rc++] = "Front image";
             sheet1.Cells[0, rc++] = "Back image";
             sheet1.Cells[0, rc++] = "Side image";
