@@ -249,13 +249,18 @@ namespace ScansTable.Views
         {
             if (original == null)
                 return;
-            // A fresh clone each time discards any earlier inversion. int.Parse throws on
-            // non-numeric text, and GetPixel throws for coordinates outside the image.
+            // Non-numeric text or a point outside the image is refused with a message.
+            if (!int.TryParse(PixelX.Text, out int x) || !int.TryParse(PixelY.Text, out int y) || x < 0 || y < 0 || x >= original.Width || y >= original.Height)
+            {
+                new Confirm(ConfirmMessageType.OkButton) { Header = "Error", TopMessage = "Pixel X and Y must be a point inside the image." }.ShowDialog();
+                return;
+            }
+            // A fresh clone each time discards any earlier inversion.
             remake = (Bitmap)original.Clone();
             Dispatcher.Invoke(() =>
             {
                 
-                System.Drawing.Color pixel = remake.GetPixel(int.Parse(PixelX.Text), int.Parse(PixelY.Text));
+                System.Drawing.Color pixel = remake.GetPixel(x, y);
 
                 RFrom.Text = pixel.R.ToString();
                 GFrom.Text = pixel.G.ToString();
