@@ -9,6 +9,7 @@ using System.IO;
 using System.Security;
 using System.Configuration;
 using System.Diagnostics;
+using System.Threading.Tasks;
 
 namespace ScansTable.Views.LoadingViews
 {
@@ -48,9 +49,9 @@ namespace ScansTable.Views.LoadingViews
         private bool DoDriverInstallation()
         {
             // Each finished stage adds 1 to the bar.
-            progressBar.Minimum = 0;
-            progressBar.Maximum = 25;
-            progressBar.Value = 0;
+            Dispatcher.Invoke(() => progressBar.Minimum = 0);
+            Dispatcher.Invoke(() => progressBar.Maximum = 25);
+            Dispatcher.Invoke(() => progressBar.Value = 0);
             
             // The archives are read from the Drivers folder next to the executing assembly and
             // extracted under Globals.local_path.
@@ -64,7 +65,7 @@ namespace ScansTable.Views.LoadingViews
             Utils.LogInfo("formDrivers/DoDriverInstallation: starting driver installation...");
             Utils.LogInfo("formDrivers/DoDriverInstallation: arduino drivers folder: " + d_arduino_path +" | uEye drivers folder: "+ temp_dir);
 
-            progressBar.Value += 1;
+            Dispatcher.Invoke(() => progressBar.Value += 1);
             try
             {
                 if (Directory.Exists(dir))
@@ -76,7 +77,7 @@ namespace ScansTable.Views.LoadingViews
                         System.IO.Compression.ZipFile.ExtractToDirectory(dir + @"\Arduino_32_64.zip", d_arduino_path);
                         Utils.LogInfo("formDrivers/DoDriverInstallation: arduino driver extracted from zip into: " + d_arduino_path);
                     }
-                    progressBar.Value += 1;
+                    Dispatcher.Invoke(() => progressBar.Value += 1);
 
                     // One Process object is reused for both installers. WaitForExit blocks until
                     // each installer closes, so the Arduino driver always finishes before the uEye
@@ -93,7 +94,7 @@ namespace ScansTable.Views.LoadingViews
                             System.IO.Compression.ZipFile.ExtractToDirectory(dir + @"\" + UEYE_DRIVER_FILE_NAME_64, temp_dir);
                             Utils.LogInfo("formDrivers/DoDriverInstallation: uEye driver extracted from 64 bit zip into: " + temp_dir);
                         }
-                        progressBar.Value += 1;
+                        Dispatcher.Invoke(() => progressBar.Value += 1);
 
                         Utils.LogInfo("formDrivers/DoDriverInstallation: starting arduino driver installation...");
                         result.StartInfo = new ProcessStartInfo(d_arduino_path + @"\dpinst-amd64.exe");
@@ -106,7 +107,7 @@ namespace ScansTable.Views.LoadingViews
                         result.Start();
                         result.WaitForExit();
                         Utils.LogInfo("formDrivers/DoDriverInstallation: ueye instalation completed");
-                        progressBar.Value += 1;
+                        Dispatcher.Invoke(() => progressBar.Value += 1);
                     }
                     else
                     {
@@ -116,7 +117,7 @@ namespace ScansTable.Views.LoadingViews
                             System.IO.Compression.ZipFile.ExtractToDirectory(dir + @"\" + UEYE_DRIVER_FILE_NAME_32, temp_dir);
                             Utils.LogInfo("formDrivers/DoDriverInstallation: uEye driver extracted from 32 bit zip into: " + temp_dir);
                         }
-                        progressBar.Value += 1;
+                        Dispatcher.Invoke(() => progressBar.Value += 1);
                         
                         Utils.LogInfo("formDrivers/DoDriverInstallation: starting arduino driver installation...");
                         result.StartInfo = new ProcessStartInfo(d_arduino_path + @"\dpinst-x86.exe");
@@ -129,7 +130,7 @@ namespace ScansTable.Views.LoadingViews
                         result.Start();
                         result.WaitForExit();
                         Utils.LogInfo("formDrivers/DoDriverInstallation: ueye instalation completed");
-                        progressBar.Value += 1;
+                        Dispatcher.Invoke(() => progressBar.Value += 1);
                     }
                 }
                 else
@@ -148,10 +149,11 @@ namespace ScansTable.Views.LoadingViews
             return true;
         }
 
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // The result is stored in the settings before WriteUserSettings is called.
-            Globals.settings.driverInstall = DoDriverInstallation();
+            // The installation runs off the UI thread, so the window stays responsive and the
+            // bar repaints. The result is stored in the settings before WriteUserSettings is called.
+            Globals.settings.driverInstall = await Task.Run(() => DoDriverInstallation());
 
             Utils.WriteUserSettings();
 
