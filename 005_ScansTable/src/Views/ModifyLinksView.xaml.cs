@@ -27,13 +27,15 @@ namespace ScansTable.Views
         }
         /// <summary>
         /// Recomputes whether there is anything to save. The result enables both buttons and sets
-        /// Globals.SettingsChange.
+        /// Globals.SettingsChange. Free text chosen with no text disables both buttons and leaves
+        /// the rest as it was.
         /// </summary>
         private void CheckDiff()
         {
             if(model.FreeTextScanOption && string.IsNullOrEmpty(model.FreeText))
             {
                 btnCancel.IsEnabled = btnSave.IsEnabled = false;
+                return;
             }
             change = (OldDatamodel != model) ;
             Globals.SettingsChange = btnCancel.IsEnabled = btnSave.IsEnabled = change;
