@@ -402,9 +402,11 @@ namespace cyreria
                     if (b2cEnabled)
                     {
                         lineString = lineString + ",\"" + scanRes.getB2CLink() + "\"";
-                        lineString = lineString + @","" """;
                     }
                     lineString = lineString + ",\"" + scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.Local) + "\"";
+                    // A local scan has no embed code; its header column gets an empty cell.
+                    if (cbxEmbed.Checked)
+                        lineString = lineString + @","" """;
                 }
 
                 // Frame numbers come from integer division of the image count. 200 images give
