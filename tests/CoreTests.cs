@@ -134,6 +134,12 @@ namespace Tests
                             Assert.True(Convert.ToBoolean(reader["Led1Spark"]));
                             Assert.Equal(0, preset.ColorToneValue);
                         }
+                        cmd.CommandText = "CREATE TABLE Saved " + ScanSettingsModel.GetSqlCreateWithKeysQuery(true);
+                        cmd.ExecuteNonQuery();
+                        cmd.CommandText = "INSERT OR REPLACE INTO Saved " + preset.GetSqlInsertOrUpdateQuery();
+                        cmd.ExecuteNonQuery();
+                        cmd.CommandText = "SELECT Zoom FROM Saved";
+                        Assert.Equal(40, Convert.ToInt32(cmd.ExecuteScalar()));
                     }
                 }
             }

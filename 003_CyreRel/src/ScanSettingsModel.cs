@@ -734,17 +734,18 @@ namespace CyreRel
         }
         public string GetSqlInsertOrUpdateQuery()
         {
-            // Values here follow the same LED slot mapping as GetSqlInsertValueQuery. MotorSpin is
+            // Inserts the row as GetSqlInsertQuery does; on a key clash the values below update it
+            // instead. They follow the same LED slot mapping as GetSqlInsertValueQuery. MotorSpin is
             // quoted because it holds the enum name.
             return
-                "INSERT Zoom=" + ZoomValue.ToString() + ", BrightISO=" + IsoValue.ToString()
+                GetSqlInsertQuery() + "ON CONFLICT DO UPDATE SET Zoom=" + ZoomValue.ToString() + ", BrightISO=" + IsoValue.ToString()
                 + ", Contrast=" + ContrastValue.ToString() + ", Saturation=" + SaturationValue.ToString()
                 + ", ColorTemp=" + ColorTempValue.ToString() + ", ColorTone=" + ColorToneValue.ToString()
                 + ", CameraAngle=" + CameraVerticalValue.ToString() + ", CameraTilt=" + CameraTiltValue.ToString()
                 + ", CameraZoom=" + CameraZoomValue.ToString() + ", Led1Spark=" + Led1Value.ToString()
                 + ", Led2Side=" + Led5Value.ToString() + ", Led3Top=" + Led2Value.ToString()
                 + ", Led4Camera=" + Led3Value.ToString() + ", Led5Door=" + Led4Value.ToString()
-                + ",MotorSpin='" + ArduinoPlateToRotateValue.ToString() + "')";
+                + ",MotorSpin='" + ArduinoPlateToRotateValue.ToString() + "'";
 
         }
 
@@ -758,7 +759,7 @@ namespace CyreRel
             }
             // With a single key, rows are identified by an auto-incrementing id instead of the
             // four text fields.
-            return "(id int PRIMARY KEY AUTOINCREMENT, " + GetSqlCreateMainFields() + ")";
+            return "(id INTEGER PRIMARY KEY AUTOINCREMENT, " + GetSqlCreateMainFields() + ")";
         }
         public static string GetSqlFields()
         {
