@@ -48,6 +48,10 @@ namespace Tests
             Assert.Equal("a1:b2:c3", copy.sslFingerprint);
             Assert.True(copy.IsValidSetup());
             Assert.False(new Settings().IsValidSetup());
+
+            var reply = settings.ToDictionary();
+            reply["b2c"] = "1";
+            Assert.True(new Settings(reply, true).b2c);
         }
 
         [Fact]

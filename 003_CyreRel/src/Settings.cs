@@ -793,7 +793,7 @@ namespace CyreRel
 
             if (userProfile.ContainsKey("b2c"))
             {
-                this.b2c = Convert.ToBoolean(userProfile["b2c"] == "True" ? 1 : 0);
+                this.b2c = Convert.ToBoolean(userProfile["b2c"] == "True" || userProfile["b2c"] == "1" ? 1 : 0);
             }
 
             if (userProfile.ContainsKey("NoShowSharpenWarning"))
