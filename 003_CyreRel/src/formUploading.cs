@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,9 +17,10 @@ namespace CyreRel
         public List<NewScan> scansToUpload = new List<NewScan>();
         public List<NewScan> scansToProcess = new List<NewScan>();
         /// <summary>
-        /// Keyed by ScanNumber.
+        /// Keyed by ScanNumber. Concurrent, as the tick adds, DoUpdate enumerates and the update
+        /// tasks remove entries on different threads.
         /// </summary>
-        public Dictionary<int, NewScan> scansToUpdate = new Dictionary<int, NewScan>(); 
+        public IDictionary<int, NewScan> scansToUpdate = new ConcurrentDictionary<int, NewScan>(); 
         bool refillscansToUpdate= true;
         public Task<bool> uploadTask;
         public Task<bool> UpdateTask;
