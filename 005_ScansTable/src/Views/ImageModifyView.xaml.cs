@@ -252,7 +252,11 @@ namespace ScansTable.Views
             // Non-numeric text or a point outside the image is refused with a message.
             if (!int.TryParse(PixelX.Text, out int x) || !int.TryParse(PixelY.Text, out int y) || x < 0 || y < 0 || x >= original.Width || y >= original.Height)
             {
-                new Confirm(ConfirmMessageType.OkButton) { Header = "Error", TopMessage = "Pixel X and Y must be a point inside the image." }.ShowDialog();
+                new Confirm(ConfirmMessageType.OkButton)
+                {
+                    Header = "Error",
+                    TopMessage = "Pixel X and Y must be a point inside the image."
+                }.ShowDialog();
                 return;
             }
             // A fresh clone each time discards any earlier inversion.
