@@ -598,12 +598,12 @@ namespace CyreRel
              }
 
            
-            // Runs after every case: on false the saved status comes back, and prosses returns to
-            // 0 so the next DoUpdate tries again.
+            // Runs after every case: on false or a throw the saved status comes back, and prosses
+            // returns to 0 so the next DoUpdate tries again.
             upddateTask.ContinueWith(
                      task =>
                      {
-                         if (!task.Result)
+                         if (task.IsFaulted || !task.Result)
                          {
                              NS.RecStatus = ScanStatus;
                          }
