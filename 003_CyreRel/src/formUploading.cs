@@ -215,6 +215,7 @@ namespace CyreRel
                             if (currentScan.prosses != 1 && (currentScan.scanInProcessingCount >= 3 && !ScanInList(scansToUpload, currentScan)))
                             {
                                 Utils.LogInfo("formUploading/uploadersTimerTick: Changing status to Waiting to upload");
+                                currentScan.ChangeScanStatus(RecordStatus.WaitToUpload);
                                 // As above, this return ends the work for this scan only.
                                 return;
                             }
