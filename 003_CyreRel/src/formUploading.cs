@@ -285,6 +285,22 @@ namespace CyreRel
         }
 
         /// <summary>
+        /// The list boxes belong to the UI thread once the form has a handle, so the update tasks
+        /// change them through BeginInvoke; before that they are changed on the calling thread.
+        /// </summary>
+        private void OnListThread(Action change)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(change);
+            }
+            else
+            {
+                change();
+            }
+        }
+
+        /// <summary>
         /// Returns false only when nothing is queued; otherwise true, whatever the processing
         /// results.
         /// </summary>
@@ -461,7 +477,7 @@ namespace CyreRel
                         // ScanNumber, so this check and the added text match.
                         if (!lbFromTable.Items.Contains(NS.ScanNumber.ToString() + "-" + NS.Name))
                         {
-                            lbFromTable.Items.Add(key.ToString() + "-" + NS.Name);
+                            OnListThread(() => lbFromTable.Items.Add(key.ToString() + "-" + NS.Name));
                         }
                         
                         if (NS.DoUpdateFromTable())
@@ -469,7 +485,7 @@ namespace CyreRel
                             if (NS.ChangeScanStatus(RecordStatus.UploadComplete))
                             {
                                 scansToUpdate.Remove(key);
-                                lbFromTable.Items.Remove(key.ToString() + "-" + NS.Name);
+                                OnListThread(() => lbFromTable.Items.Remove(key.ToString() + "-" + NS.Name));
                                 return true;
                             }
                             Utils.LogInfo("BackgroundUploaderViewModel/DoUpdate", "STATUS", "ChangeScanStatus(WaitToUpdateFromTable) Failed with status false");
@@ -488,14 +504,14 @@ namespace CyreRel
                     {
                         if (!lbDefaults.Items.Contains(NS.ScanNumber.ToString() + "-" + NS.Name))
                         {
-                            lbDefaults.Items.Add(key.ToString() + "-" + NS.Name);
+                            OnListThread(() => lbDefaults.Items.Add(key.ToString() + "-" + NS.Name));
                         }
                         if (NS.DoUpdateDefaults())
                         {
                             if (NS.ChangeScanStatus(RecordStatus.UploadComplete))
                             {
                                 scansToUpdate.Remove(key);
-                                lbDefaults.Items.Remove(key.ToString() + "-" + NS.Name);
+                                OnListThread(() => lbDefaults.Items.Remove(key.ToString() + "-" + NS.Name));
                                 return true;
                             }
                              Utils.LogInfo("BackgroundUploaderViewModel/DoUpdate", "STATUS", "ChangeScanStatus(WaitToUpdateDefaults) Failed with status false ");
@@ -513,14 +529,14 @@ namespace CyreRel
                     {
                         if (!lbCompanyDetails.Items.Contains(NS.ScanNumber.ToString() + "-" + NS.Name))
                         {
-                            lbCompanyDetails.Items.Add(key.ToString() + "-" + NS.Name);
+                            OnListThread(() => lbCompanyDetails.Items.Add(key.ToString() + "-" + NS.Name));
                         }
                         if (NS.DoUpdateCompanyDetails())
                         {
                             if (NS.ChangeScanStatus(RecordStatus.UploadComplete))
                             {
                                 scansToUpdate.Remove(key);
-                                lbCompanyDetails.Items.Remove(key.ToString() + "-" + NS.Name);
+                                OnListThread(() => lbCompanyDetails.Items.Remove(key.ToString() + "-" + NS.Name));
                                 return true;
                             }
                             Utils.LogInfo("BackgroundUploaderViewModel/DoUpdate", "STATUS", "ChangeScanStatus(WaitToUpdateCompanyDetails) Failed with status false ");
@@ -538,14 +554,14 @@ namespace CyreRel
                      {
                          if (!lbB2c.Items.Contains(NS.ScanNumber.ToString() + "-" + NS.Name))
                          {
-                             lbB2c.Items.Add(key.ToString() + "-" + NS.Name);
+                             OnListThread(() => lbB2c.Items.Add(key.ToString() + "-" + NS.Name));
                          }
                          if (NS.DoUpdateB2c())
                          {
                              if (NS.ChangeScanStatus(RecordStatus.UploadComplete))
                              {
                                  scansToUpdate.Remove(key);
-                                lbB2c.Items.Remove(key.ToString() + "-" + NS.Name);
+                                OnListThread(() => lbB2c.Items.Remove(key.ToString() + "-" + NS.Name));
                                 return true;
                              }
                              Utils.LogInfo("BackgroundUploaderViewModel/DoUpdate", "STATUS", "ChangeScanStatus(WaitToUpdateB2c) Failed with status false ");
