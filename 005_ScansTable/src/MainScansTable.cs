@@ -484,10 +484,31 @@ namespace ScansTable
 						});
 					}
 					// Removes the working folder and its ZIP in both branches. This is reached
-					// only when nothing above threw.
+					// only when nothing above threw; a throw is handled by the continuation below.
 					Directory.Delete(Globals.local_path + "/data/" + ProssesFolder, recursive: true);
 					File.Delete(Globals.local_path + "/data/" + ProssesFolder + ".zip");
-				});
+				}).ContinueWith(delegate(Task task)
+				{
+					// A failed download or zip step resets the scans, removes the working folder
+					// and its ZIP, and says so.
+					if (task.IsFaulted)
+					{
+						Utils.LogInfo("MainScansTable/DownloadBtn_Click: download failed: " + task.Exception);
+						NS.ForEach(delegate(NewScan x)
+						{
+							x.RecStatus = RecordStatus.SaveScanSuccefully;
+						});
+						if (Directory.Exists(Globals.local_path + "/data/" + ProssesFolder))
+						{
+							Directory.Delete(Globals.local_path + "/data/" + ProssesFolder, recursive: true);
+						}
+						File.Delete(Globals.local_path + "/data/" + ProssesFolder + ".zip");
+						Confirm message = new Confirm(ConfirmMessageType.OkButton);
+						message.Header = "Error";
+						message.TopMessage = "Download failed!";
+						message.ShowDialog();
+					}
+				}, TaskScheduler.FromCurrentSynchronizationContext());
 			}
 		}
 
