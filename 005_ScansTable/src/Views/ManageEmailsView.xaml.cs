@@ -202,6 +202,15 @@ namespace ScansTable.Views
                         Details = this.tbDetails.Text.Replace("'", "`")
                     });
                 }
+                else
+                {
+                    new Confirm(ConfirmMessageType.OkButton)
+                    {
+                        Header = "Error",
+                        TopMessage = "Updating the contact failed"
+                    }.ShowDialog();
+                    return;
+                }
             }
             this.tbCompanyName.Text = "";
             this.tbDetails.Text = "";
