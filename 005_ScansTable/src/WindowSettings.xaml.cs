@@ -1088,11 +1088,11 @@ namespace ScansTable
                     model.ShapesContainsSort.Remove("SMB".ToLower());
                     model.ShapesContainsSort.Remove("Square Modified Brilliant".ToLower());
                     model.ShapesContainsSort.Remove("Rectangular Modified Brilliant".ToLower());
-                    model.ShapesContainsSort.Remove("Square Emerald Cut".ToLower());
                     break;
                 case "asscher":
                     model.ShapesContainsSort.Remove("AC".ToLower());
                     model.ShapesContainsSort.Remove("AS".ToLower());
+                    model.ShapesContainsSort.Remove("Square Emerald Cut".ToLower());
                     break;
                 case "trilliant":
                     model.ShapesContainsSort.Remove("Tri".ToLower());
