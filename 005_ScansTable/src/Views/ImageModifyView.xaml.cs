@@ -301,17 +301,23 @@ namespace ScansTable.Views
                         0, 0, original.Width, original.Height, GraphicsUnit.Pixel, imgAttributes);
             g.Dispose();
 
-            // remake is replaced before the fields are parsed. A parse failure leaves it inverted
-            // while the preview is not refreshed.
+            // remake is replaced before the fields are parsed. A field that is not a number
+            // leaves it inverted while the preview is not refreshed, and is refused with a message.
             remake = remakeFirst;
 
-            float RHI = float.Parse(RTo.Text);
-            float RLO = float.Parse(RFrom.Text);
-            float GHI = float.Parse(GTo.Text);
-            float GLO = float.Parse(GFrom.Text);
-            float BHI = float.Parse(BTo.Text);
-            float BLO = float.Parse(BFrom.Text);
-            float gamma = float.Parse(tbShadow.Text) / 20;
+            if (!float.TryParse(RTo.Text, out float RHI) || !float.TryParse(RFrom.Text, out float RLO) ||
+                !float.TryParse(GTo.Text, out float GHI) || !float.TryParse(GFrom.Text, out float GLO) ||
+                !float.TryParse(BTo.Text, out float BHI) || !float.TryParse(BFrom.Text, out float BLO) ||
+                !float.TryParse(tbShadow.Text, out float shadow))
+            {
+                new Confirm(ConfirmMessageType.OkButton)
+                {
+                    Header = "Error",
+                    TopMessage = "The ranges and the shadow must be numbers."
+                }.ShowDialog();
+                return;
+            }
+            float gamma = shadow / 20;
             Image.Source = BitmapToImageSource(remake);
         }
 
