@@ -698,7 +698,7 @@ namespace cyreria
                             currentColumn++;
                         }
 
-                        vidLink = scanRes.getVideoLinkByType(GalrodorAPI.ServiceType.AWSExternalStorage);
+                        vidLink = scanRes.getVideoLinkByType(scanRes.savedAWS ? GalrodorAPI.ServiceType.AWS : GalrodorAPI.ServiceType.AWSExternalStorage);
 
                         SetCellDataAndStyle(sheet1, i2, currentColumn, vidLink);
                         currentColumn++;
