@@ -257,6 +257,11 @@ namespace ScansTable
                     if (!File.Exists(Globals.local_path + "/data/temp/vid/" + newScans[0].Name + ".mp4") || !success)
                     {
                         newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
+                        try
+                        {
+                            Directory.Delete(Globals.local_path + "/data/temp", true);
+                        }
+                        catch { }
                         // A window must be created on the UI thread, not on this pool thread.
                         Dispatcher.Invoke(() =>
                         {
@@ -279,10 +284,9 @@ namespace ScansTable
 
                         DirectoryInfo d = new DirectoryInfo(Globals.local_path + "/data/temp/vid/");
                         FileInfo[] infos = d.GetFiles();
-                        // Takes the first file in temp/vid. This only works because the whole
-                        // data/temp folder is deleted after every download, so the folder holds
-                        // just this run's file.
-                        string f = infos[0].Name;
+                        // Takes this run's file by name, so a file left in temp/vid by an
+                        // earlier run is not saved instead.
+                        string f = newScans[0].Name + ".mp4";
 
                         File.Copy(Globals.local_path + "/data/temp/vid/" + f, saveFileDialog.FileName);
 
