@@ -260,6 +260,14 @@ namespace ScansTable
 					x.IsSelected = false;
 					x.AddUpdateScanInDB();
 				});
+				// A window must be created on the UI thread, not on this pool thread.
+				Dispatcher.Invoke(() =>
+				{
+					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
+					message3.Header = "Information";
+					message3.TopMessage = stringBuilder.ToString();
+					message3.ShowDialog();
+				});
 			}).ContinueWith(delegate
 			{
 				chkWspSelectAll.IsChecked = false;
@@ -356,6 +364,14 @@ namespace ScansTable
 					x.RecStatus = RecordStatus.SaveScanSuccefully;
 					x.IsSelected = false;
 					x.AddUpdateScanInDB();
+				});
+				// A window must be created on the UI thread, not on this pool thread.
+				Dispatcher.Invoke(() =>
+				{
+					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
+					message3.Header = "Information";
+					message3.TopMessage = stringBuilder.ToString();
+					message3.ShowDialog();
 				});
 			}).ContinueWith(delegate
 			{
