@@ -57,20 +57,20 @@ namespace ScansTable.ViewModels
                 NotifyPropertyChanged("connectionCheckEnable");
             }
         }
-        public Brush connectionColor
+        public System.Windows.Media.Brush connectionColor
         {
             get
             {
                 switch (connection)
                 {
                     case "connection success":
-                        return System.Drawing.Brushes.Green;
+                        return System.Windows.Media.Brushes.Green;
                     case "AWS connection failed!":
-                        return System.Drawing.Brushes.Red;
+                        return System.Windows.Media.Brushes.Red;
                     case "checking...":
-                        return System.Drawing.Brushes.Black;
+                        return System.Windows.Media.Brushes.Black;
                 }
-                return Brushes.Black;
+                return System.Windows.Media.Brushes.Black;
             }
         }
         public Visibility connectionVisibility
