@@ -336,7 +336,25 @@ namespace ScansTable
 
                     Directory.Delete(Globals.local_path + "/data/temp", true);
                 }
-            });
+            }).ContinueWith(task =>
+            {
+                // A download, zip or copy step that threw resets the scans, clears the temp
+                // folder and says so.
+                if (task.IsFaulted)
+                {
+                    Utils.LogInfo("MainScansTable/DownloadVideo_Click: download failed: " + task.Exception);
+                    newScans.ForEach(x => x.RecStatus = RecordStatus.UploadComplete);
+                    try
+                    {
+                        Directory.Delete(Globals.local_path + "/data/temp", true);
+                    }
+                    catch { }
+                    Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
+                    confirm.Header = "Error";
+                    confirm.TopMessage = "Download failed!";
+                    confirm.ShowDialog();
+                }
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
