@@ -349,10 +349,7 @@ namespace ScansTable
                         Directory.Delete(Globals.local_path + "/data/temp", true);
                     }
                     catch { }
-                    Confirm confirm = new Confirm(ConfirmMessageType.OkButton);
-                    confirm.Header = "Error";
-                    confirm.TopMessage = "Download failed!";
-                    confirm.ShowDialog();
+                    CreateYesNoQuestionDialog(1, "Error", "Download failed!");
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }

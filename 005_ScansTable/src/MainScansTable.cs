@@ -261,13 +261,7 @@ namespace ScansTable
 					x.AddUpdateScanInDB();
 				});
 				// A window must be created on the UI thread, not on this pool thread.
-				Dispatcher.Invoke(() =>
-				{
-					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
-					message3.Header = "Information";
-					message3.TopMessage = stringBuilder.ToString();
-					message3.ShowDialog();
-				});
+				Dispatcher.Invoke(() => CreateYesNoQuestionDialog(1, "Information", stringBuilder.ToString()));
 			}).ContinueWith(delegate
 			{
 				chkWspSelectAll.IsChecked = false;
@@ -366,13 +360,7 @@ namespace ScansTable
 					x.AddUpdateScanInDB();
 				});
 				// A window must be created on the UI thread, not on this pool thread.
-				Dispatcher.Invoke(() =>
-				{
-					Confirm message3 = new Confirm(ConfirmMessageType.OkButton);
-					message3.Header = "Information";
-					message3.TopMessage = stringBuilder.ToString();
-					message3.ShowDialog();
-				});
+				Dispatcher.Invoke(() => CreateYesNoQuestionDialog(1, "Information", stringBuilder.ToString()));
 			}).ContinueWith(delegate
 			{
 				chkWspSelectAll.IsChecked = false;
@@ -519,10 +507,7 @@ namespace ScansTable
 							Directory.Delete(Globals.local_path + "/data/" + ProssesFolder, recursive: true);
 						}
 						File.Delete(Globals.local_path + "/data/" + ProssesFolder + ".zip");
-						Confirm message = new Confirm(ConfirmMessageType.OkButton);
-						message.Header = "Error";
-						message.TopMessage = "Download failed!";
-						message.ShowDialog();
+						CreateYesNoQuestionDialog(1, "Error", "Download failed!");
 					}
 				}, TaskScheduler.FromCurrentSynchronizationContext());
 			}
