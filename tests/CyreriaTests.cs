@@ -37,10 +37,13 @@ namespace Tests
         {
             public DialogResult Run(string input)
             {
-                using (PasswordForm form = new PasswordForm())
+                // The form is found by name: under Mono, resolving this assembly's own reference to
+                // cyreria here breaks the later cyreria tests once this domain is unloaded.
+                Type formType = Assembly.Load("cyreria").GetType("cyreria.PasswordForm");
+                using (Form form = (Form)Activator.CreateInstance(formType))
                 {
-                    ((TextBox)typeof(PasswordForm).GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = input;
-                    typeof(PasswordForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    ((TextBox)formType.GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = input;
+                    formType.GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
                     return form.DialogResult;
                 }
             }
