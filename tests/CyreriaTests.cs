@@ -6,6 +6,10 @@ using System.Windows.Forms;
 using cyreria;
 using Xunit;
 
+// The password and updater tests load and unload AppDomains, which under Mono can break type
+// lookups in a test that runs at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
