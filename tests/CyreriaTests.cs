@@ -1,17 +1,34 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using cyreria;
 using Xunit;
+using Xunit.Abstractions;
 
 // The password and updater tests load and unload AppDomains, which under Mono can break type
-// lookups in a test that runs at the same time.
+// lookups in the tests that run at the same time or after them.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Tests.DomainTestsLast", "Tests")]
 
 namespace Tests
 {
+    /// <summary>
+    /// Runs the updater and then the password tests last. Under Mono a new AppDomain shares the
+    /// test domain's assemblies, and the references it resolves in them stay broken for the test
+    /// domain once it is unloaded.
+    /// </summary>
+    public class DomainTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith("." + nameof(PasswordFormTests)) ? 2 : c.DisplayName.EndsWith("." + nameof(UpdaterTests)) ? 1 : 0);
+        }
+    }
+
     /// <summary>
     /// Admin mode (-admin) with cyreria's shipped configuration, whose adminPassword is empty.
     /// </summary>
@@ -41,9 +58,10 @@ namespace Tests
         {
             public DialogResult Run(string input)
             {
-                // The form is found by name: under Mono, resolving this assembly's own reference to
-                // cyreria here breaks the later cyreria tests once this domain is unloaded.
-                Type formType = Assembly.Load("cyreria").GetType("cyreria.PasswordForm");
+                // cyreria is loaded here from its own file: under Mono, a new domain shares the test
+                // domain's assemblies, and references resolved here in them break the later cyreria
+                // tests once this domain is unloaded.
+                Type formType = Assembly.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cyreria.exe")).GetType("cyreria.PasswordForm");
                 using (Form form = (Form)Activator.CreateInstance(formType))
                 {
                     ((TextBox)formType.GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = input;
