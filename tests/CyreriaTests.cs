@@ -58,9 +58,8 @@ namespace Tests
         {
             public DialogResult Run(string input)
             {
-                // cyreria is loaded here from its own file: under Mono, a new domain shares the test
-                // domain's assemblies, and references resolved here in them break the later cyreria
-                // tests once this domain is unloaded.
+                // A copy of cyreria of this domain's own, so nothing is resolved in the shared one
+                // (see DomainTestsLast).
                 Type formType = Assembly.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cyreria.exe")).GetType("cyreria.PasswordForm");
                 using (Form form = (Form)Activator.CreateInstance(formType))
                 {
@@ -101,7 +100,7 @@ namespace Tests
         [Fact]
         public void LongMessageIsBrokenAtSpacesUntilEachLineFits()
         {
-            string text = string.Join(" ", System.Linq.Enumerable.Repeat("The selected scans are exported to the chosen file.", 6));
+            string text = string.Join(" ", Enumerable.Repeat("The selected scans are exported to the chosen file.", 6));
             using (formExport form = new formExport())
             {
                 Assert.True(TextRenderer.MeasureText(text, form.MessageLbl.Font).Width > 2 * form.MessageLbl.Width);
